@@ -1,0 +1,952 @@
+using FAST.Properties;
+using FASTCustomControls;
+using Owf.Controls;
+using ProgressBars.Basic;
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace FAST
+{
+    public partial class FASTMain : Form
+    {
+        /// <summary>
+        /// Initialise component designer variables, control layout and events for the main
+        /// FAST application form.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            components = new System.ComponentModel.Container();
+            DataGridViewCellStyle Clnstyle = new DataGridViewCellStyle();
+            DataGridViewCellStyle Frameclnstyle = new DataGridViewCellStyle();
+
+            grbTarget = new FASTGroupBox();
+            txtDECTargetMM = new FASTTextBox();
+            txtDECTargetSS = new FASTTextBox();
+            lblSeparator4 = new FASTLabel();
+            lblSeparator3 = new FASTLabel();
+            txtRATargetSS = new FASTTextBox();
+            lblSeparator2 = new FASTLabel();
+            txtRATargetMM = new FASTTextBox();
+            lblSeparator1 = new FASTLabel();
+            txtDECTargetSign = new FASTLabel();
+            txtDECTargetDeg = new FASTTextBox();
+            txtRATargetDeg = new FASTTextBox();
+            txtDECTargetDD = new FASTTextBox();
+            txtRATargetHH = new FASTTextBox();
+            lblFocusTransitTime = new FASTLabel();
+            btnTargetGetFromPS = new FASTPSPictureBox();
+            pcbSlewToTarget = new FASTPSPictureBox();
+            btnTargetGetFromASCOM = new FASTPSPictureBox();
+            lblTargetDeclination = new FASTLabel();
+            lblTargetRightAscension = new FASTLabel();
+            rdbHipparcos = new RadioButton();
+            rdbNGCIC = new RadioButton();
+            rdbMessier = new RadioButton();
+            rdbHipparcosFocus = new RadioButton();
+            rdbNGCICFocus = new RadioButton();
+            rdbMessierFocus = new RadioButton();
+            grbSession = new FASTGroupBox();
+            pcbRunActions = new FASTPSPictureBox();
+            pcbExpandActionGrid = new FASTPSPictureBox();
+            chkHardAbort = new CheckBox();
+            pcbShowCurrentSessionProgress = new FASTPSPictureBox();
+            btnManualFocus = new FASTPSPictureBox();
+            
+            btnAbort = new FASTPSPictureBox();
+            pcbFindInSimbaAndComputeTransitTime = new FASTPSPictureBox();
+            txtSIMBADObjectName = new FASTTextBox();
+            pcbFASTExpandedTargetData = new FASTPSPictureBox();
+            pcbSIMBADSearch = new FASTPSPictureBox();
+            btnPause = new FASTPSPictureBox();
+            dgvSession = new DataGridView();
+            clnID = new DataGridViewImageColumn();
+            clnActionType = new DataGridViewComboBoxColumn();
+            clnExposureTime = new DataGridViewTextBoxColumn();
+            clnFrameNumber = new DataGridViewTextBoxColumn();
+            clnFrameType = new DataGridViewComboBoxColumn();
+            clnFilter = new DataGridViewComboBoxColumn();
+            clnSensorTemp = new DataGridViewTextBoxColumn();
+            clnDone = new DataGridViewCheckBoxColumn();
+            clnBinning = new DataGridViewTextBoxColumn();
+            clnDithering = new DataGridViewCheckBoxColumn();
+            txtSessionName = new FASTTextBox();
+            lblSessionName = new FASTLabel();
+            txtSessionPath = new FASTTextBox();
+            lblSessionPath = new FASTLabel();
+            btnSort = new FASTPSButton();
+            btnRemoveLine = new FASTPSButton();
+            btnAddLine = new FASTPSButton();
+            lblCameraTemp = new FASTLabel();
+            nudTemperature = new NumericUpDown();
+            lblDummy3 = new FASTLabel();
+            lblTimeToNextFlipCheck = new FASTLabel();
+            ddcTimeToNextFLipCheck = new DigitalDisplayControl();
+            ddcImageCounter = new DigitalDisplayControl();
+            lsbLog = new FASTListBox();
+            button1 = new FASTPSButton();
+            ddcCurrentRA = new DigitalDisplayControl();
+            ddcCurrentDEC = new DigitalDisplayControl();
+            lblCurrentRA = new FASTLabel();
+            lblCurrentDEC = new FASTLabel();
+            tmrCurrentCoordinates = new System.Windows.Forms.Timer(components);
+            lblDECSign = new FASTLabel();
+            grbCameraControl = new FASTGroupBox();
+            bpbCoolingStatus = new BasicProgressBar();
+            cmbOSFrameType = new ComboBox();
+            cmbOSFilter = new ComboBox();
+            lblGain = new FASTLabel();
+            nudGain = new FASTNumericUpDown();
+            pcbStopManualExposure = new FASTPSPictureBox();
+            lblManualExpBinning = new FASTLabel();
+            nudBinning = new NumericUpDown();
+            nudOSFrameNumber = new NumericUpDown();
+            lblOSFrameNumber = new FASTLabel();
+            lblOSFrameType = new FASTLabel();
+            lblOSExposureStatus = new FASTLabel();
+            lblOSFilter = new FASTLabel();
+            lblOSExposure = new FASTLabel();
+            nudOSExposure = new NumericUpDown();
+            lblOSCoolerUsage = new FASTLabel();
+            ddcOSCoolerUsage = new DigitalDisplayControl();
+            lblOSCoolerUsagePerc = new FASTLabel();
+            lblOSTemperature = new FASTLabel();
+            ddcOSTemperature = new DigitalDisplayControl();
+            lblOSTemperatureSign = new FASTLabel();
+            lblOSDegreeSign = new FASTLabel();
+            grbRunningThreads = new FASTGroupBox();
+            lblFASTAutoGuiding = new FASTLabel();
+            pcbFASTAutoGuiding = new FASTPSPictureBox();
+            pcbImageAnalysis = new FASTPSPictureBox();
+            lblImageAnalysis = new FASTLabel();
+            pcbCoolingThread = new FASTPSPictureBox();
+            pcbTelegram = new FASTPSPictureBox();
+            pcbWarmingThread = new FASTPSPictureBox();
+            pcbSlewingThread = new FASTPSPictureBox();
+            pcbCheckPierSideThread = new FASTPSPictureBox();
+            pcbReadTemperatureThread = new FASTPSPictureBox();
+            pcbCapturingThread = new FASTPSPictureBox();
+            pcbManualExposureThread = new FASTPSPictureBox();
+            pcbCheckForAINetworkStatus = new FASTPSPictureBox();
+            pcbSessionThread = new FASTPSPictureBox();
+            pcbCheckMeridianFlipThread = new FASTPSPictureBox();
+            pcbCheckForHang = new FASTPSPictureBox();
+            pcbReadGuideStatusThread = new FASTPSPictureBox();
+            lblCheckForAINetworkStatus = new FASTLabel();
+            lblCheckForHang = new FASTLabel();
+            lblTelegram = new FASTLabel();
+            lblWarmingThread = new FASTLabel();
+            lblCoolingThread = new FASTLabel();
+            lblCheckPierSideThread = new FASTLabel();
+            lblReadTemperatureThread = new FASTLabel();
+            lblSlewingThread = new FASTLabel();
+            lblManualExposureThread = new FASTLabel();
+            lblCapturingThread = new FASTLabel();
+            lblCheckMeridianFlipThread = new FASTLabel();
+            lblReadGuideStatusThread = new FASTLabel();
+            lblSessionThread = new FASTLabel();
+            lblLST = new FASTLabel();
+            ddcLST = new DigitalDisplayControl();
+            pcbGuideGraph = new FASTPSPictureBox();
+            pcbMEMCPUGraph = new FASTPSPictureBox();
+            pcbIcon = new FASTPSPictureBox();
+            pcbClose = new FASTPSPictureBox();
+            lblMemoryUsageValue = new FASTLabel();
+            lblMemoryUsageLabel = new FASTLabel();
+            lblCPUUsageLabel = new FASTLabel();
+            lblCPUUsageValue = new FASTLabel();
+            lblPierSide = new FASTLabel();
+            lblKernelSize = new FASTLabel();
+            txtKernelSize = new FASTTextBox();
+            grbAutofocus = new FASTGroupBox();
+            lblLastAutofocusHFDValue = new FASTLabel();
+            lblLastAutofocusHFD = new FASTLabel();
+            lblFocuserType = new FASTLabel();
+            pcbMoveInsideDefocusArea = new FASTPSPictureBox();
+            pcbAutoFindFocusStar = new FASTPSPictureBox();
+            pcbStopAutofocus = new FASTPSPictureBox();
+            pcbStarProfile = new FASTPSPictureBox();
+            pcbFocuseStar = new FASTPSPictureBox();
+            txtManualMoveStep = new FASTTextBox();
+            btnMoveRight = new FASTPSPictureBox();
+            btnMoveLeft = new FASTPSPictureBox();
+            pcbVCurve = new FASTPSPictureBox();
+            lsbPoints = new ListBoxWithoutScrollBar();
+            txtFocuserCurrentPosition = new FASTLabel();
+            lblFocuserCurrentPosition = new FASTLabel();
+            pcbMinimize = new FASTPSPictureBox();
+            tsbConnect = new ToolStripButtonWithClickSound();
+            tsbConnectMount = new ToolStripButtonWithClickSound();
+            tsbConnectCamera = new ToolStripButtonWithClickSound();
+            tsbConnectPHD2 = new ToolStripButtonWithClickSound();
+            tsbConnectFocuser = new ToolStripButtonWithClickSound();
+            toolStripSeparator1 = new ToolStripSeparator();
+            tsbUploadSettings = new ToolStripButtonWithClickSound();
+            tsbSaveSettings = new ToolStripButtonWithClickSound();
+            toolStripSeparator2 = new ToolStripSeparator();
+            tsbLoadSession = new ToolStripButtonWithClickSound();
+            tsbSaveSession = new ToolStripButtonWithClickSound();
+            tsbMultiScheduling = new ToolStripButtonWithClickSound();
+            tsbExecuteSession = new ToolStripButtonWithClickSound();
+            tsbExecuteScheduling = new ToolStripButtonWithClickSound();
+            toolStripSeparator4 = new ToolStripSeparator();
+            tsbFWHM = new ToolStripButtonWithClickSound();
+            tsbAstrometry = new ToolStripButtonWithClickSound();
+            tsbFITPreview = new ToolStripButtonWithClickSound();
+            toolStripSeparator5 = new ToolStripSeparator();
+            tsbManualFocusAssistant = new ToolStripButtonWithClickSound();
+            toolStripSeparator6 = new ToolStripSeparator();
+            tsbParkMount = new ToolStripButtonWithClickSound();
+            tsbFASTAutoGuidingCalibration = new ToolStripButtonWithClickSound();
+            tsbFASTAutoGuidingStart = new ToolStripButtonWithClickSound();
+            toolStripSeparator8 = new ToolStripSeparator();
+            tsbCapture = new ToolStripButtonWithClickSound();
+            tsbCooling = new ToolStripButtonWithClickSound();
+            tsbWarmingUp = new ToolStripButtonWithClickSound();
+            tsbAutoFocus = new ToolStripButtonWithClickSound();
+            tstMenu = new ToolStrip();
+            tsbConnectFilterWheel = new ToolStripButton();
+            tsbConnectDome = new System.Windows.Forms.ToolStripButton();
+            tsbEnableDisableAINetwork = new ToolStripButtonWithClickSound();
+            tsbSetNewParkPosition = new ToolStripButtonWithClickSound();
+            toolStripSeparator11 = new ToolStripSeparator();
+            toolStripSeparator12 = new ToolStripSeparator();
+            tsbVCurve = new ToolStripButtonWithClickSound();
+            toolStripSeparator7 = new ToolStripSeparator();
+            tsbMosaicBuilder = new ToolStripButtonWithClickSound();
+            toolStripSeparator9 = new ToolStripSeparator();
+            tsbScript = new ToolStripButton();
+            toolStripSeparator10 = new ToolStripSeparator();
+            tsbStartServer = new ToolStripButton();
+            tsbConnectToServer = new ToolStripButton();
+            tsbEnableDisableConnectionToClient = new ToolStripButton();
+            pnlStellarium = new Panel();
+            clnFilterID = new DataGridViewTextBoxColumn();
+            clnFilterName = new DataGridViewTextBoxColumn();
+            clnClearFilter = new DataGridViewCheckBoxColumn();
+            pcbGGYScaleZoomIn = new FASTPSPictureBox();
+            pcbGGYScaleZoomOut = new FASTPSPictureBox();
+            pcbActivatePHD2Graph = new FASTPSPictureBox();
+            chkReadConnectionsFromFile = new CheckBox();
+            grbDeviceStatus = new FASTGroupBox();
+            pcbPHD2Status = new FASTPSPictureBox();
+            lblPHD2GuideStatus = new FASTLabel();
+            pcbFilterWheelStatus = new FASTPSPictureBox();
+            lblFilterWheelStatus = new FASTLabel();
+            pcbFocuserStatus = new FASTPSPictureBox();
+            lblFocuserStatus = new FASTLabel();
+            pcbMountStatus = new FASTPSPictureBox();
+            lblMountStatus = new FASTLabel();
+            pcbCameraStatus = new FASTPSPictureBox();
+            lblCameraStatus = new FASTLabel();
+            lblPierSideNew = new FASTLabel();
+            pcbAltitude = new FASTPSPictureBox();
+            lblAltitude0 = new FASTLabel();
+            lblAltitude12 = new FASTLabel();
+            lblAltitude24 = new FASTLabel();
+            lblAltitude6 = new FASTLabel();
+            lblAltitude18 = new FASTLabel();
+            lblAltitude45deg = new FASTLabel();
+            lblAltitude90deg = new FASTLabel();
+            lblAltitude0deg = new FASTLabel();
+            lblTTT = new FASTLabel();
+            ddcTTT = new DigitalDisplayControl();
+            chkTTTFromTarget = new CheckBox();
+            pcbShowFWHMGraph = new FASTPSPictureBox();
+            pcbShowSolvedImage = new FASTPSPictureBox();
+            ddcCurrentTime = new DigitalDisplayControl();
+            lblLocaTime = new FASTLabel();
+            pcbGetFASTUpdate = new FASTPSPictureBox();
+            cmsFASTVersion = new ContextMenuStrip(components);
+            tsm64bit = new ToolStripMenuItem();
+            tsm32bit = new ToolStripMenuItem();
+            pcbFormMinimize = new FASTPSPictureBox();
+            pcbASTAPSolver = new FASTPSPictureBox();
+            pcbSync = new FASTPSPictureBox();
+            lblCurrentAltitude = new FASTLabel();
+            ddcCurrentAltitude = new DigitalDisplayControl();
+            lsbFASTAutoGuidingLog = new ListBox();
+            pcbGuidingStar = new FASTPSPictureBox();
+            lblRMSRA = new FASTLabel();
+            lblRMSDEC = new FASTLabel();
+            lblImageCounter = new FASTLabel();
+            lblTotaImageCounter = new FASTLabel();
+            ddcTotalImageCounter = new DigitalDisplayControl();
+            lblCurrentExposureTTC = new FASTLabel();
+            ddcCurrentExposureTTC = new DigitalDisplayControl();
+            pcbOpenSettings = new FASTPSPictureBox();
+            lblTitle = new FASTLabel();
+            lsbRemoteLog = new FASTListBox();
+            lsbRemoteAutoguidingLog = new FASTListBox();
+            lblRemoteDECSign = new FASTLabel();
+            lblRemoteCurrentDEC = new FASTLabel();
+            lblRemoteCurrentRA = new FASTLabel();
+            ddcRemoteCurrentDEC = new DigitalDisplayControl();
+            ddcRemoteCurrentRA = new DigitalDisplayControl();
+            grbRemoteData = new FASTGroupBox();
+            lblRemoteExternalTemperatureUOM = new FASTLabel();
+            lblRemoteExternalTemperatureValue = new FASTLabel();
+            lblRemoteExternalTemperature = new FASTLabel();
+            lblRemotePierSideValue = new FASTLabel();
+            lblRemotePierSide = new FASTLabel();
+            lblRemoteFilterValue = new FASTLabel();
+            lblRemoteFilter = new FASTLabel();
+            lblRemoteTrackingValue = new FASTLabel();
+            lblRemoteTracking = new FASTLabel();
+            lblRemoteCameraTemperatureUOM = new FASTLabel();
+            btnRemoteAlwaysOnTop = new FASTPSPictureBox();
+            lblRemoteRemainingImagesValue = new FASTLabel();
+            lblRemoteRemainingImages = new FASTLabel();
+            lblRemoteGuideStar = new FASTLabel();
+            pcbRemoteGuidingStar = new FASTPSPictureBox();
+            lblRemoteGuideStarFluxValue = new FASTLabel();
+            lblRemoteGuideStarFlux = new FASTLabel();
+            btnShowOnlyRemoteData = new FASTPSPictureBox();
+            btnRemoteAbort = new FASTPSPictureBox();
+            cmsFASTRemoteAbortType = new ContextMenuStrip(components);
+            tsmHardAbort = new ToolStripMenuItem();
+            tsmSoftAbort = new ToolStripMenuItem();
+            btnRemoteFASTAutoguidindStart = new FASTPSPictureBox();
+            btnRemoteFASTAutoguidingCalibration = new FASTPSPictureBox();
+            txtRemoteCoolerTargetTemperture = new FASTTextBox();
+            btnRemoteCooling = new FASTPSPictureBox();
+            pcbRemotePark = new FASTPSPictureBox();
+            btnRemoteExecuteSession = new FASTPSPictureBox();
+            btnRemoteWarmup = new FASTPSPictureBox();
+            btnRemoteOpenSession = new FASTPSPictureBox();
+            txtRemoteSessionName = new FASTTextBox();
+            txtRemoteSessionPath = new FASTTextBox();
+            lblRemoteSessionStatus = new FASTLabel();
+            lblRemoteCurrentExpoureValue = new FASTLabel();
+            lblRemoteCurrentExpoure = new FASTLabel();
+            lblRemoteLASTFWHMValue = new FASTLabel();
+            lblRemoteLASTFWHM = new FASTLabel();
+            lblRemoteCameraCoolerUsageValue = new FASTLabel();
+            lblRemoteCameraTemperatureValue = new FASTLabel();
+            lblRemoteDECRMSValue = new FASTLabel();
+            lblRemoteRARMSValue = new FASTLabel();
+            lblRemoteDECRMS = new FASTLabel();
+            lblRemoteRARMS = new FASTLabel();
+            lblRemoteCameraUsagePercentage = new FASTLabel();
+            lblRemoteCameraCoolerUsage = new FASTLabel();
+            lblRemoteCameraTemperature = new FASTLabel();
+            lblRemoteCurrentAltitude = new FASTLabel();
+            lblRemoteTTT = new FASTLabel();
+            ddcRemoteCurrentAltitude = new DigitalDisplayControl();
+            ddcRemoteTTT = new DigitalDisplayControl();
+            lblRemoteLocalTime = new FASTLabel();
+            lblRemoteLST = new FASTLabel();
+            ddcRemoteCurrentTime = new DigitalDisplayControl();
+            ddcRemoteLST = new DigitalDisplayControl();
+            lblRemoteActions = new FASTLabel();
+            lblExternalTemperature = new FASTLabel();
+            pcbSessionGeneralData = new FASTPSPictureBox();
+            pcbSessionRealTimeFOV = new FASTPSPictureBox();
+            lblSessionRealTimeFOV = new FASTLabel();
+            lblNoRealTimeFOVAvailable = new FASTLabel();
+            fastpsPictureBox2 = new FASTPSPictureBox();
+            lblFocusRightAscension = new FASTLabel();
+            lblFocusDeclination = new FASTLabel();
+            btnFocusGetFromASCOM = new FASTPSPictureBox();
+            chkUseRadiusForHipparcosSearch = new CheckBox();
+            pcbSlewToFocus = new FASTPSPictureBox();
+            pcbCatalogueFocus = new FASTPSPictureBox();
+            pcbFocusPoint = new FASTPSPictureBox();
+            txtRAFocusHH = new FASTTextBox();
+            txtRAFocusSS = new FASTTextBox();
+            txtRAFocusMM = new FASTTextBox();
+            txtDECFocusDD = new FASTTextBox();
+            txtDECFocusSS = new FASTTextBox();
+            txtDECFocusMM = new FASTTextBox();
+            txtRAFocusDeg = new FASTTextBox();
+            txtDECFocusDeg = new FASTTextBox();
+            txtDECFocusSign = new FASTLabel();
+            grbFocusField = new FASTGroupBox();
+            lblSeparator8 = new FASTLabel();
+            lblSeparator7 = new FASTLabel();
+            lblSeparator6 = new FASTLabel();
+            lblSeparator5 = new FASTLabel();
+            bpbRealTimeFOV = new BasicProgressBar();
+            bpbCurrentExposure = new BasicProgressBar();
+            ddcExtTemperature = new DigitalDisplayControl();
+            lblExtTemperatureSign = new FASTLabel();
+            lblExtDegreeSign = new FASTLabel();
+            pcbSessionRealTimeFOVZoomOut = new FASTPSPictureBox();
+            pcbSessionRealTimeFOVZoomIn = new FASTPSPictureBox();
+            fastpsPictureBox1 = new FASTPSPictureBox();
+            fastpsPictureBox3 = new FASTPSPictureBox();
+            fastpsPictureBox4 = new FASTPSPictureBox();
+            fastpsPictureBox5 = new FASTPSPictureBox();
+            fastpsPictureBox6 = new FASTPSPictureBox();
+            lblRMSRAValue = new FASTLabel();
+            lblRMSDECValue = new FASTLabel();
+            fastpsPictureBox7 = new FASTPSPictureBox();
+            pcbTrackingStatus = new FASTPSPictureBox();
+            lblTrackingStatus = new FASTLabel();
+            lblSlewing = new FASTLabel();
+            pcbSlewing = new FASTPSPictureBox();
+            cmsChangeLogDetails = new ContextMenuStrip(components);
+            tsmShowLogWithTimestampToolStripMenuItem = new ToolStripMenuItem();
+            tsmShowLogWithoutTimestampToolStripMenuItem = new ToolStripMenuItem();
+            lblGuideStarFluxValue = new FASTLabel();
+            lblGuideStarFlux = new FASTLabel();
+            lblCurrentFilter = new FASTLabel();
+            lblLastFWHM = new FASTLabel();
+            lblLastFWHMValue = new FASTLabel();
+            lblLongitude = new FASTLabel();
+            ddcLongitude = new DigitalDisplayControl();
+            lblLatitude = new FASTLabel();
+            ddcLatitude = new DigitalDisplayControl();
+            lblLongitudeDirection = new FASTLabel();
+            lblLatitudeDirection = new FASTLabel();
+            pcbRetrieveRatesInformation = new FASTPSPictureBox();
+            grbTarget.SuspendLayout();
+            ((ISupportInitialize)btnTargetGetFromPS).BeginInit();
+            ((ISupportInitialize)pcbSlewToTarget).BeginInit();
+            ((ISupportInitialize)btnTargetGetFromASCOM).BeginInit();
+            grbSession.SuspendLayout();
+            ((ISupportInitialize)pcbRunActions).BeginInit();
+            ((ISupportInitialize)pcbExpandActionGrid).BeginInit();
+            ((ISupportInitialize)pcbShowCurrentSessionProgress).BeginInit();
+            ((ISupportInitialize)btnManualFocus).BeginInit();
+            ((ISupportInitialize)btnAbort).BeginInit();
+            ((ISupportInitialize)pcbFindInSimbaAndComputeTransitTime).BeginInit();
+            ((ISupportInitialize)pcbFASTExpandedTargetData).BeginInit();
+            ((ISupportInitialize)pcbSIMBADSearch).BeginInit();
+            ((ISupportInitialize)btnPause).BeginInit();
+            ((ISupportInitialize)dgvSession).BeginInit();
+            ((ISupportInitialize)nudTemperature).BeginInit();
+            grbCameraControl.SuspendLayout();
+            ((ISupportInitialize)nudGain).BeginInit();
+            ((ISupportInitialize)pcbStopManualExposure).BeginInit();
+            ((ISupportInitialize)nudBinning).BeginInit();
+            ((ISupportInitialize)nudOSFrameNumber).BeginInit();
+            ((ISupportInitialize)nudOSExposure).BeginInit();
+            grbRunningThreads.SuspendLayout();
+            ((ISupportInitialize)pcbFASTAutoGuiding).BeginInit();
+            ((ISupportInitialize)pcbImageAnalysis).BeginInit();
+            ((ISupportInitialize)pcbCoolingThread).BeginInit();
+            ((ISupportInitialize)pcbTelegram).BeginInit();
+            ((ISupportInitialize)pcbWarmingThread).BeginInit();
+            ((ISupportInitialize)pcbSlewingThread).BeginInit();
+            ((ISupportInitialize)pcbCheckPierSideThread).BeginInit();
+            ((ISupportInitialize)pcbReadTemperatureThread).BeginInit();
+            ((ISupportInitialize)pcbCapturingThread).BeginInit();
+            ((ISupportInitialize)pcbManualExposureThread).BeginInit();
+            ((ISupportInitialize)pcbCheckForAINetworkStatus).BeginInit();
+            ((ISupportInitialize)pcbSessionThread).BeginInit();
+            ((ISupportInitialize)pcbCheckMeridianFlipThread).BeginInit();
+            ((ISupportInitialize)pcbCheckForHang).BeginInit();
+            ((ISupportInitialize)pcbReadGuideStatusThread).BeginInit();
+            ((ISupportInitialize)pcbGuideGraph).BeginInit();
+            ((ISupportInitialize)pcbMEMCPUGraph).BeginInit();
+            ((ISupportInitialize)pcbIcon).BeginInit();
+            ((ISupportInitialize)pcbClose).BeginInit();
+            grbAutofocus.SuspendLayout();
+            ((ISupportInitialize)pcbMoveInsideDefocusArea).BeginInit();
+            ((ISupportInitialize)pcbAutoFindFocusStar).BeginInit();
+            ((ISupportInitialize)pcbStopAutofocus).BeginInit();
+            ((ISupportInitialize)pcbStarProfile).BeginInit();
+            ((ISupportInitialize)pcbFocuseStar).BeginInit();
+            ((ISupportInitialize)btnMoveRight).BeginInit();
+            ((ISupportInitialize)btnMoveLeft).BeginInit();
+            ((ISupportInitialize)pcbVCurve).BeginInit();
+            ((ISupportInitialize)pcbMinimize).BeginInit();
+            tstMenu.SuspendLayout();
+            pnlStellarium.SuspendLayout();
+            ((ISupportInitialize)pcbGGYScaleZoomIn).BeginInit();
+            ((ISupportInitialize)pcbGGYScaleZoomOut).BeginInit();
+            ((ISupportInitialize)pcbActivatePHD2Graph).BeginInit();
+            grbDeviceStatus.SuspendLayout();
+            ((ISupportInitialize)pcbPHD2Status).BeginInit();
+            ((ISupportInitialize)pcbFilterWheelStatus).BeginInit();
+            ((ISupportInitialize)pcbFocuserStatus).BeginInit();
+            ((ISupportInitialize)pcbMountStatus).BeginInit();
+            ((ISupportInitialize)pcbCameraStatus).BeginInit();
+            ((ISupportInitialize)pcbAltitude).BeginInit();
+            ((ISupportInitialize)pcbShowFWHMGraph).BeginInit();
+            ((ISupportInitialize)pcbShowSolvedImage).BeginInit();
+            ((ISupportInitialize)pcbGetFASTUpdate).BeginInit();
+            cmsFASTVersion.SuspendLayout();
+            ((ISupportInitialize)pcbFormMinimize).BeginInit();
+            ((ISupportInitialize)pcbASTAPSolver).BeginInit();
+            ((ISupportInitialize)pcbSync).BeginInit();
+            ((ISupportInitialize)pcbGuidingStar).BeginInit();
+            ((ISupportInitialize)pcbOpenSettings).BeginInit();
+            grbRemoteData.SuspendLayout();
+            ((ISupportInitialize)btnRemoteAlwaysOnTop).BeginInit();
+            ((ISupportInitialize)pcbRemoteGuidingStar).BeginInit();
+            ((ISupportInitialize)btnShowOnlyRemoteData).BeginInit();
+            ((ISupportInitialize)btnRemoteAbort).BeginInit();
+            cmsFASTRemoteAbortType.SuspendLayout();
+            ((ISupportInitialize)btnRemoteFASTAutoguidindStart).BeginInit();
+            ((ISupportInitialize)btnRemoteFASTAutoguidingCalibration).BeginInit();
+            ((ISupportInitialize)btnRemoteCooling).BeginInit();
+            ((ISupportInitialize)pcbRemotePark).BeginInit();
+            ((ISupportInitialize)btnRemoteExecuteSession).BeginInit();
+            ((ISupportInitialize)btnRemoteWarmup).BeginInit();
+            ((ISupportInitialize)btnRemoteOpenSession).BeginInit();
+            ((ISupportInitialize)pcbSessionGeneralData).BeginInit();
+            ((ISupportInitialize)pcbSessionRealTimeFOV).BeginInit();
+            ((ISupportInitialize)fastpsPictureBox2).BeginInit();
+
+            ((ISupportInitialize)btnFocusGetFromASCOM).BeginInit();
+            ((ISupportInitialize)pcbSlewToFocus).BeginInit();
+            ((ISupportInitialize)pcbCatalogueFocus).BeginInit();
+            ((ISupportInitialize)pcbFocusPoint).BeginInit();
+            grbFocusField.SuspendLayout();
+            ((ISupportInitialize)pcbSessionRealTimeFOVZoomOut).BeginInit();
+            ((ISupportInitialize)pcbSessionRealTimeFOVZoomIn).BeginInit();
+            ((ISupportInitialize)fastpsPictureBox1).BeginInit();
+            ((ISupportInitialize)fastpsPictureBox3).BeginInit();
+            ((ISupportInitialize)fastpsPictureBox4).BeginInit();
+            ((ISupportInitialize)fastpsPictureBox5).BeginInit();
+            ((ISupportInitialize)fastpsPictureBox6).BeginInit();
+            ((ISupportInitialize)fastpsPictureBox7).BeginInit();
+            ((ISupportInitialize)pcbTrackingStatus).BeginInit();
+            ((ISupportInitialize)pcbSlewing).BeginInit();
+            cmsChangeLogDetails.SuspendLayout();
+            ((ISupportInitialize)pcbRetrieveRatesInformation).BeginInit();
+            SuspendLayout();
+            // 
+            // grbTarget
+            // 
+            grbTarget.AllowChangeBorderColor = true;
+            grbTarget.BorderColor = Color.Gray;
+            grbTarget.Controls.Add(txtDECTargetMM);
+            grbTarget.Controls.Add(txtDECTargetSS);
+            grbTarget.Controls.Add(lblSeparator4);
+            grbTarget.Controls.Add(lblSeparator3);
+            grbTarget.Controls.Add(txtRATargetSS);
+            grbTarget.Controls.Add(lblSeparator2);
+            grbTarget.Controls.Add(txtRATargetMM);
+            grbTarget.Controls.Add(lblSeparator1);
+            grbTarget.Controls.Add(txtDECTargetSign);
+            grbTarget.Controls.Add(txtDECTargetDeg);
+            grbTarget.Controls.Add(txtRATargetDeg);
+            grbTarget.Controls.Add(txtDECTargetDD);
+            grbTarget.Controls.Add(txtRATargetHH);
+            grbTarget.Controls.Add(lblFocusTransitTime);
+            grbTarget.Controls.Add(btnTargetGetFromPS);
+            grbTarget.Controls.Add(pcbSlewToTarget);
+            grbTarget.Controls.Add(btnTargetGetFromASCOM);
+            grbTarget.Controls.Add(lblTargetDeclination);
+            grbTarget.Controls.Add(lblTargetRightAscension);
+            grbTarget.Font = new Font("Microsoft Sans Serif", 6.5F);
+            grbTarget.ForeColor = Color.Moccasin;
+            grbTarget.Location = new Point(6, 21);
+            grbTarget.Name = "grbTarget";
+            grbTarget.SilentClick = false;
+            grbTarget.Size = new Size(242, 76);
+            grbTarget.TabIndex = 1;
+            grbTarget.TabStop = false;
+            grbTarget.Text = "Target";
+            grbTarget.Tooltip = null;
+            // 
+            // txtDECTargetMM
+            // 
+            txtDECTargetMM.BackColor = Color.FromArgb(18, 6, 10);
+            txtDECTargetMM.BorderStyle = BorderStyle.None;
+            txtDECTargetMM.Font = new Font("Microsoft Sans Serif", 16F, FontStyle.Bold);
+            txtDECTargetMM.ForeColor = Color.Moccasin;
+            txtDECTargetMM.Location = new Point(65, 30);
+            txtDECTargetMM.MaxLength = 2;
+            txtDECTargetMM.Name = "txtDECTargetMM";
+            txtDECTargetMM.Size = new Size(28, 31);
+            txtDECTargetMM.TabIndex = 4;
+            txtDECTargetMM.Text = "00";
+            txtDECTargetMM.TextAlign = HorizontalAlignment.Center;
+            txtDECTargetMM.Tooltip = null;
+            txtDECTargetMM.TextChanged += new EventHandler(TxtDECTargetMM_TextChanged);
+            txtDECTargetMM.Enter += new EventHandler(TxtDECTargetMM_Enter);
+            txtDECTargetMM.KeyPress += new KeyPressEventHandler(TxtDECTargetMM_KeyPress);
+            txtDECTargetMM.Leave += new EventHandler(TxtDECTargetMM_Leave);
+            // 
+            // txtDECTargetSS
+            // 
+            txtDECTargetSS.BackColor = Color.FromArgb(18, 6, 10);
+            txtDECTargetSS.BorderStyle = BorderStyle.None;
+            txtDECTargetSS.Font = new Font("Microsoft Sans Serif", 16F, FontStyle.Bold);
+            txtDECTargetSS.ForeColor = Color.Moccasin;
+            txtDECTargetSS.Location = new Point(96, 30);
+            txtDECTargetSS.MaxLength = 2;
+            txtDECTargetSS.Name = "txtDECTargetSS";
+            txtDECTargetSS.Size = new Size(28, 31);
+            txtDECTargetSS.TabIndex = 5;
+            txtDECTargetSS.Text = "00";
+            txtDECTargetSS.TextAlign = HorizontalAlignment.Center;
+            txtDECTargetSS.Tooltip = null;
+            txtDECTargetSS.TextChanged += new EventHandler(TxtDECTargetSS_TextChanged);
+            txtDECTargetSS.Enter += new EventHandler(TxtDECTargetSS_Enter);
+            txtDECTargetSS.KeyPress += new KeyPressEventHandler(TxtDECTargetSS_KeyPress);
+            txtDECTargetSS.Leave += new EventHandler(TxtDECTargetSS_Leave);
+            // 
+            // lblSeparator4
+            // 
+            lblSeparator4.BackColor = Color.FromArgb(18, 6, 10);
+            lblSeparator4.Font = new Font("Microsoft Sans Serif", 10F, FontStyle.Bold);
+            lblSeparator4.ForeColor = Color.Bisque;
+            lblSeparator4.Location = new Point(91, 30);
+            lblSeparator4.Name = "lblSeparator4";
+            lblSeparator4.SilentOnDoubleClick = true;
+            lblSeparator4.Size = new Size(10, 17);
+            lblSeparator4.TabIndex = 201;
+            lblSeparator4.Text = ":";
+            lblSeparator4.TextAlign = ContentAlignment.MiddleCenter;
+            lblSeparator4.Tooltip = null;
+            // 
+            // lblSeparator3
+            // 
+            lblSeparator3.BackColor = Color.FromArgb(18, 6, 10);
+            lblSeparator3.Font = new Font("Microsoft Sans Serif", 10F, FontStyle.Bold);
+            lblSeparator3.ForeColor = Color.Bisque;
+            lblSeparator3.Location = new Point(60, 30);
+            lblSeparator3.Name = "lblSeparator3";
+            lblSeparator3.SilentOnDoubleClick = true;
+            lblSeparator3.Size = new Size(10, 17);
+            lblSeparator3.TabIndex = 200;
+            lblSeparator3.Text = ":";
+            lblSeparator3.TextAlign = ContentAlignment.MiddleCenter;
+            lblSeparator3.Tooltip = null;
+            // 
+            // txtRATargetSS
+            // 
+            txtRATargetSS.BackColor = Color.FromArgb(18, 6, 10);
+            txtRATargetSS.BorderStyle = BorderStyle.None;
+            txtRATargetSS.Font = new Font("Microsoft Sans Serif", 16F, FontStyle.Bold);
+            txtRATargetSS.ForeColor = Color.Moccasin;
+            txtRATargetSS.Location = new Point(96, 12);
+            txtRATargetSS.MaxLength = 2;
+            txtRATargetSS.Name = "txtRATargetSS";
+            txtRATargetSS.Size = new Size(28, 31);
+            txtRATargetSS.TabIndex = 2;
+            txtRATargetSS.Text = "00";
+            txtRATargetSS.TextAlign = HorizontalAlignment.Center;
+            txtRATargetSS.Tooltip = null;
+            txtRATargetSS.TextChanged += new EventHandler(TxtRATargetSS_TextChanged);
+            txtRATargetSS.Enter += new EventHandler(TxtRATargetSS_Enter);
+            txtRATargetSS.KeyPress += new KeyPressEventHandler(TxtRATargetSS_KeyPress);
+            txtRATargetSS.Leave += new EventHandler(TxtRATargetSS_Leave);
+            // 
+            // lblSeparator2
+            // 
+            lblSeparator2.BackColor = Color.FromArgb(18, 6, 10);
+            lblSeparator2.Font = new Font("Microsoft Sans Serif", 10F, FontStyle.Bold);
+            lblSeparator2.ForeColor = Color.Bisque;
+            lblSeparator2.Location = new Point(91, 13);
+            lblSeparator2.Name = "lblSeparator2";
+            lblSeparator2.SilentOnDoubleClick = true;
+            lblSeparator2.Size = new Size(10, 17);
+            lblSeparator2.TabIndex = 199;
+            lblSeparator2.Text = ":";
+            lblSeparator2.TextAlign = ContentAlignment.MiddleCenter;
+            lblSeparator2.Tooltip = null;
+            // 
+            // txtRATargetMM
+            // 
+            txtRATargetMM.BackColor = Color.FromArgb(18, 6, 10);
+            txtRATargetMM.BorderStyle = BorderStyle.None;
+            txtRATargetMM.Font = new Font("Microsoft Sans Serif", 16F, FontStyle.Bold);
+            txtRATargetMM.ForeColor = Color.Moccasin;
+            txtRATargetMM.Location = new Point(65, 12);
+            txtRATargetMM.MaxLength = 2;
+            txtRATargetMM.Name = "txtRATargetMM";
+            txtRATargetMM.Size = new Size(28, 31);
+            txtRATargetMM.TabIndex = 1;
+            txtRATargetMM.Text = "00";
+            txtRATargetMM.TextAlign = HorizontalAlignment.Center;
+            txtRATargetMM.Tooltip = null;
+            txtRATargetMM.TextChanged += new EventHandler(TxtRATargetMM_TextChanged);
+            txtRATargetMM.Enter += new EventHandler(TxtRATargetMM_Enter);
+            txtRATargetMM.KeyPress += new KeyPressEventHandler(TxtRATargetMM_KeyPress);
+            txtRATargetMM.Leave += new EventHandler(TxtRATargetMM_Leave);
+            // 
+            // lblSeparator1
+            // 
+            lblSeparator1.BackColor = Color.FromArgb(18, 6, 10);
+            lblSeparator1.Font = new Font("Microsoft Sans Serif", 10F, FontStyle.Bold);
+            lblSeparator1.ForeColor = Color.Bisque;
+            lblSeparator1.Location = new Point(60, 13);
+            lblSeparator1.Name = "lblSeparator1";
+            lblSeparator1.SilentOnDoubleClick = true;
+            lblSeparator1.Size = new Size(10, 17);
+            lblSeparator1.TabIndex = 198;
+            lblSeparator1.Text = ":";
+            lblSeparator1.TextAlign = ContentAlignment.MiddleCenter;
+            lblSeparator1.Tooltip = null;
+            // 
+            // txtDECTargetSign
+            // 
+            txtDECTargetSign.AutoSize = true;
+            txtDECTargetSign.BackColor = Color.FromArgb(18, 6, 10);
+            txtDECTargetSign.Font = new Font("Microsoft Sans Serif", 10F, FontStyle.Bold);
+            txtDECTargetSign.ForeColor = Color.Bisque;
+            txtDECTargetSign.Location = new Point(121, 32);
+            txtDECTargetSign.Name = "txtDECTargetSign";
+            txtDECTargetSign.SilentOnDoubleClick = true;
+            txtDECTargetSign.Size = new Size(22, 20);
+            txtDECTargetSign.TabIndex = 197;
+            txtDECTargetSign.Text = "N";
+            txtDECTargetSign.Tooltip = "Double click to change declination sign";
+            txtDECTargetSign.TextChanged += new EventHandler(TxtDECTargetSign_TextChanged);
+            txtDECTargetSign.DoubleClick += new EventHandler(TxtDECTargetSign_DoubleClick);
+            // 
+            // txtDECTargetDeg
+            // 
+            txtDECTargetDeg.BackColor = Color.FromArgb(18, 6, 10);
+            txtDECTargetDeg.BorderStyle = BorderStyle.None;
+            txtDECTargetDeg.Font = new Font("Microsoft Sans Serif", 16F, FontStyle.Bold);
+            txtDECTargetDeg.ForeColor = Color.Moccasin;
+            txtDECTargetDeg.Location = new Point(156, 30);
+            txtDECTargetDeg.Name = "txtDECTargetDeg";
+            txtDECTargetDeg.ReadOnly = true;
+            txtDECTargetDeg.Size = new Size(77, 31);
+            txtDECTargetDeg.TabIndex = 84;
+            txtDECTargetDeg.Text = "+00.000";
+            txtDECTargetDeg.TextAlign = HorizontalAlignment.Right;
+            txtDECTargetDeg.Tooltip = null;
+            // 
+            // txtRATargetDeg
+            // 
+            txtRATargetDeg.BackColor = Color.FromArgb(18, 6, 10);
+            txtRATargetDeg.BorderStyle = BorderStyle.None;
+            txtRATargetDeg.Font = new Font("Microsoft Sans Serif", 16F, FontStyle.Bold);
+            txtRATargetDeg.ForeColor = Color.Moccasin;
+            txtRATargetDeg.Location = new Point(155, 12);
+            txtRATargetDeg.Name = "txtRATargetDeg";
+            txtRATargetDeg.ReadOnly = true;
+            txtRATargetDeg.Size = new Size(78, 31);
+            txtRATargetDeg.TabIndex = 83;
+            txtRATargetDeg.Text = "000.000";
+            txtRATargetDeg.TextAlign = HorizontalAlignment.Right;
+            txtRATargetDeg.Tooltip = null;
+            // 
+            // txtDECTargetDD
+            // 
+            txtDECTargetDD.BackColor = Color.FromArgb(18, 6, 10);
+            txtDECTargetDD.BorderStyle = BorderStyle.None;
+            txtDECTargetDD.Font = new Font("Microsoft Sans Serif", 16F, FontStyle.Bold);
+            txtDECTargetDD.ForeColor = Color.Moccasin;
+            txtDECTargetDD.Location = new Point(34, 30);
+            txtDECTargetDD.MaxLength = 2;
+            txtDECTargetDD.Name = "txtDECTargetDD";
+            txtDECTargetDD.Size = new Size(28, 31);
+            txtDECTargetDD.TabIndex = 3;
+            txtDECTargetDD.Text = "00";
+            txtDECTargetDD.TextAlign = HorizontalAlignment.Center;
+            txtDECTargetDD.Tooltip = null;
+            txtDECTargetDD.TextChanged += new EventHandler(TxtDECTargetDD_TextChanged);
+            txtDECTargetDD.Enter += new EventHandler(TxtDECTargetDD_Enter);
+            txtDECTargetDD.KeyPress += new KeyPressEventHandler(TxtDECTargetDD_KeyPress);
+            txtDECTargetDD.Leave += new EventHandler(TxtDECTargetDD_Leave);
+            // 
+            // txtRATargetHH
+            // 
+            txtRATargetHH.BackColor = Color.FromArgb(18, 6, 10);
+            txtRATargetHH.BorderStyle = BorderStyle.None;
+            txtRATargetHH.Font = new Font("Microsoft Sans Serif", 16F, FontStyle.Bold);
+            txtRATargetHH.ForeColor = Color.Moccasin;
+            txtRATargetHH.Location = new Point(34, 12);
+            txtRATargetHH.Margin = new Padding(6, 5, 6, 5);
+            txtRATargetHH.MaxLength = 2;
+            txtRATargetHH.Name = "txtRATargetHH";
+            txtRATargetHH.Size = new Size(28, 31);
+            txtRATargetHH.TabIndex = 0;
+            txtRATargetHH.Text = "00";
+            txtRATargetHH.TextAlign = HorizontalAlignment.Center;
+            txtRATargetHH.Tooltip = null;
+            txtRATargetHH.TextChanged += new EventHandler(TxtRATargetHH_TextChanged);
+            txtRATargetHH.Enter += new EventHandler(TxtRATargetHH_Enter);
+            txtRATargetHH.KeyPress += new KeyPressEventHandler(TxtRATargetHH_KeyPress);
+            txtRATargetHH.Leave += new EventHandler(TxtRATargetHH_Leave);
+            // 
+            // lblFocusTransitTime
+            // 
+            lblFocusTransitTime.AutoSize = true;
+            lblFocusTransitTime.BackColor = Color.FromArgb(18, 6, 10);
+            lblFocusTransitTime.Font = new Font("Microsoft Sans Serif", 6.5F);
+            lblFocusTransitTime.ForeColor = Color.Orange;
+            lblFocusTransitTime.Location = new Point(71, 56);
+            lblFocusTransitTime.Name = "lblFocusTransitTime";
+            lblFocusTransitTime.SilentOnDoubleClick = true;
+            lblFocusTransitTime.Size = new Size(23, 17);
+            lblFocusTransitTime.TabIndex = 80;
+            lblFocusTransitTime.Text = "N/A";
+            lblFocusTransitTime.Tooltip = null;
+            lblFocusTransitTime.UseCompatibleTextRendering = true;
+            lblFocusTransitTime.Visible = false;
+            // 
+            // btnTargetGetFromPS
+            // 
+            btnTargetGetFromPS.BackColor = Color.FromArgb(17, 5, 9);
+            btnTargetGetFromPS.BackgroundImage = Resources.calculator_add;
+            btnTargetGetFromPS.BackgroundImageLayout = ImageLayout.Stretch;
+            btnTargetGetFromPS.Location = new Point(27, 54);
+            btnTargetGetFromPS.Margin = new Padding(2, 3, 2, 3);
+            btnTargetGetFromPS.Name = "btnTargetGetFromPS";
+            btnTargetGetFromPS.SilentClick = false;
+            btnTargetGetFromPS.Size = new Size(16, 16);
+            btnTargetGetFromPS.TabIndex = 76;
+            btnTargetGetFromPS.TabStop = false;
+            btnTargetGetFromPS.Tooltip = "Get coordinates from ASCOM";
+            btnTargetGetFromPS.Click += new EventHandler(BtnTargetGetFromPS_Click);
+            // 
+            // pcbSlewToTarget
+            // 
+            pcbSlewToTarget.BackColor = Color.FromArgb(17, 5, 9);
+            pcbSlewToTarget.BackgroundImage = Resources.tab_go;
+            pcbSlewToTarget.BackgroundImageLayout = ImageLayout.Stretch;
+            pcbSlewToTarget.Location = new Point(47, 54);
+            pcbSlewToTarget.Margin = new Padding(2, 3, 2, 3);
+            pcbSlewToTarget.Name = "pcbSlewToTarget";
+            pcbSlewToTarget.SilentClick = false;
+            pcbSlewToTarget.Size = new Size(16, 16);
+            pcbSlewToTarget.TabIndex = 71;
+            pcbSlewToTarget.TabStop = false;
+            pcbSlewToTarget.Tooltip = "Slew To Target (CTRL+T)";
+            pcbSlewToTarget.Click += new EventHandler(PcbSlewToTarget_Click);
+            // 
+            // btnTargetGetFromASCOM
+            // 
+            btnTargetGetFromASCOM.BackColor = Color.FromArgb(17, 5, 9);
+            btnTargetGetFromASCOM.BackgroundImage = Resources.Get;
+            btnTargetGetFromASCOM.BackgroundImageLayout = ImageLayout.Stretch;
+            btnTargetGetFromASCOM.Location = new Point(7, 54);
+            btnTargetGetFromASCOM.Margin = new Padding(2, 3, 2, 3);
+            btnTargetGetFromASCOM.Name = "btnTargetGetFromASCOM";
+            btnTargetGetFromASCOM.SilentClick = false;
+            btnTargetGetFromASCOM.Size = new Size(16, 16);
+            btnTargetGetFromASCOM.TabIndex = 70;
+            btnTargetGetFromASCOM.TabStop = false;
+            btnTargetGetFromASCOM.Tooltip = "Get coordinates from ASCOM";
+            btnTargetGetFromASCOM.Click += new EventHandler(btnTargetGetFromASCOM_Click);
+            // 
+            // lblTargetDeclination
+            // 
+            lblTargetDeclination.AutoSize = true;
+            lblTargetDeclination.BackColor = Color.FromArgb(18, 6, 10);
+            lblTargetDeclination.Font = new Font("Microsoft Sans Serif", 9F);
+            lblTargetDeclination.ForeColor = Color.DarkOrange;
+            lblTargetDeclination.Location = new Point(4, 32);
+            lblTargetDeclination.Name = "lblTargetDeclination";
+            lblTargetDeclination.SilentOnDoubleClick = true;
+            lblTargetDeclination.Size = new Size(40, 18);
+            lblTargetDeclination.TabIndex = 9;
+            lblTargetDeclination.Text = "DEC";
+            lblTargetDeclination.Tooltip = null;
+            // 
+            // lblTargetRightAscension
+            // 
+            lblTargetRightAscension.AutoSize = true;
+            lblTargetRightAscension.BackColor = Color.FromArgb(18, 6, 10);
+            lblTargetRightAscension.Font = new Font("Microsoft Sans Serif", 9F);
+            lblTargetRightAscension.ForeColor = Color.DarkOrange;
+            lblTargetRightAscension.Location = new Point(4, 14);
+            lblTargetRightAscension.Name = "lblTargetRightAscension";
+            lblTargetRightAscension.SilentOnDoubleClick = true;
+            lblTargetRightAscension.Size = new Size(28, 18);
+            lblTargetRightAscension.TabIndex = 4;
+            lblTargetRightAscension.Text = "RA";
+            lblTargetRightAscension.Tooltip = null;
+            // 
+            // rdbHipparcos
+            // 
+            rdbHipparcos.AutoSize = true;
+            rdbHipparcos.Checked = true;
+            rdbHipparcos.Location = new Point(1043, 266);
+            rdbHipparcos.Name = "rdbHipparcos";
+            rdbHipparcos.Size = new Size(51, 21);
+            rdbHipparcos.TabIndex = 74;
+            rdbHipparcos.TabStop = true;
+            rdbHipparcos.Text = "HIP";
+            rdbHipparcos.UseVisualStyleBackColor = true;
+            // 
+            // rdbNGCIC
+            // 
+            rdbNGCIC.AutoSize = true;
+            rdbNGCIC.Location = new Point(1043, 249);
+            rdbNGCIC.Name = "rdbNGCIC";
+            rdbNGCIC.Size = new Size(76, 21);
+            rdbNGCIC.TabIndex = 73;
+            rdbNGCIC.Text = "NGC-IC";
+            rdbNGCIC.UseVisualStyleBackColor = true;
+            // 
+            // rdbMessier
+            // 
+            rdbMessier.AutoSize = true;
+            rdbMessier.Location = new Point(1043, 232);
+            rdbMessier.Name = "rdbMessier";
+            rdbMessier.Size = new Size(78, 21);
+            rdbMessier.TabIndex = 72;
+            rdbMessier.Text = "Messier";
+            rdbMessier.UseVisualStyleBackColor = true;
+            // 
+            // rdbHipparcosFocus
+            // 
+            rdbHipparcosFocus.AutoSize = true;
+            rdbHipparcosFocus.Checked = true;
+            rdbHipparcosFocus.Location = new Point(143, 554);
+            rdbHipparcosFocus.Name = "rdbHipparcosFocus";
+            rdbHipparcosFocus.Size = new Size(51, 21);
+            rdbHipparcosFocus.TabIndex = 78;
+            rdbHipparcosFocus.TabStop = true;
+            rdbHipparcosFocus.Text = "HIP";
+            rdbHipparcosFocus.UseVisualStyleBackColor = true;
+            // 
+            // rdbNGCICFocus
+            // 
+            rdbNGCICFocus.AutoSize = true;
+            rdbNGCICFocus.Location = new Point(143, 537);
+            rdbNGCICFocus.Name = "rdbNGCICFocus";
+            rdbNGCICFocus.Size = new Size(76, 21);
+            rdbNGCICFocus.TabIndex = 77;
+            rdbNGCICFocus.Text = "NGC-IC";
+            rdbNGCICFocus.UseVisualStyleBackColor = true;
+            // 
+            // rdbMessierFocus
+            // 
+            rdbMessierFocus.AutoSize = true;
+            rdbMessierFocus.Location = new Point(143, 520);
+            rdbMessierFocus.Name = "rdbMessierFocus";
+            rdbMessierFocus.Size = new Size(78, 21);
+            rdbMessierFocus.TabIndex = 76;
+            rdbMessierFocus.Text = "Messier";
+            rdbMessierFocus.UseVisualStyleBackColor = true;
+            // 
+            // grbSession
+            // 
+            grbSession.AllowChangeBorderColor = true;
+            grbSession.BorderColor = Color.Gray;
+            grbSession.Controls.Add(pcbRunActions);
+            grbSession.Controls.Add(pcbExpandActionGrid);
+            grbSession.Controls.Add(chkHardAbort);
+            grbSession.Controls.Add(pcbShowCurrentSessionProgress);
+            grbSession.Controls.Add(btnManualFocus);
+            grbSession.Controls.Add(btnAbort);
+            grbSession.Controls.Add(pcbFindInSimbaAndComputeTransitTime);
+            grbSession.Controls.Add(txtSIMBADObjectName);
+            grbSession.Controls.Add(pcbFASTExpandedTargetData);
+            grbSession.Controls.Add(pcbSIMBADSearch);
+            grbSession.Controls.Add(btnPause);
+            grbSession.Controls.Add(dgvSession);
+            grbSession.Controls.Add(txtSessionName);
+            grbSession.Controls.Add(lblSessionName);
+            grbSession.Controls.Add(txtSessionPath);
+            grbSession.Controls.Add(lblSessionPath);
+            grbSession.Font = new Font("Microsoft Sans Serif", 6.5F);
+            grbSession.ForeColor = Color.Moccasin;
+            grbSession.Location = new Point(6, 172);
+            grbSession.Name = "grbSession";
+            grbSession.SilentClick = false;
+            grbSession.Size = new Size(486, 234);
+            grbSession.TabIndex = 3;
+            grbSession.TabStop = false;
+            InitializeComponentPart2();
+            InitializeComponentPart3();
+            InitializeComponentPart4();
+            InitializeComponentPart5();
+            InitializeComponentPart6();
+        }
+    }
+}
