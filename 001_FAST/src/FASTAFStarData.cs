@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using static FAST.FASTGlobals;
-using FAST.FASTTools;
+using Tools = FASTTools.Tools;
 using System.Xml.Linq;
 using System.IO;
 

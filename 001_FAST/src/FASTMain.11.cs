@@ -15,8 +15,6 @@ using System.Linq;
 using ProgressBars.Basic;
 using System.Runtime.Serialization.Json;
 using System.Configuration;
-using ASCOM.Driver;
-using Microsoft.WindowsAPICodePack.Shell.PropertyTags;
 using System.Management.Instrumentation;
 using Microsoft.WindowsAPICodePack.Shell;
 using FASTTools;

@@ -12,7 +12,7 @@ using ASCOM.DriverAccess;
 using Newtonsoft.Json;
 using ASCOM;
 using ASCOM.Utilities;
-using FASTCustomControls;
+using static FAST.FASTCustomControls;
 using FASTTools;
 using MACTrackBarLib;
 using Ookii.Dialogs.WinForms;

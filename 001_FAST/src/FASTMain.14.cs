@@ -8,7 +8,6 @@ using Ookii.Dialogs.WinForms;
 using FASTTools;
 using Microsoft.WindowsAPICodePack.Taskbar;
 using ProgressBars;
-using static FASTTools.localizeDotNet;
 using ASCOM;
 using ProgressBars.Basic;
 using Newtonsoft.Json;
@@ -19,7 +18,7 @@ using Recognition;
 
 namespace FAST
 {
-    public class FASTMain : System.Windows.Forms.Form
+    public partial class FASTMain : System.Windows.Forms.Form
     {
         /// <summary>
         /// Copies every current runtime value from the FASTGlobals objects into a fresh settings

@@ -11,7 +11,6 @@ using FASTTools;
 using System.Data;
 using ASCOM;
 using Data = System.Data;
-using FASTCustomControls;
 
 namespace FAST
 {

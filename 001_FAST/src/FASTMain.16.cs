@@ -1,15 +1,7 @@
 using ASCOM.DeviceInterface;
 using ASCOM.DriverAccess;
 using ASCOM.Utilities;
-using FAST.Extensions;
-using FAST.Globals;
-using FAST.HTTP;
-using FAST.ImageRecognition;
-using FAST.PHD2;
-using FAST.SharedTypeGlobals;
-using FAST.Tools;
 using FASTTools;
-using FASTTools.Astrometry;
 using Microsoft.CSharp;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Newtonsoft.Json.Linq;
@@ -20,8 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using static FASTTools.Utilities;
-using IPCVariables = FAST.InterProcessCommunication.Variables;
 
 namespace FAST
 {

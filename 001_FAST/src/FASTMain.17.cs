@@ -1,11 +1,4 @@
-using FAST.My;
-using FASTCustomControls;
-using FASTLive;
-using FASTSharedObjects;
-using FASTSharedObjects.Connections;
 using FASTTools;
-using FASTTools.Adapters;
-using FASTTools.TelegramBot;
 using ProgressBars.Basic;
 using System;
 using System.Collections.Generic;
@@ -21,10 +14,7 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
-using static FASTGlobals.FASTCatalogues;
-using static FASTGlobals.FASTCatalogues.DSOConverter;
-using static FASTGlobals.FASTImages.ResolverPlateSolving;
-using static FAST.SplashScreenDialog;
+using static FAST.FASTGlobals.FASTCatalogues;
 namespace FAST
 {
     public partial class FASTMain : Form

@@ -13,13 +13,13 @@
   using ASCOM.DriverAccess;
   using ASCOM.Utilities;
   using FAST;
-  using FASTCustomControls;
   using FASTTools;
   using Microsoft.WindowsAPICodePack.Shell;
   using Ookii.Dialogs.WinForms;
   using ProgressBars;
   using Recognition;
   using static FAST.FASTGlobals;
+using Tools = FASTTools.Tools;
 
   namespace FAST
   {

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FASTGlobals;
+using static FAST.FASTGlobals;
 using System.Windows.Forms;
-using MACTRACKBARLib;
 using ASCOM.DeviceInterface;
 using ASCOM.DriverAccess;
 using System.IO;
@@ -19,14 +18,10 @@ using System.Security.Policy;
 using System.Data;
 using System.Management;
 using Recognition;
-using FASTGlobals.Capturing.XISF;
 using ProgressBars.Basic;
 using System.Data.SqlTypes;
 using System.Data.SqlClient;
-using static FASTGlobals.FASTTelegram;
-using FASTGlobals.SplashScreen;
-using FASTGlobals.Session.PostSessionActions;
-using FASTGlobals.Capturing.FASTFilterWheels;
+using Tools = FASTTools.Tools;
 
 
 
@@ -34,41 +29,9 @@ namespace FAST
 {
     public partial class FASTMain : Form
     {
-        private double _xmin, _ymin; 
-        private double[] _qx, _qy, _lx, _ly;
-
-        private FASTTools.Tools.SimpleLinearRegression _lrleft;
-        private FASTTools.Tools.SimpleLinearRegression _lrright;
-
-        private FASTCustomControls.FASTTextBox txtSessionName;
-        private FASTCustomControls.FASTTextBox txtSessionPath;
-        private System.Windows.Forms.DataGridView dgvSession;
-        private System.Windows.Forms.NumericUpDown nudTemperature;
-        private FASTCustomControls.FASTPSPictureBox pcbClose;
-        private FASTCustomControls.FASTPSPictureBox pcbVCurve;
-        private FASTCustomControls.ToolStripButtonWithClickSound tsbConnect;
-        private Owf.Controls.DigitalDisplayControl ddcCurrentExposureTTC;
-        private FASTCustomControls.FASTLabel txtDECTargetSign;
-        private FASTCustomControls.FASTTextBox txtDECTargetMM;
-        private FASTCustomControls.FASTTextBox txtDECTargetSS;
-        private FASTCustomControls.FASTTextBox txtDECTargetDD;
-        private FASTCustomControls.FASTTextBox txtRATargetMM;
-        private FASTCustomControls.FASTTextBox txtRATargetSS;
-        private FASTCustomControls.FASTTextBox txtRATargetHH;
-        private System.Windows.Forms.CheckBox chkUseRadiusForHipparcosSearch;
-        private FASTCustomControls.FASTTextBox txtRAFocusHH;
-        private FASTCustomControls.FASTTextBox txtRAFocusSS;
-        private FASTCustomControls.FASTTextBox txtRAFocusMM;
-        private FASTCustomControls.FASTTextBox txtDECFocusDD;
-        private FASTCustomControls.FASTTextBox txtDECFocusSS;
-        private FASTCustomControls.FASTTextBox txtDECFocusMM;
-        private FASTCustomControls.FASTLabel txtDECFocusSign;
         private XDocument _fileXML;
 
         private bool _candrawvcurve;
-        public string SessionName { set => txtSessionName.Text = value; }
-        public string SessionPath { set => txtSessionPath.Text = value; }
-        public FASTCustomControls.FASTPSPictureBox Abort { get => pcbClose; }
         
         /// <summary>
         /// Writes the current session's folder and name to recovery.fast, then runs the close

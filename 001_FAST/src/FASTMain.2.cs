@@ -1,6 +1,6 @@
 using ASCOM.DriverAccess;
 using ASCOM.Utilities;
-using FASTCustomControls;
+using static FAST.FASTCustomControls;
 using FASTTools;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Newtonsoft.Json;
@@ -10,10 +10,6 @@ using System.Collections.Concurrent;
 using System.Drawing;
 using System.Net.Http;
 using System.Windows.Forms;
-using static FASTTools.FITSFile;
-using static FASTTools.FITSKeyword;
-using static FASTTools.Simulation;
-using static FASTTools.Utilities;
 
 namespace FAST
 {

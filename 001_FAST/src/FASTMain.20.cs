@@ -1,14 +1,10 @@
 using FASTTools;
-using FASTCustomControls;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using System.Drawing;
-using FASTTools.Simbad;
-using FASTTools.Utils;
-using FASTTools.FileOperations;
 using System.Linq;
 using Ookii.Dialogs.WinForms;
 using ProgressBars.Basic;
@@ -18,17 +14,11 @@ using System.Media;
 using Telegram.Bot;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using FASTTools.Astrometry.PlateSolving;
-using FAST.Controls;
-using FASTTools.Astrometry.PlateSolving.AutoAlign;
 using System.Net.Http;
 using MACTrackBarLib;
 using System.Runtime.ExceptionServices;
-using FASTTools.Astrometry.AutoGuider;
-using FASTTools.Protocol;
 using System.Xml.Linq;
 using System.Net.Sockets;
-using FASTTools.Astrometry.PlateSolving.AutoAlign.AllSkyFocusStars;
 using ASCOM.Astrometry;
 
 namespace FAST

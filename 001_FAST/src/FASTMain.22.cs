@@ -1,4 +1,4 @@
-using FASTCustomControls;
+using static FAST.FASTCustomControls;
 using Owf.Controls;
 using System;
 using System.Threading;

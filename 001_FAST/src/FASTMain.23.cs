@@ -1,5 +1,5 @@
 using FAST.Properties;
-using FASTCustomControls;
+using static FAST.FASTCustomControls;
 using FASTTools;
 using Recognition;
 using System;
@@ -7,8 +7,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using static FASTGlobals;
+using static FAST.FASTGlobals;
 using static FASTTools.Tools.PlateSolve;
+using Tools = FASTTools.Tools;
 
 namespace FAST
 {
@@ -16,9 +17,7 @@ namespace FAST
     {
         #region Public methods
         
-        public ToolStripButton Cooling { get; }
 
-        public FASTPSPictureBox Abort { get; }
 
 
         /// <summary>

@@ -1,5 +1,3 @@
-using FASTCustomControls;
-using FASTGlobals;
 using FASTTools;
 using System;
 using System.Collections.Generic;
@@ -12,21 +10,12 @@ using System.Management;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
-using static FASTGlobals.FASTAutofocus;
+using static FAST.FASTGlobals.FASTAutofocus;
 
 namespace FAST
 {
     public partial class FASTMain
     {
-        private string _vcurvefilepath;
-        private double _xmin;
-        private double _ymin;
-        private double[] _qx;
-        private double[] _qy;
-        private double[] _lx;
-        private double[] _ly;
-        private Tools.SimpleLinearRegression _lrleft;
-        private Tools.SimpleLinearRegression _lrright;
         //--> Platesolve
         public void PlateSolveThread(string Filename)
         {

@@ -1,7 +1,4 @@
 using ASCOM.DriverAccess;
-using DigitalDisplayControl;
-using FAST.Utilities.Classes.Bindings;
-using FASTCustomControls;
 using System;
 using System.Diagnostics;
 using System.Drawing;

@@ -1,9 +1,5 @@
 using ASCOM.DriverAccess;
 using FAST.FASTPHD2;
-using FASTCustomControls;
-using FASTDisplays;
-using FASTGlobals;
-using FASTTelegram;
 using FASTTools;
 using Microsoft.WindowsAPICodePack.Shell;
 using Newtonsoft.Json;
@@ -21,10 +17,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Telegram.Bot;
 using Telegram.Bot.Args;
-using XMLSettings;
-using static FASTCustomControls.FASTPSPictureBox;
-using static FASTGlobals.FASTProgress;
-using static FASTGlobals.FASTWeather;
 
 namespace FAST
 {

@@ -14,7 +14,7 @@ using System.Management;
 using System.Threading;
 using System.Windows.Forms;
 using static FAST.FASTGlobals;
-using static FAST.FASTGlobals.ComponentInformationStrings;
+using Tools = FASTTools.Tools;
 
 namespace FAST
 {

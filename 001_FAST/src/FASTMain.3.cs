@@ -3,21 +3,19 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using FASTTools;
-using ArrayExtensions;
-using fitsdotnet;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using System.Data.SqlClient;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using FASTCustomControls;
 using System.IO.Ports;
 using System.Threading;
 using Telegram.Bot;
 using Telegram.Bot.Types;
 using static FAST.FASTGlobals;
 using static FASTTools.Tools;
+using Tools = FASTTools.Tools;
 namespace FAST
 {
     public partial class FASTMain : Form

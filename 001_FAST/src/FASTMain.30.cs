@@ -1,5 +1,5 @@
 using FAST.Properties;
-using FASTCustomControls;
+using static FAST.FASTCustomControls;
 using Owf.Controls;
 using ProgressBars.Basic;
 using System;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Ookii.Dialogs;
-using FASTCustomControls;
+using static FAST.FASTCustomControls;
 using FASTTools;
 using FAST.Properties;
 using System.Management;

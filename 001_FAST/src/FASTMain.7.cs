@@ -6,10 +6,8 @@ using System.Xml.Linq;
 using Microsoft.Win32;
 
 using FASTTools;
-using FAST.Lists;
 
 using System.Security.Cryptography;
-using DriverAccess;
 using Telegram.Bot;
 using System.Linq.Expressions;
 using System.Windows;

@@ -9,7 +9,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Ookii.Dialogs.WinForms;
 using Owf.Controls;
-using FASTCustomControls;
 using FASTTools;
 using System.Xml.Linq;
 using Microsoft.WindowsAPICodePack.Dialogs;

@@ -4,9 +4,10 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using static FASTGlobals;
+using static FAST.FASTGlobals;
 using ImageHandler = FASTTools.Tools.PlateSolve.ImageHandler;
 using ImagePixel = FASTTools.Tools.PlateSolve.ImageHandler.ImagePixel;
+using Tools = FASTTools.Tools;
 
 namespace FAST;
 

@@ -10,8 +10,6 @@ using ASCOM.DeviceInterface;
 using static FAST.FASTMain;
 using static FAST.FASTGlobals;
 using Tools = FASTTools.Tools;
-using Astrometry = FASTTools.Astrometry;
-using UCAPI = FASTTools.UCAPI;
 namespace FAST
 {
     public partial class FASTMain : Form

@@ -6,18 +6,12 @@ using ASCOM;
 using ASCOM.DeviceInterface;
 using ASCOM.DriverAccess;
 using ASCOM.Utilities;
-using FAST.FASTAutoGuiding;
-using FAST.FASTFileSystem;
-using FAST.FASTMainCompactForm;
-using FAST.FASTOptics;
-using FAST.FASTPlateSolveDefinitions;
-using FAST.FASTSessionDefinitions;
 using MaxIm;
-using static FAST.FASTTools.Tools;
-using static FAST.FASTTools.Tools.PlateSolve;
+using static FASTTools.Tools;
+using static FASTTools.Tools.PlateSolve;
 using static System.Math;
 using static System.Convert;
-using Tools = FAST.FASTTools.Tools;
+using Tools = FASTTools.Tools;
 
 namespace FAST.FASTAutomation
 {

@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 using System.Text.RegularExpressions;
 using System.Linq;
 using static FAST.FASTGlobals;
-using static FAST.FASTTools.Tools;
+using static FASTTools.Tools;
 
 namespace FAST.FASTPHD2
 {
