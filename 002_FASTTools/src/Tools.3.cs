@@ -969,7 +969,9 @@ namespace FASTTools
             public enum MessagePriorities
             {
                 CRITICAL,
-                INFO
+                INFO,
+                High,
+                Debug
             }
 
             public struct MessageStruct

@@ -97,6 +97,7 @@ namespace FASTTools
             public double LinearCoefficient;
             public double ConstantCoefficient;
             public double ExtraCoefficient;
+            public double A => QuadraticCoefficient; public double B => LinearCoefficient; public double C => ConstantCoefficient;
 
             public QuadraticRegression(double[] X, double[] Y)
             {
@@ -654,7 +655,11 @@ namespace FASTTools
                 ALL_STARS_BELOW_FLUX_LOWER_BOUND,
                 ALL_STARS_ABOVE_FLUX_UPPERBOUND,
                 NO_STARS_IN_FLUX_RANGE,
-                NONE
+                NONE,
+                unableToFindAnyStars = FEW_STARS,
+                unableToFindAnyStarsInTheDevStdThresholdRange = NO_STARS_IN_FLUX_RANGE,
+                starFluxAboveTheMaximumAllowed = ALL_STARS_ABOVE_FLUX_UPPERBOUND,
+                starFluxBelowTheMinimumAllowed = ALL_STARS_BELOW_FLUX_LOWER_BOUND
             }
 
             public string ErrorMessage = "";
@@ -673,7 +678,7 @@ namespace FASTTools
                     if (IsCalibration)
                         area = CalibrationMinDistance * 3;
 
-                    imager.ClusteredPeakDetector(area, area, imager.Width - area * 2, imager.Height - area * 2, StarArea, SigmaThreshold, MaxStars, SavePeaks, UseAI, ImagePath);
+                    imager.ClusteredPeakDetector(area, area, imager.Width - area * 2, imager.Height - area * 2, StarArea, SigmaThreshold, MaxStars, SavePeaks, UseAI, ImagePath, false);
                     if (imager.RestrictedPeaks.Count < 1)
                     {
                         ErrorCode = FindGuideStarErrorCodes.FEW_STARS;
