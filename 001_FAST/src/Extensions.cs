@@ -111,6 +111,11 @@ namespace FAST
         /// <param name="value">A <see cref="object"/> variable referring to a <see cref="double"/> type.</param>
         /// <returns>A <see cref="string"/> equivalent to <paramref name="value"/>, where the decimal separator is period '.'.</returns>
         public static string FASTToString(this object value) => value.ToString().Replace(',', '.');
+
+        /// <summary>
+        /// <para>Writes the exception to the trace file through <see cref="FASTTools.Tools.WriteTrace"/>.</para>
+        /// </summary>
+        public static void WriteTrace(this Exception e, string file, bool write) => FASTTools.Tools.WriteTrace(e, file, write);
     }
 
     /// <summary>

@@ -604,19 +604,19 @@ namespace FAST
             // The argument is true unless MaxIm DL is the interface.
             if (!Automation.CameraWarmUp(!FASTOptics.InterfaceMaximDL))
             {
-                FASTTelegram.FASTTelegramObj.SendMessage("Warming-up failed", TelegramMessagePriority.CRITICAL);
+                FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage("Warming-up failed", TelegramMessagePriority.CRITICAL);
                 writelog($@"> Warming up failed: {Automation.ErrorMessage}", false);
             }
 
             writelog("> Parking the rig",false);
-            FASTTelegram.FASTTelegramObj.SendMessage("ACTION IS PARKING", TelegramMessagePriority.CRITICAL);
+            FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage("ACTION IS PARKING", TelegramMessagePriority.CRITICAL);
             if (!Automation.TelescopePark())
             {
                 throw new Exception($@"Parking failed ( {Automation.ErrorMessage} ). Session aborted");
             }
             writelog("> Parking successfully done",false);
             writelog("> Disconnecting the devices",false);
-            FASTTelegram.FASTTelegramObj.SendMessage("ACTION IS DISCONNECTING THE DEVICES", TelegramMessagePriority.CRITICAL);
+            FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage("ACTION IS DISCONNECTING THE DEVICES", TelegramMessagePriority.CRITICAL);
             Func<int>  ft = () =>
             {
                 try

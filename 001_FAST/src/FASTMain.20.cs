@@ -174,7 +174,7 @@ namespace FAST
 
         public void WriteAstrometryLog(string log, bool update) => WriteLog(log, update);
 
-        public void WriteLog(string Log, bool Update, bool FromRemote = false)
+        public void WriteLog(string Log, bool Update = false, bool FromRemote = false)
         {
             writelog(Log, Update, FromRemote);
         }

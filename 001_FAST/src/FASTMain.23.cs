@@ -419,7 +419,7 @@ namespace FAST
                         {
                             updatemousepointer(false);
                             FASTIsSlewing = false;
-                            FASTScripting.ScriptActionRunning = false;
+                            FASTGlobals.FASTScripting.ScriptActionRunning = false;
                             // The failure text comes from FASTException, which the plate-solve
                             // slew fills. The catch below writes it to the log.
                             throw new Exception(FASTException.Message);
@@ -428,7 +428,7 @@ namespace FAST
                     updatemousepointer(false);
                     writelog("> Slewing succeeded", log: false);
                     FASTIsSlewing = false;
-                    FASTScripting.ScriptActionRunning = false;
+                    FASTGlobals.FASTScripting.ScriptActionRunning = false;
                 }
                 else
                 {
@@ -439,14 +439,14 @@ namespace FAST
                         writelog($"> Slewing failed: {Automation.ErrorMessage}", log: false);
                         updatemousepointer(false);
                         FASTIsSlewing = false;
-                        FASTScripting.ScriptActionRunning = false;
+                        FASTGlobals.FASTScripting.ScriptActionRunning = false;
                         return;
                     }
 
                     updatemousepointer(false);
                     writelog("> Slewing succeeded (no plate solve needed)", log: false);
                     FASTIsSlewing = false;
-                    FASTScripting.ScriptActionRunning = false;
+                    FASTGlobals.FASTScripting.ScriptActionRunning = false;
                 }
             }
             catch (Exception e)
@@ -694,7 +694,7 @@ namespace FAST
 
                 try
                 {
-                    updaterunningthread(FASTTelegram.TelegramConnected, nameof(pcbTelegram));
+                    updaterunningthread(FASTGlobals.FASTTelegram.TelegramConnected, nameof(pcbTelegram));
                 }
                 catch
                 {

@@ -210,7 +210,7 @@ namespace FAST
                         // A chat alert is sent only while a session runs, so guiding outside a
                         // session retries without sending messages.
                         if (FASTSession.SessionRunning)
-                            FASTTelegram.FASTTelegramObj.SendMessage(String.Format("** FAST AUTOGUIDING STAR LOSS **. Stopped and restarted. Attempt # {0}", FASTAutoGuiding.AutoGuidingAttemps.ToString()), TelegramMessagePriority.GUIDERMESSAGES);
+                            FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage(String.Format("** FAST AUTOGUIDING STAR LOSS **. Stopped and restarted. Attempt # {0}", FASTAutoGuiding.AutoGuidingAttemps.ToString()), TelegramMessagePriority.GUIDERMESSAGES);
                     }
                 }
                 else
@@ -231,7 +231,7 @@ namespace FAST
                     {
                         writeFASTAutoGuidingLog(String.Format("> Autoguiding stopped: max. recovery attempts # ({0}) reached", FASTAutoGuiding.AutoGuidingAttemps.ToString(), Timestamp1), false, false, false);
                         if (FASTSession.SessionRunning)
-                            FASTTelegram.FASTTelegramObj.SendMessage(String.Format("** FAST AUTOGUIDING STAR LOSS **. Max. recovery attempts # ({0}) reached. Stopped", FASTAutoGuiding.AutoGuidingAttemps.ToString()), TelegramMessagePriority.GUIDERMESSAGES);
+                            FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage(String.Format("** FAST AUTOGUIDING STAR LOSS **. Max. recovery attempts # ({0}) reached. Stopped", FASTAutoGuiding.AutoGuidingAttemps.ToString()), TelegramMessagePriority.GUIDERMESSAGES);
                     }
 
                     return;
@@ -258,7 +258,7 @@ namespace FAST
                     // The watch is cleared before the alert is sent, so each hang produces only
                     // one critical message until a new watch is set.
                     FASTSession.CheckForHangExtended = null;
-                    FASTTelegram.FASTTelegramObj.SendMessage("FAST seems to be freezed. Give a check", TelegramMessagePriority.CRITICAL);
+                    FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage("FAST seems to be freezed. Give a check", TelegramMessagePriority.CRITICAL);
                 }
             }
         }
@@ -268,7 +268,7 @@ namespace FAST
             try
             {
                 if (createLastImagePreviewForTelegram(Filename))
-                    FASTTelegram.FASTTelegramObj.SendLastSessionImage();
+                    FASTGlobals.FASTTelegram.FASTTelegramObj.SendLastSessionImage();
             }
             catch (Exception ex)
             {
@@ -280,7 +280,7 @@ namespace FAST
         {
             try
             {
-                FASTTelegram.FASTTelegramObj.SendAppScreenshot();
+                FASTGlobals.FASTTelegram.FASTTelegramObj.SendAppScreenshot();
             }
             catch (Exception ex)
             {
@@ -307,7 +307,7 @@ namespace FAST
                     // The division is integer division on a long, done before the cast, so the
                     // value is truncated to whole units of 1,000,000 bytes. For example,
                     // 1,499,999,999 bytes is shown as 1,499.
-                    FASTTelegram.FASTTelegramObj.SendMessage(String.Format("Drive space is low: {0:N0}Mb", Math.Round((double)(freespace / 1000000), 0)), TelegramMessagePriority.CRITICAL);
+                    FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage(String.Format("Drive space is low: {0:N0}Mb", Math.Round((double)(freespace / 1000000), 0)), TelegramMessagePriority.CRITICAL);
                 }
             }
         }

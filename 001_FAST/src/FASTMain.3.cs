@@ -12,7 +12,6 @@ using Microsoft.WindowsAPICodePack.Dialogs;
 using System.IO.Ports;
 using System.Threading;
 using Telegram.Bot;
-using Telegram.Bot.Types;
 using static FAST.FASTGlobals;
 using static FASTTools.Tools;
 using Tools = FASTTools.Tools;

@@ -21,7 +21,6 @@ namespace FAST
     using Telegram.Bot;
     using Telegram.Bot.Args;
     using Telegram.Bot.Exceptions;
-    using Telegram.Bot.Types;
     using Telegram.Bot.Types.Enums;
     using Point = System.Drawing.Point;
     using HorizontalAlignment = System.Windows.Forms.HorizontalAlignment;

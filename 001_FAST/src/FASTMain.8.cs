@@ -601,7 +601,7 @@ namespace FAST
         writeimageanalysisdata(String.Format("Found {0} stars in {1}s", image.RestrictedPeaks.Count(), (Math.Round((double)SW.ElapsedMilliseconds / 1000.0, 2).FASTToString())), true);
         writeimageanalysisdata(string.Format("> FWHM: {0}px", Math.Round(image.MeanFWHM(true), 3).ToString().Replace(",",".")));
         writeimageanalysisdata(string.Format("> HFD:  {0}px", Math.Round(image.MeanHFD(true), 3).ToString().Replace(",", ".")));
-        FWHMMeasures f = new FWHMMeasures();
+        FASTGlobals.FASTSession.FWHMMeasuresClass f = new FASTGlobals.FASTSession.FWHMMeasuresClass();
         f.Imagename = _imagepath;
         f.FWHM = Math.Round(image.MeanFWHM(true), 3);
         _fwhm.Add(f);

@@ -1240,6 +1240,58 @@ namespace FAST.FASTAutomation
             return false;
         }
 
+        public bool ConnectCamera(bool IsASCOM)
+        {
+            ErrorMessage = "";
+            try
+            {
+                if (!IsASCOM)
+                {
+                    // The MaxIm camera object is reused after DisconnectCamera unlinked it.
+                    if (Camera == null)
+                        Camera = new CCDCamera();
+                    Camera.LinkEnabled = true;
+                }
+                else
+                {
+                    if (ASCOMCamera == null)
+                    {
+                        if (FASTGlobals.CameraID == "")
+                        {
+                            var MyChooser = new Chooser();
+                            MyChooser.DeviceType = "Camera";
+                            FASTGlobals.CameraID = MyChooser.Choose();
+                        }
+
+                        ASCOMCamera = new ASCOM.DriverAccess.Camera(FASTGlobals.CameraID);
+                    }
+
+                    ASCOMCamera.Connected = true;
+                    try
+                    {
+                        var sr = new StreamWriter($"{FASTGlobals.FASTMyDocumentsPath}\\FAST\\tmp\\CameraID.fast");
+                        sr.WriteLine(FASTGlobals.CameraID);
+                        sr.Close();
+                    }
+                    catch (Exception ex)
+                    {
+                        Tools.WriteTrace(ex, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+                    }
+                }
+
+                CameraConnected = true;
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Tools.WriteTrace(ex, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+                FASTGlobals.FASTException = ex;
+                ErrorMessage = ex.Message;
+                ASCOMCamera = null;
+                return false;
+            }
+        }
+
         public bool DisconnectCamera(bool IsASCOM)
         {
             ErrorMessage = "";

@@ -544,7 +544,7 @@ namespace FAST.FASTPHD2
             return false;
         }
 
-        public bool Guide(double SettlingPixels, int SettlingTimeout, int SettlingTime, bool Recalibration) // guide
+        public bool Guide(double SettlingPixels, int SettlingTimeout, int SettlingTime, bool Recalibration = false) // guide
         {
             string Response;
             string Request;

@@ -1,8 +1,10 @@
 using System;
+using System.Configuration;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
 using Telegram.Bot;
+using Telegram.Bot.Types;
 
 namespace FAST.FASTTelegram
 {
@@ -45,9 +47,11 @@ namespace FAST.FASTTelegram
                 // just the bot client.
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 // An existing client is reused, and the call still reports success and marks the
-                // bot connected.
+                // bot connected. The appSettings entries TelegramToken and TelegramBaseUrl (e.g.
+                // http://127.0.0.1:8081) override the token and Telegram's server; Telegram.Bot
+                // rejects the placeholder token, so Connect fails without a real one.
                 if (FASTGlobals.FASTTelegram.FASTBot == null)
-                    FASTGlobals.FASTTelegram.FASTBot = new TelegramBotClient(_apiKEY);
+                    FASTGlobals.FASTTelegram.FASTBot = new TelegramBotClient(new TelegramBotClientOptions(ConfigurationManager.AppSettings["TelegramToken"] ?? _apiKEY, ConfigurationManager.AppSettings["TelegramBaseUrl"]));
                 else
                     OutputMessage = "Bot is already running";
 
@@ -118,7 +122,7 @@ namespace FAST.FASTTelegram
             // exception not caught here would escape to the synchronization context.
             try
             {
-                await FASTGlobals.FASTTelegram.FASTBot.SendTextMessageAsync(FASTGlobals.FASTTelegram.TelegramChatID, Message);
+                await FASTGlobals.FASTTelegram.FASTBot.SendMessage(FASTGlobals.FASTTelegram.TelegramChatID, Message);
             }
             catch (Exception ex)
             {
@@ -146,7 +150,7 @@ namespace FAST.FASTTelegram
                     // Save leaves the stream positioned at its end, so it must be rewound or the
                     // upload would read no bytes.
                     ms.Position = 0;
-                    await FASTGlobals.FASTTelegram.FASTBot.SendPhotoAsync(FASTGlobals.FASTTelegram.TelegramChatID, ms);
+                    await FASTGlobals.FASTTelegram.FASTBot.SendPhoto(FASTGlobals.FASTTelegram.TelegramChatID, InputFile.FromStream(ms));
                 }
             }
             catch (Exception ex)
@@ -178,7 +182,7 @@ namespace FAST.FASTTelegram
                 {
                     FASTGlobals.FASTSession.Screenshot.Save(ms, ImageFormat.Png);
                     ms.Position = 0;
-                    await FASTGlobals.FASTTelegram.FASTBot.SendPhotoAsync(FASTGlobals.FASTTelegram.TelegramChatID, ms);
+                    await FASTGlobals.FASTTelegram.FASTBot.SendPhoto(FASTGlobals.FASTTelegram.TelegramChatID, InputFile.FromStream(ms));
                 }
             }
             catch (Exception ex)
