@@ -24,12 +24,12 @@ namespace FAST
         public enum AutofocusError { NONE, TOODIM, TOOBRIGHT }
         public enum Axis { RA, DEC }
         public enum CatalogueTypes { NGCIC, MESSIER, HIP, HIPTARGET }
-        public enum ConditionType { FWHM, DELTA_TEMP, INTERVAL_BETWEEN_FOCUS, RMS, TIME, POST_FLIP_ALTITUDE }
+        public enum ConditionType { FWHM, DELTA_TEMP, INTERVAL_BETWEEN_FOCUS, RMS, TIME, PRE_FLIP_ALTITUDE, POST_FLIP_ALTITUDE }
         public enum FocusTransitStatusEnum { TRANSITED, TARGET_TRANSITS_FIRST, FOCUS_TRANSITS_FIRST }
         public enum OperatorType { GT, LT, EQ }
         public enum RecoveryStatuses { FAILED }
-        public enum SessionExitCodes { NOFAILURE, PHD2LOOPINGFAILURE, PHD2GUIDEFAILURE, FASTAUTOFOCUSTHREADNOTINITIATED, AUTOFOCUSFAILURE, MANUALABORT, MOUNTFLIPFAILED, PHDFINDSTARFAILURE, FASTAGINITERROR, FASTAGCORRECTIONERROR, MOUNTSLEWFAILURE, PLATESOLVEFAILURE, PHD2CONNECTIONFAILURE, PHD2STOPFAILURE }
-        public enum SessionStatus { PHD2_STARTINGUIDER, FASTAG_STARTINGGUIDER, FASTAG_GUIDERSETTLING, PHD2_STOPPING, FASTAG_STOPPING, SLEWINGTOTARGET, IDLEAFTERMERIDIANFLIP }
+        public enum SessionExitCodes { NOFAILURE, PHD2LOOPINGFAILURE, PHD2GUIDEFAILURE, FASTAUTOFOCUSTHREADNOTINITIATED, AUTOFOCUSFAILURE, MANUALABORT, MOUNTFLIPFAILED, PHDFINDSTARFAILURE, FASTAGINITERROR, FASTAGCORRECTIONERROR, MOUNTSLEWFAILURE, PLATESOLVEFAILURE, PHD2CONNECTIONFAILURE, PHD2STOPFAILURE, OBJECTBELOWALTITUDE, WRONGAUTOFOCUSSETTINGS, WRONGSESSIONSETTINGS, EXPOSUREFAILURE, AUTOFOCUSFINDSTARFAILURE }
+        public enum SessionStatus { SESSIONNOTACTIVE, CHECKSETTINGSCONSISTENCY, WAITING, SESSIONPAUSED, WAITINGFORMERIDIANFLIP, EXPOSING, DITHERING, AUTOFINDFOCUSSTAR, AUTOFOCUSRUNNING, HFDEXCEEDEDMAXVALUE, SLEWINGTOFOCUS, FASTAG_CALIBRATION, SENDINGPREVIEWVIATELEGRAM, GETWEATHERFORECAST, PARKING, WARMINGUP, PHD2_STARTINGUIDER, FASTAG_STARTINGGUIDER, FASTAG_GUIDERSETTLING, PHD2_STOPPING, FASTAG_STOPPING, SLEWINGTOTARGET, IDLEAFTERMERIDIANFLIP }
         public enum Status { OFFLINE, ONLINE }
         // The names differ from one code path to another (load, save, settings grid, Telegram filter): the aliases make them the same value.
         public enum TelegramMessagePriority { ALLMESSAGES, CRITICAL, GUIDERMESSAGES, WEATHER, ALLOTHERMESSAGES, ALL = ALLMESSAGES, AllMessages = ALLMESSAGES, CriticalMessages = CRITICAL, PHD2Messages = GUIDERMESSAGES }
@@ -48,7 +48,7 @@ namespace FAST
         public static string FASTMyDocumentsPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
         public static string FASTMyDocumentsPath1 = FASTMyDocumentsPath + "\\FAST";
         public static string TraceFile = FASTMyDocumentsPath1 + "\\logs\\trace.txt";
-        public static string MainLogFileName = $"MainLog_{FASTTools.Tools.GetTimeStamp()}.txt", AutoguidingLogFileName = $"AutoguidingLog_{FASTTools.Tools.GetTimeStamp()}.txt";
+        public static string MainLogFileName = $"MainLog_{FASTTools.Tools.GetTimeStamp()}.txt", AutoguidingLogFileName = $"AutoguidingLog_{FASTTools.Tools.GetTimeStamp()}.txt", WeatherForecastsLogFileName = "WeatherForecasts.txt";
         public static string DecSep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
         public static string NotDecSep = DecSep == "," ? "." : ",";
         public static string Timestamp1 => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -73,7 +73,7 @@ namespace FAST
         public static Exception FASTException;
         public static RecoveryStatuses RecoveryStatus;
 
-        public static bool AllConnected, CanPlaySounds, IsExposing, IsRecovering, ReadConnectionsFromFile, ShowOnlyRemoteData, SyncFailed, VerboseOn, FASTIsSlewing, ByPassCameraIDCheck;
+        public static bool AllConnected, DebugMode, CanPlaySounds, IsExposing, IsRecovering, ReadConnectionsFromFile, ShowOnlyRemoteData, SyncFailed, VerboseOn, FASTIsSlewing, ByPassCameraIDCheck;
         public static double ADU, DEFOCUSHFDTARGET, Max, Min, NEARFOCUS = FARFOCUS / 2, RAAltitudeLimit;
         public static int BacklashCompensationStep, RecoveryTrials, MaxLogItemSize, MaxLogItemSizeWithTimestamp, MousePositionX, MousePositionY;
         public static short TargetProximityPixelTolerance;
@@ -93,17 +93,18 @@ namespace FAST
             public class ConditionClass { public ConditionType Condition; public OperatorType Operator; public ActionType Action; public object Value; public double AdditionalValue; }
             public class FWHMMeasuresClass { public string Imagename; public double FWHM; }
             public class CheckForHangExtendedClass { public DateTime StartTime; public double Duration; public CheckForHangExtendedClass(DateTime StartTime, double Duration) { this.StartTime = StartTime; this.Duration = Duration; } }
-            public static class ConditionedActions { public static List<string> Messages = new List<string>(); public static bool ConditionIsForcingFocus, ConditionIsForcingGuideRestart, ConditionIsSleep; }
+            public static class ConditionedActions { public static List<string> Messages = new List<string>(); public static List<(ConditionType, OperatorType, double)> IdleConditions = new List<(ConditionType, OperatorType, double)>(); public static bool ConditionIsForcingFocus, ConditionIsForcingGuideRestart, ConditionIsSleep, ConditionIsExit; }
 
             public const double MAXMAGTOLERANCEFORNEWFOCUSSTAR = 1;
             public const long MINDRIVESPACEFORALERT = 1000000000;
             public const int JOINWAITTIME = 5000;
+            public const double CHECKINTERVAL = 10;
 
-            public static bool NoFilterWheel, SessionRunning, Flipped, WheelHasMoved, HardAbortReceived, FramingQualityCheck, CanStartImageAnalysis, Abort, Pause, StopSessionWaitingForMeridianFlip, OnAbortDisconnect, NoFocuser, UseFocusMax, UseFASTAutofocus, EnableRemoteActions, EnableFocusPointRecalculation, EnableSessionReschedulingOnAbort, FocusPointRecalculated, ResumedFromFlip, HardAbort, ExposureStartedBeforeFlip, NeedRepointingToTarget, CanPerformSessionRescheduling, AutoGuidingGraphIntegrated, Focusing, Resume, RestartingFromRescheduling, SessionRealTimeFOVFetchForce, ManualFocus, ConvertRMSToArcsec, MultiSession, SessionEnded, ManualExposureAbort, PerformSessionKill;
+            public static bool NoFilterWheel, SessionRunning, Flipped, WheelHasMoved, HardAbortReceived, FramingQualityCheck, CanStartImageAnalysis, Abort, Pause, StopSessionWaitingForMeridianFlip, OnAbortDisconnect, NoFocuser, UseFocusMax, UseFASTAutofocus, EnableRemoteActions, EnableFocusPointRecalculation, EnableSessionReschedulingOnAbort, FocusPointRecalculated, ResumedFromFlip, HardAbort, ExposureStartedBeforeFlip, NeedRepointingToTarget, CanPerformSessionRescheduling, AutoGuidingGraphIntegrated, Focusing, Resume, RestartingFromRescheduling, SessionRealTimeFOVFetchForce, ManualFocus, ConvertRMSToArcsec, MultiSession, SessionEnded, ManualExposureAbort, PerformSessionKill, IdleStatus, PSSucceeded, FocusSkipped, PreExposureFlipCheck, PostExposureFlipCheck, NeedToSlewToTarget, FramingQualityCheckFailed, AbortForMeridianFlip;
             public static double PlateScale, SearchRadius, WaitTimeForMeridianFlip, OnAbortWaitTimeForNewScheduling, FocusStarMagnitude, InSessionFWHM, RMSRA, RMSDEC, PreFlipPositionAngle, RealTimeFOVZoomFactor = 1;
-            public static int CurrentAction, ImageCounter, ABORTCODE, CurrentFrameTimeAtCompletion, CurrentRecoveryAttemptFromAFErrors, MaxRecoveryAttemptFromAFErrors = 3, CurrentReschedulingAttempt;
+            public static int CurrentAction, ImageCounter, ABORTCODE, CurrentFrameTimeAtCompletion, CurrentRecoveryAttemptFromAFErrors, MaxRecoveryAttemptFromAFErrors = 3, CurrentReschedulingAttempt, TotalImageCounter, LastFilter = -1;
             public static short HangTimeout, IdleTimeAfterMeridianFlip, MaxReschedulingAttempts;
-            public static string SessionTmpImageFile, CurrentImageName, AbortReason, SessionPath, SessionName;
+            public static string SessionTmpImageFile, CurrentImageName, AbortReason, SessionPath, SessionName, PauseReason;
             public static DateTime SessionReschedulingTimeAfterAbort;
             public static Bitmap Screenshot, ImagePreview;
             public static FASTTools.Tools.PlateSolve.AstrometricResults Astrometry;
@@ -220,7 +221,7 @@ namespace FAST
 
         public static class FASTThreads
         {
-            public static Thread Session, CheckForAutofocusRunning, AutoFocus, VCurve, RealTimeFOVProgressBarHandler, CheckPierSide, CheckForExternalSlew, CheckTemp, ReadCurrentPosition, ConnectMount, ConnectCamera, ConnectFilterWheel, ConnectFocuser, CheckIfProcessIsRunning, PHD2graph, FASTAutoGuiding, PlateSolve, CheckForHang, ImageAnalysis, Capturing, CheckForStarLost, CheckDevicesStatus, BlinkControl, Guide, CheckForMeridianFlip, ManualExposure, Slewing, Cooling, Warming, RepositionFocusPoint;
+            public static Thread Session, CheckForAutofocusRunning, AutoFocus, VCurve, RealTimeFOVProgressBarHandler, CheckPierSide, CheckForExternalSlew, CheckTemp, ReadCurrentPosition, ConnectMount, ConnectCamera, ConnectFilterWheel, ConnectFocuser, CheckIfProcessIsRunning, PHD2graph, FASTAutoGuiding, PlateSolve, CheckForHang, ImageAnalysis, Capturing, CheckForStarLost, CheckDevicesStatus, BlinkControl, Guide, CheckForMeridianFlip, ManualExposure, Slewing, Cooling, Warming, RepositionFocusPoint, TimeToNextFlipCheck, AutoFindFocusStar;
         }
 
         // Intervals (ms) of the background loops; config.fast stores only WaitTimeForConnectionToDevices, the others come from the settings defaults.
@@ -287,6 +288,7 @@ namespace FAST
         public static class FASTScheduling
         {
             public static List<SchedulingClass> MultiSession = new List<SchedulingClass>();
+            public static bool StopMultiSession;
         }
 
         public static class FASTWCS { public static FASTTools.Tools.WCS WCS; }
@@ -301,6 +303,8 @@ namespace FAST
         public static class OpenWeatherMapClass
         {
             public static string OpenWeatherMapURL = "https://api.openweathermap.org/data/2.5/onecall?lat={0}&lon={1}&exclude=daily&appid={2}", OpenWeatherMapAPIKey = "";
+            public static FASTOpenWeather.OpenWeatherMapClass OpenWeatherMapObject;
+            public static FASTOpenWeather.OpenWeatherMapClass.OWMResponse UpdatedWeatherInfo;
         }
 
         public static class DeviceStatus { public static Status Camera, Mount, Focuser, FilterWheel; }

@@ -11,6 +11,7 @@ using Recognition;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace FAST
@@ -241,5 +242,118 @@ namespace FAST
         }
 
         #endregion
+
+        /// <summary>
+        /// Blocks the calling thread, checking once per second, until every idle altitude condition
+        /// is met. Returns false if an exception occurred or the wait was aborted, otherwise true.
+        /// Because it blocks, it must not run on the UI thread.
+        /// </summary>
+        private bool checkForActionIsIdle()
+        {
+            try
+            {
+                // With no idle conditions there is nothing to wait for, so the method returns true
+                // at once.
+                if (FASTGlobals.FASTSession.ConditionedActions.IdleConditions.Count == 0) return true;
+                foreach ((FASTGlobals.ConditionType, FASTGlobals.OperatorType, double) Condition in FASTGlobals.FASTSession.ConditionedActions.IdleConditions)
+                {
+                    // IdleStatus stays true only while one condition is being handled. Every path
+                    // out of the loop, normal or by exception, sets it back to false.
+                    FASTGlobals.FASTSession.IdleStatus = true;
+                    switch (Condition.Item1)
+                    {
+                        case FASTGlobals.ConditionType.POST_FLIP_ALTITUDE:
+                        case FASTGlobals.ConditionType.PRE_FLIP_ALTITUDE:
+
+                            bool IsPostFlip = false;
+                            bool AlreadyClosed = false;
+
+                            // logging
+                            writelog(string.Format("> Idle condition is: {0} {1} {2}", 
+                                Condition.Item1.ToString(), Condition.Item2.ToString(), DoubleExtensions.FASTToString(Condition.Item3)), false, false);
+
+                            while (!IsPostFlip)
+                            {
+                                // Stopping multi-scheduling or a hard abort is turned into an
+                                // exception. The outer catch then clears IdleStatus and returns
+                                // false, so the caller treats the idle wait as failed.
+                                if (FASTGlobals.FASTScheduling.StopMultiSession) throw new Exception("multischeduling stopped");
+                                Thread.Sleep(1000); // make the test each second
+
+                                // check abort goes here
+                                if (FASTGlobals.FASTSession.HardAbortReceived)
+                                {
+                                    writelog("> Hard abort command sent. Session terminated", false, false);
+                                    throw new Exception("Hard abort command sent. Session terminated");
+                                }
+
+                                // SiderealTime is in hours, so it is multiplied by 15 to give
+                                // degrees. RATarget is passed in degrees here and divided by 15
+                                // for calls that take hours.
+                                bool isMeridianFlipped = FASTGlobals.Tools.CheckIfFlipped(FASTGlobals.Automation.Telescope.SiderealTime * 15, FASTGlobals.FASTOptics.RATarget);
+                                // This default of 90 is only a placeholder. If the altitude cannot
+                                // be computed, an exception is thrown instead of comparing against
+                                // 90.
+                                double HigherCulminatingAltitude = 90;
+
+                                try
+                                {
+                                    HigherCulminatingAltitude = FASTGlobals.Tools.ObjectAltitude(FASTGlobals.Automation.Telescope.SiderealTime, FASTGlobals.FASTOptics.RATarget / 15, FASTGlobals.FASTOptics.DECTarget, FASTGlobals.Automation.Telescope.SiteLatitude, FASTGlobals.Automation.Telescope.SiteLongitude);
+                                }
+                                catch { throw new Exception("Unable to compute object altitude"); }
+
+                                // Only the condition matching the current pier side is waited on;
+                                // if the target is on the other side, the while loop is left and
+                                // the condition counts as met without its altitude being checked.
+                                if (
+                                        (isMeridianFlipped && Condition.Item1 == FASTGlobals.ConditionType.POST_FLIP_ALTITUDE) || 
+                                        (!isMeridianFlipped && Condition.Item1 == FASTGlobals.ConditionType.PRE_FLIP_ALTITUDE)
+                                    )
+                                {
+                                    // Item3 is the threshold and HigherCulminatingAltitude is the
+                                    // computed current altitude, so GT ends the wait once the
+                                    // current altitude falls below the threshold, and LT ends it
+                                    // once it rises above. Example: GT 30 stops the wait when the
+                                    // altitude drops to 29.9.
+                                    switch (Condition.Item2)
+                                    {
+                                        case FASTGlobals.OperatorType.EQ:
+                                            // EQ compares doubles exactly, so this case only ends
+                                            // the wait if the computed altitude hits the threshold
+                                            // exactly.
+                                            if (Condition.Item3 == HigherCulminatingAltitude) IsPostFlip = true;
+                                            break;
+                                        case FASTGlobals.OperatorType.GT:
+                                            if (Condition.Item3 > HigherCulminatingAltitude) IsPostFlip = true;
+                                            break;
+                                        case FASTGlobals.OperatorType.LT:
+                                            if (Condition.Item3 < HigherCulminatingAltitude) IsPostFlip = true;
+                                            break;
+                                    }
+                                    // While waiting, the mount slews to the target once per
+                                    // condition. AlreadyClosed stops the slew from being repeated
+                                    // on every one-second pass.
+                                    if (!IsPostFlip && !AlreadyClosed)
+                                    {
+                                        writelog($"> Slewing to target without precise pointing", false, false);
+                                        FASTGlobals.Automation.SlewToCoordinates(FASTGlobals.FASTOptics.RATarget / 15, FASTGlobals.FASTOptics.DECTarget);
+                                        AlreadyClosed = true; // do it once
+                                    }
+                                } else break;
+                            }
+                            break;
+                    }
+                    FASTGlobals.FASTSession.IdleStatus = false;
+                }
+                return true;
+            }
+            catch (Exception Ex)
+            {
+                FASTGlobals.FASTSession.IdleStatus = false;
+                FASTTools.Tools.WriteTrace(Ex, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+                writelog($"> Exception in the idle LOOP: {Ex.Message}",false, false);
+                return false;
+            }
+        }
     }
 }

@@ -365,5 +365,61 @@ namespace FAST
                 return false;
             }
         }
+
+        /// <summary>
+        /// Fallback solve: takes a 5 s LIGHT frame on the main filter, solves it with ASTAP and
+        /// syncs the mount to the plate centre. Returns false on a failed exposure, a failed solve
+        /// or any exception, and true only after a successful sync.
+        /// </summary>
+        private bool autoSolveWithASTAP()
+        {
+            try
+            {
+                writelog("> Running ASTAP solver as backup solution", false, false);
+                if (!FASTGlobals.Automation.CameraExposeAndSave(5.0, "LIGHT", FASTGlobals.FASTAutofocus.Mainfilter,
+                        $"{FASTGlobals.FASTMyDocumentsPath}\\FAST\\tmpimages\\astapsolve.fit",
+                        !FASTGlobals.FASTOptics.InterfaceMaximDL, cmbOSFilter.Items[FASTGlobals.FASTAutofocus.Mainfilter].ToString(),
+                        FASTGlobals.FASTOptics.ManualExposureBinning))
+                {
+                    return false;
+                }
+
+                bool result = false;
+                if (runASTAPSolver($"{FASTGlobals.FASTMyDocumentsPath}\\FAST\\tmpimages\\astapsolve.fit"))
+                {
+                    writeastrometrylog("> Plate center:", false, false);
+                    var rightAscensionHhmmss1 = FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.PlateCenter.RA.FASTConvertRAToHHMMSS();
+                    var declinationDdmmss1 = FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.PlateCenter.DEC.FASTConvertDECToDDMMSS();
+                    writeastrometrylog(
+                        $"> RA: {FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.PlateCenter.RA.FASTToStringRounded(4)} " +
+                        $"( {rightAscensionHhmmss1.HH}h {rightAscensionHhmmss1.MM}m {rightAscensionHhmmss1.SS.FASTToStringRounded(2)}s )",
+                        false, false);
+                    writeastrometrylog(
+                        $"> DEC: {FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.PlateCenter.DEC.FASTToStringRounded(4)} " +
+                        $"( {declinationDdmmss1.DD}° {declinationDdmmss1.MM}' {declinationDdmmss1.SS.FASTToStringRounded(2)}\" )",
+                        false, false);
+
+                    // The solver reports RA in degrees while Sync takes hours, hence the division
+                    // by 15 (e.g. 180° becomes 12h). A failed sync is rethrown so the catch
+                    // returns false.
+                    if (!FASTGlobals.Automation.Sync(FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.PlateCenter.RA / 15,
+                            FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.PlateCenter.DEC)) throw new Exception(FASTGlobals.Automation.ErrorMessage);
+                    result = true;
+                }
+                else
+                {
+                    writeastrometrylog("> Astrometry not solved", false, false);
+                }
+
+                // The temporary frame is deleted on both the solved and unsolved paths, but only
+                // when no exception was thrown before this point.
+                File.Delete($"{FASTGlobals.FASTMyDocumentsPath}\\FAST\\tmpimages\\astapsolve.fit");
+                return result;
+            }
+            catch
+            {
+                return false;
+            }
+        }
     }
 }

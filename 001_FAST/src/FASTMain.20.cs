@@ -94,11 +94,11 @@ namespace FAST
         {
             try
             {
-                var imagehandler = new FASTTools.Tools.PlateSolve.ImageHandler(Filename);
+                var imagehandler = new FASTTools.Tools.PlateSolve.ImageHandler(Filename, FASTGlobals.Network);
                 if (imagehandler == null) throw new Exception("createLastImagePreviewForTelegram: unable to create the ImageHandler object");
 
                 // The preview is built from the resampled array, not from the full-size image.
-                var ih = new FASTTools.Tools.PlateSolve.ImageHandler(FASTGlobals.Tools.Resample(imagehandler.ImageArray));
+                var ih = new FASTTools.Tools.PlateSolve.ImageHandler(FASTGlobals.Tools.Resample(imagehandler.ImageArray), FASTGlobals.Network);
                 if (ih == null) throw new Exception("createLastImagePreviewForTelegram: unable to create the resampled ImageHandler object");
 
                 // The old preview is cleared first, so a failure leaves null rather than an

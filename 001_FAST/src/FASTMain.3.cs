@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using FASTTools;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using System.Xml.XPath;
@@ -126,8 +127,8 @@ namespace FAST
 
                 FASTTools.Tools.RightAscensionHHMMSS rahms;
                 FASTTools.Tools.DeclinationDDMMSS decdms;
-                rahms = FASTTools.Tools.DoubleExtensions.FASTConvertRAToHHMMSS(coords.RA);
-                decdms = FASTTools.Tools.DoubleExtensions.FASTConvertDECToDDMMSS(coords.DEC);
+                rahms = DoubleExtensions.FASTConvertRAToHHMMSS(coords.RA);
+                decdms = DoubleExtensions.FASTConvertDECToDDMMSS(coords.DEC);
 
                 writelog(@"> New Focus Center --> " +
                          @"RA: " + rahms.HH.ToString() + "h " + rahms.MM.ToString() + "m " + ((int)rahms.SS).ToString() + "s " +
@@ -239,9 +240,9 @@ namespace FAST
                 FASTTools.Tools.RightAscensionHHMMSS rahms = new FASTTools.Tools.RightAscensionHHMMSS();
                 // The telescope reports RA in hours, and the converter is given degrees, so the
                 // value is multiplied by 15. For example, 5.5 h becomes 82.5°.
-                rahms = FASTTools.Tools.DoubleExtensions.FASTConvertRAToHHMMSS(FASTGlobals.Automation.Telescope.RightAscension * 15.0);
+                rahms = DoubleExtensions.FASTConvertRAToHHMMSS(FASTGlobals.Automation.Telescope.RightAscension * 15.0);
                 FASTTools.Tools.DeclinationDDMMSS decdms = new FASTTools.Tools.DeclinationDDMMSS();
-                decdms = FASTTools.Tools.DoubleExtensions.FASTConvertDECToDDMMSS(FASTGlobals.Automation.Telescope.Declination);
+                decdms = DoubleExtensions.FASTConvertDECToDDMMSS(FASTGlobals.Automation.Telescope.Declination);
                 // Seconds that round to 60 are carried into minutes, and minutes into hours, so
                 // that values such as 59.7 s never appear as "60". For example, 12h 59m 59.8s
                 // becomes 13h 00m 00s.
@@ -383,9 +384,9 @@ namespace FAST
             {
                 // Read celestial coords from scope
                 FASTTools.Tools.RightAscensionHHMMSS rahms = new FASTTools.Tools.RightAscensionHHMMSS();
-                rahms = FASTTools.Tools.DoubleExtensions.FASTConvertRAToHHMMSS(FASTGlobals.Automation.Telescope.RightAscension * 15.0);
+                rahms = DoubleExtensions.FASTConvertRAToHHMMSS(FASTGlobals.Automation.Telescope.RightAscension * 15.0);
                 FASTTools.Tools.DeclinationDDMMSS decdms = new FASTTools.Tools.DeclinationDDMMSS();
-                decdms = FASTTools.Tools.DoubleExtensions.FASTConvertDECToDDMMSS(FASTGlobals.Automation.Telescope.Declination);
+                decdms = DoubleExtensions.FASTConvertDECToDDMMSS(FASTGlobals.Automation.Telescope.Declination);
                 // Same rounding carry as the focus version: seconds roll into minutes, minutes
                 // into hours, and 24 h wraps to 0.
                 if (Convert.ToInt16(rahms.SS) == 60)
@@ -891,5 +892,444 @@ namespace FAST
             }
         }
         #endregion <<< Other events >>>
+
+        /// <summary>
+        /// Paints the altitude chart. X spans 24 hours and Y spans 0–90°, so on a 240×90 box, 18h
+        /// at 45° maps to the point (180, 45). The area above the horizon is filled, and a green
+        /// line marks the current time.
+        /// </summary>
+        private void pcbAltitude_Paint(object sender, PaintEventArgs e)
+        {
+            try
+            {
+                Pen targetAltitudeLinePen = new Pen(Color.Moccasin)
+                {
+                    DashStyle = DashStyle.Dot
+                };
+                int step = 0;
+                while (step < this.pcbAltitude.Width)
+                {
+                    if (step != 0)
+                    {
+                        e.Graphics.DrawLine(targetAltitudeLinePen, step, 0.5f, step, (float)(pcbAltitude.Height - 1));
+                    }
+                    // If the width is under 4 pixels, Width/4 is 0 and this loop never ends.
+                    step += this.pcbAltitude.Width / 4;
+                }
+                step = 0;
+                // The horizontal grid loop is bounded by Width but steps by Height/4. On a box
+                // taller than it is wide, some lines are skipped. A height under 4 makes the loop
+                // endless.
+                while (step < this.pcbAltitude.Width)
+                {
+                    if (step != 0)
+                    {
+                        e.Graphics.DrawLine(targetAltitudeLinePen, 0f, (float)step, (float)(pcbAltitude.Width - 1), (float)step);
+                    }
+                    step += this.pcbAltitude.Height / 4;
+                }
+                List<double[]> altitudes = this.computeAltitudes();
+                if (altitudes != null)
+                {
+                    var altitudePoints = new Point[altitudes.Count];
+                    step = 0;
+                    while (step < altitudes.Count)
+                    {
+                        altitudePoints[step] = default;
+                        altitudePoints[step].X = (int)(altitudes[step][0] * ((double)pcbAltitude.Width / 24.0));
+                        altitudePoints[step].Y = pcbAltitude.Height / 1 - (int)(altitudes[step][1] * ((double)pcbAltitude.Height / 90.0));
+                        step++;
+                    }
+                    SolidBrush areabrush = new SolidBrush(Color.FromArgb(80, Color.Maroon.R, Color.Maroon.G, Color.Maroon.B));
+
+                    // Points are sorted by hour so the curve runs left to right, regardless of the
+                    // order computeAltitudes returns them in.
+                    var polygon = altitudePoints.OrderBy(pt => pt.X).ToArray();
+
+                    bool polygoncompleted = false;
+                    bool polygonstarted = false;
+                    var counter = 0;
+                    var startingdeltaindex = 0;
+
+                    // The loop walks runs of consecutive points that lie above the bottom edge,
+                    // meaning altitude > 0. Each run is drawn as a curve and filled down to the
+                    // baseline. It assumes at least two points.
+                    while (!polygoncompleted)
+                    {
+                        var startingpolygonindex = counter;
+                        while (polygon[counter].Y < pcbAltitude.Height & polygon[counter + 1].Y < pcbAltitude.Height)
+                        {
+                            polygonstarted = true;
+                            counter += 1;
+                            if (!(counter < polygon.Length - 1))
+                            {
+                                polygoncompleted = true;
+                                break;
+                            }
+                        }
+
+                        if (polygonstarted)
+                        {
+                            var line = new Point[counter - startingpolygonindex + 1];
+                            Point[] areapolygon;
+                            // A run that touches either end of the night gets one extra vertex, so
+                            // the fill can be closed on the baseline at the edge of the chart.
+                            if (startingpolygonindex == 0 | polygoncompleted)
+                            {
+                                areapolygon = new Point[counter - startingpolygonindex + 2];
+                            }
+                            else
+                            {
+                                areapolygon = new Point[counter - startingpolygonindex + 1];
+                            }
+                            startingdeltaindex = startingpolygonindex != 0 ? 0 : 1;
+                            for (var deltaindex = startingpolygonindex; deltaindex <= counter; deltaindex++)
+                            {
+                                areapolygon[deltaindex - startingpolygonindex + startingdeltaindex] = polygon[deltaindex];
+                                line[deltaindex - startingpolygonindex] = polygon[deltaindex];
+                            }
+
+                            if (startingpolygonindex == 0)
+                            {
+                                // The first run is anchored just left of the box, at X = -1, so
+                                // its fill reaches the left border.
+                                areapolygon[0].X = -1;
+                                areapolygon[0].Y = pcbAltitude.Height;
+                                areapolygon[areapolygon.Length - 1].Y = pcbAltitude.Height;
+                            }
+                            else
+                            {
+                                if (polygoncompleted)
+                                {
+                                    areapolygon[0].Y = pcbAltitude.Height;
+                                    // The last run gets a closing vertex one pixel right of its
+                                    // final point, laid on the baseline.
+                                    areapolygon[areapolygon.Length - 1].X = areapolygon[areapolygon.Length - 2].X + 1;
+                                    areapolygon[areapolygon.Length - 1].Y = pcbAltitude.Height;
+                                }
+                                else
+                                {
+                                    areapolygon[0].Y = pcbAltitude.Height;
+                                    areapolygon[areapolygon.Length - 1].Y = pcbAltitude.Height;
+                                }
+                            }
+
+                            Pen drawPen = new Pen(Color.LightPink, 1.5f);
+                            e.Graphics.DrawCurve(drawPen, line);
+                            e.Graphics.FillClosedCurve(areabrush, areapolygon);
+                        }
+
+                        counter += 1;
+                        polygonstarted = false;
+                        if (!(counter < polygon.Length - 1)) polygoncompleted = true;
+                    }
+
+                    Pen currtimelinePen = new Pen(Color.Green, 1.5f);
+                    // The current time is plotted as fractional hours. For example, 21:30:00 gives
+                    // 21.5 × Width/24.
+                    e.Graphics.DrawLine(currtimelinePen, (float)(pcbAltitude.Width / 24.0 * (DateTime.Now.Hour + DateTime.Now.Minute / 60.0 + DateTime.Now.Second / 3600.0)), 0, (float)(pcbAltitude.Width / 24.0 * (DateTime.Now.Hour + DateTime.Now.Minute / 60.0 + DateTime.Now.Second / 3600.0)), (float)pcbAltitude.Height);
+                }
+            }
+            catch (Exception exception1)
+            {
+                Tools.WriteTrace(exception1, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+            }
+        }
+
+        /// <summary>
+        /// A left click records the point and enables the cursor line on the altitude chart. Any
+        /// other button clears it.
+        /// </summary>
+        private void PcbAltitude_MouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left)
+            {
+                this._canDrawAltitudeLine = true;
+                FASTGlobals.MousePositionX = e.Location.X;
+                FASTGlobals.MousePositionY = e.Location.Y;
+                this.pcbAltitude.Invalidate();
+            }
+            else
+            {
+                this._canDrawAltitudeLine = false;
+                this.pcbAltitude.Invalidate();
+            }
+        }
+
+        /// <summary>
+        /// Searches for a focus star on a worker thread. The current main filter is saved first, so
+        /// the search can use the filter chosen in cmbOSFilter and the old one can be restored
+        /// later.
+        /// </summary>
+        private void PcbAutoFindFocusStar_Click(object sender, EventArgs e)
+        {
+            // The confirmation is skipped while a script is running.
+            if (!FASTGlobals.FASTScripting.ScriptActionRunning && (MessageBox.Show("Start automatic detection of focus star. Confirming?", "FAST", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.Cancel))
+            {
+                return;
+            }
+            try
+            {
+                FASTGlobals.FASTAutofocus.MainfilterBup = FASTGlobals.FASTAutofocus.Mainfilter;
+                FASTGlobals.FASTAutofocus.Mainfilter = this.cmbOSFilter.SelectedIndex;
+                FASTGlobals.FASTThreads.AutoFindFocusStar = new Thread(() => this.findSuitableStarForFocus());
+                FASTGlobals.FASTThreads.AutoFindFocusStar.Start();
+            }
+            catch (Exception exception1)
+            {
+                Tools.WriteTrace(exception1, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+                FASTGlobals.FASTScripting.ScriptActionRunning = false;
+                this.writelog(string.Format("> Can't start findSuitableStarForFocus thread --> {0}", exception1.Message), false, false);
+            }
+        }
+
+        private void TsbScript_Click(object sender, EventArgs e)
+        {
+            FASTScripting scripting = new FASTScripting();
+            scripting.Show();
+        }
+
+        private void PcbShowFWHMGraph_Click(object sender, EventArgs e)
+        {
+            FASTFWHMGraph fwhmpointsgraph;
+            try
+            {
+                // NaN and infinite FWHM values are removed permanently from the session list, not
+                // just hidden from the plot. At least two points are needed to draw a graph.
+                FASTGlobals.FASTSession.FWHMMeasures = FASTGlobals.FASTSession.FWHMMeasures.Where(f => !double.IsNaN(f.FWHM) && !double.IsInfinity(f.FWHM)).ToList();
+                if (FASTGlobals.FASTSession.FWHMMeasures.Count < 2)
+                {
+                    throw new Exception("Not enough FWHM points to be plotted");
+                }
+            }
+            catch (Exception exception1)
+            {
+                this.writelog("> Not enough FWHM points to be plotted", false, false);
+                Tools.WriteTrace(exception1, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+                return;
+            }
+            fwhmpointsgraph = new FASTFWHMGraph();
+            fwhmpointsgraph.Show();
+
+        }
+
+        private void PcbMoveInsideDefocusArea_Click(object sender, EventArgs e)
+        {
+            if (!FASTGlobals.FASTScripting.ScriptActionRunning)
+            {
+                if (MessageBox.Show("Start focus reposition procedure?", "FAST", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.Cancel)
+                {
+                    return;
+                }
+            }
+            try
+            {
+                FASTGlobals.FASTThreads.RepositionFocusPoint = new Thread(() =>
+                {
+                    // The returned value is not used. The procedure reports its outcome through
+                    // its own logging.
+                    bool repositioncompleted = this.repositioningInsideDefocusArea();
+                });
+                FASTGlobals.FASTThreads.RepositionFocusPoint.Start();
+            }
+            catch (Exception exception1)
+            {
+                Tools.WriteTrace(exception1, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+                this.writelog("> Unable to start the thread", false, false);
+                FASTGlobals.FASTScripting.ScriptActionRunning = false;
+            }
+        }
+
+        private void PcbGetFASTUpdate_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (MessageBox.Show("Seeking for updates?", "FAST", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.Cancel)
+                {
+                    return;
+                }
+                this.Cursor = Cursors.WaitCursor;
+                if (!Tools.GetUpdates(string.Format(@"{0}\FAST\FASTSetup{1}.rar", FASTGlobals.FASTMyDocumentsPath, FASTGlobals.FASTVersion), FASTGlobals.FASTVersion))
+                {
+                    this.writelog("> Failed to search for updates", false, false);
+                }
+                else
+                {
+                    this.writelog("> Update downloaded", false, false);
+                }
+            }
+            catch (Exception exception1)
+            {
+                Tools.WriteTrace(exception1, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+            }
+            this.Cursor = Cursors.Default;
+        }
+
+        /// <summary>
+        /// Slews only if the target passes the altitude check at the current sidereal time,
+        /// converted from hours to degrees by multiplying by 15. A rejected slew also clears
+        /// ScriptActionRunning so a running script can continue.
+        /// </summary>
+        private void PcbSlewToTarget_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (!FASTGlobals.Tools.CheckLimits(FASTGlobals.Automation.Telescope.SiderealTime * 15.0, FASTGlobals.FASTOptics.RATarget, FASTGlobals.FASTOptics.DECTarget, FASTGlobals.RAAltitudeLimit, FASTGlobals.Automation.Telescope.SiteLatitude, FASTGlobals.Automation.Telescope.SiteLongitude))
+                {
+                    if (!FASTGlobals.FASTScripting.ScriptActionRunning)
+                    {
+                        MessageBox.Show("Object below altitude limits. Slewing aborted", "FAST", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    }
+                    FASTGlobals.FASTScripting.ScriptActionRunning = false;
+                }
+                else
+                {
+                    // External slews and script steps bypass the confirmation dialog.
+                    if (!(this._isexternalslew || FASTGlobals.FASTScripting.ScriptActionRunning))
+                    {
+                        if (MessageBox.Show("Let's slew to the target ?", "FAST", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.Cancel)
+                        {
+                            return;
+                        }
+                    }
+                    double pxsize = Convert.ToDouble(FASTGlobals.FASTOptics.PixelSize);
+                    double flength = Convert.ToDouble(FASTGlobals.FASTOptics.FocalLength);
+                    // The tolerance is pixel scale times a pixel count. Pixel scale in arcsec per
+                    // pixel is 206.3 × pixel µm / focal mm. For example, 3.8 µm at 800 mm gives
+                    // about 0.98"/px.
+                    double targettol = FASTGlobals.TargetProximityPixelTolerance * (206.3 * (pxsize / flength));
+                    double Exposure = FASTGlobals.FASTPlateSolve.Exposure;
+                    try
+                    {
+                        // RATarget is held in degrees, and slewing takes hours, so it is divided
+                        // by 15. For example, 180° becomes 12h.
+                        FASTGlobals.FASTThreads.Slewing = new Thread(() => this.slewing(FASTGlobals.FASTOptics.RATarget / 15.0, FASTGlobals.FASTOptics.DECTarget, true));
+                        FASTGlobals.FASTThreads.Slewing.Start();
+                    }
+                    catch (Exception exception1)
+                    {
+                        Tools.WriteTrace(exception1, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+                        FASTGlobals.FASTScripting.ScriptActionRunning = false;
+                    }
+                }
+            }
+            catch (Exception exception2)
+            {
+                Tools.WriteTrace(exception2, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+                FASTGlobals.FASTScripting.ScriptActionRunning = false;
+            }
+        }
+
+        /// <summary>
+        /// This is the same limit check and slew as for the target, applied to the focus point
+        /// coordinates. The final argument is false instead of true.
+        /// </summary>
+        private void PcbSlewToFocus_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (!FASTGlobals.Tools.CheckLimits(FASTGlobals.Automation.Telescope.SiderealTime * 15.0, FASTGlobals.FASTOptics.RAFocus, FASTGlobals.FASTOptics.DECFocus, FASTGlobals.RAAltitudeLimit, FASTGlobals.Automation.Telescope.SiteLatitude, FASTGlobals.Automation.Telescope.SiteLongitude))
+                {
+                    if (!FASTGlobals.FASTScripting.ScriptActionRunning)
+                    {
+                        MessageBox.Show("Object below altitude limits. Slewing aborted", "FAST", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    }
+                    FASTGlobals.FASTScripting.ScriptActionRunning = false;
+                    return;
+                }
+
+                if (!(this._isexternalslew | FASTGlobals.FASTScripting.ScriptActionRunning))
+                {
+                    if (MessageBox.Show("Let's slew to the focus point ?", "FAST", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.Cancel)
+                    {
+                        return;
+                    }
+                }
+                double pxsize = Convert.ToDouble(FASTGlobals.FASTOptics.PixelSize);
+                double flength = Convert.ToDouble(FASTGlobals.FASTOptics.FocalLength);
+                double targettol = FASTGlobals.TargetProximityPixelTolerance * (206.3 * (pxsize / flength));
+                double Exposure = FASTGlobals.FASTPlateSolve.Exposure;
+                try
+                {
+                    FASTGlobals.FASTThreads.Slewing = new Thread(() => slewing(FASTGlobals.FASTOptics.RAFocus / 15.0, FASTGlobals.FASTOptics.DECFocus, false));
+                    FASTGlobals.FASTThreads.Slewing.Start();
+                }
+                catch (Exception exception1)
+                {
+                    Tools.WriteTrace(exception1, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+                    FASTGlobals.FASTScripting.ScriptActionRunning = false;
+                }
+            }
+            catch (Exception exception2)
+            {
+                Tools.WriteTrace(exception2, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+                FASTGlobals.FASTScripting.ScriptActionRunning = false;
+            }
+        }
+
+        /// <summary>
+        /// Opens a picker over nearby HIP stars. The radius check box selects which catalogue mode
+        /// the dialog uses. Any result other than Cancel copies the chosen coordinates into the
+        /// focus fields.
+        /// </summary>
+        private void PcbCatalogueFocus_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                List<FASTGlobals.FASTCatalogues.DSOObjects> HIPList = this.findNearbyHIPStars();
+                FASTDSOCatalogue hipcatalogue;
+                if (this.chkUseRadiusForHipparcosSearch.Checked)
+                {
+                    hipcatalogue = new FASTDSOCatalogue(HIPList, FASTGlobals.CatalogueTypes.HIP);
+                }
+                else
+                {
+                    hipcatalogue = new FASTDSOCatalogue(HIPList, FASTGlobals.CatalogueTypes.HIPTARGET);
+                }
+                if (hipcatalogue.ShowDialog() != DialogResult.Cancel)
+                {
+                    this.txtRAFocusHH.Text = hipcatalogue.RAHH.ToString().PadLeft(2, '0');
+                    this.txtRAFocusMM.Text = hipcatalogue.RAMM.ToString().PadLeft(2, '0');
+                    this.txtRAFocusSS.Text = hipcatalogue.RASS.ToString().PadLeft(2, '0');
+                    this.txtDECFocusDD.Text = Math.Abs(hipcatalogue.DECDD).ToString().PadLeft(2, '0');
+                    this.txtDECFocusMM.Text = hipcatalogue.DECMM.ToString().PadLeft(2, '0');
+                    this.txtDECFocusSS.Text = hipcatalogue.DECSS.ToString().PadLeft(2, '0');
+                    // Here the sign arrives as a "-" string, whereas the SIMBAD path uses a
+                    // numeric -1.
+                    this.txtDECFocusSign.Text = (hipcatalogue.Sign == "-") ? "S" : "N";
+                }
+            }
+            catch (Exception exception1)
+            {
+                Tools.WriteTrace(exception1, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+            }
+        }
+
+        private void PcbFocusPoint_Click(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// The viewer opens only when a solve object exists and it holds an image.
+        /// </summary>
+        private void PcbShowSolvedImage_Click(object sender, EventArgs e)
+        {
+            if (FASTGlobals.FASTPlateSolve.PlateSolve == null)
+            {
+                MessageBox.Show("No image solved", "FAST", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+            else
+            {
+                if (FASTGlobals.FASTPlateSolve.PlateSolve.SolvingImage == null)
+                {
+                    MessageBox.Show("No image solved", "FAST", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                }
+                else
+                {
+                    FASTSolvedImage solvedimage = new FASTSolvedImage();
+                    solvedimage.Show();
+                }
+            }
+        }
     }
 }

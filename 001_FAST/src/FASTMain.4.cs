@@ -24,6 +24,7 @@ using MessageBox = System.Windows.Forms.MessageBox;
 using Timer = System.Windows.Forms.Timer;
 using Point = System.Drawing.Point;
 using FASTTools;
+using Tools = FASTTools.Tools;
 using DirectoryNotFoundException = System.IO.DirectoryNotFoundException;
 using ArgumentException = System.ArgumentException;
 using ArgumentNullException = System.ArgumentNullException;
@@ -680,5 +681,231 @@ namespace FAST
                 FASTGlobals.Network = null;
             }
         }
+
+		private int _guidelogindex;
+
+		#region MAIN LOG AND REMOTE REQUESTS LOG
+		/// <summary>
+		/// Writes log
+		/// </summary>
+		/// <param name="log">Log string</param>
+		/// <param name="update">if false new log string is added</param>
+		protected void writelog(String log, bool update, bool FromRemote = false)
+		{
+			// With verbose off, nothing is logged and no thread marshalling happens.
+			if (!FASTGlobals.VerboseOn) return;
+
+			if (InvokeRequired)
+			{
+				// List boxes may be touched only on the UI thread, so calls from worker threads
+				// are re-issued through Invoke.
+				Invoke(new Action<string, bool, bool>(this.writelog), log, update, FromRemote);
+				return;
+			}
+
+			if (update)
+			{
+				// Update mode appends text to the last line of both lists and needs at least one
+				// existing line in each. The timestamped copy is appended in place rather than
+				// re-stamped.
+				lsbLog.Items[lsbLog.Items.Count - 1] = lsbLog.Items[lsbLog.Items.Count - 1]?.ToString() + log;
+				//Aggiornamento con timestamp vado a sostituire perchè a due cifre
+				FASTGlobals.MainLogListBoxWithTimestamp.Items[FASTGlobals.MainLogListBoxWithTimestamp.Items.Count - 1] = FASTGlobals.MainLogListBoxWithTimestamp.Items[FASTGlobals.MainLogListBoxWithTimestamp.Items.Count - 1]?.ToString() + log;
+			}
+			else
+			{
+				if (!FromRemote)
+				{
+					lsbLog.Items.Add(log);
+					log = "[" + DateTime.Now.ToString("yy-MM-dd HH:mm:ss") + "] " + log;
+					FASTGlobals.MainLogListBoxWithTimestamp.Items.Add(log);
+				}
+				else
+				{
+					// Remote lines go only to lsbLog. The timestamped list does not get them, so
+					// the measurement below sees its previous last line.
+					log = "[REMOTE] " + log;
+					lsbLog.Items.Add(log);
+				}
+				// LogColors gets one entry per new line, so it keeps the same count as the lines
+				// that were added.
+				FASTGlobals.LogColors.Add(FASTGlobals.ListboxColor);
+			}
+
+			Graphics g = lsbLog.CreateGraphics();
+			int lastLen = (int)g.MeasureString(lsbLog.Items[lsbLog.Items.Count - 1].ToString(), lsbLog.Font).Width;
+
+			g = FASTGlobals.MainLogListBoxWithTimestamp.CreateGraphics();
+			int lastLen2 = (int)g.MeasureString(FASTGlobals.MainLogListBoxWithTimestamp.Items[FASTGlobals.MainLogListBoxWithTimestamp.Items.Count - 1].ToString(), FASTGlobals.MainLogListBoxWithTimestamp.Font).Width;
+
+			// The horizontal extents only ever grow, to the widest line seen plus a 10-pixel
+			// margin, so the scrollbar can reach the end of the longest entry.
+			if (lastLen > FASTGlobals.MaxLogItemSize)
+			{
+				FASTGlobals.MaxLogItemSize = lastLen;
+				lsbLog.HorizontalExtent = FASTGlobals.MaxLogItemSize + 10;
+			}
+			if (lastLen2 > FASTGlobals.MaxLogItemSizeWithTimestamp)
+			{
+				FASTGlobals.MaxLogItemSizeWithTimestamp = lastLen2;
+				FASTGlobals.MainLogListBoxWithTimestamp.HorizontalExtent = FASTGlobals.MaxLogItemSizeWithTimestamp + 10;
+			}
+
+			lsbLog.Refresh();
+			lsbLog.SelectedIndex = lsbLog.Items.Count - 1;
+
+			FASTGlobals.MainLogListBoxWithTimestamp.Refresh();
+			FASTGlobals.MainLogListBoxWithTimestamp.SelectedIndex = FASTGlobals.MainLogListBoxWithTimestamp.Items.Count - 1;
+		}
+		// Calls written as writelog(text) or writelog(text, log: false).
+		private void writelog(String text, bool log = false) => writelog(text, log, false);
+
+		#endregion
+
+		#region AUTO GUIDING LOG
+    protected void writeFASTAutoGuidingLog(String log, bool update = false, bool IsError = false, bool FromRemote = false)
+    {
+      if (!FASTGlobals.VerboseOn) return;
+
+      if (InvokeRequired)
+      {
+        Invoke(new Action<string, bool, bool, bool>(this.writeFASTAutoGuidingLog), log, update, IsError, FromRemote);
+        return;
+      }
+
+      if (update)
+      {
+        // Update appends to the last ColoredItem in the visible guiding log only. The timestamped
+        // guiding list is not changed.
+        FASTGlobals.ColoredItem coloredItem = ((FASTGlobals.ColoredItem)lsbFASTAutoGuidingLog.Items[lsbFASTAutoGuidingLog.Items.Count - 1]);
+        coloredItem.Text += log;
+      }
+      else
+      {
+        string logWithoutTimestamp = log;
+        log = String.Format("[{0}] {1}", FASTGlobals.Timestamp1, log);
+        FASTGlobals.LogColors.Add(FASTGlobals.ListboxColor);
+        // The timestamped text gets the REMOTE prefix, but the visible list gets the text without
+        // timestamp or prefix.
+        if (FromRemote) log = "[REMOTE]" + log;
+
+        if (IsError)
+        {
+          FASTGlobals.ColoredItem item = new FASTGlobals.ColoredItem { Color = FASTGlobals.GuidingErrorColor, Text = logWithoutTimestamp };
+          lsbFASTAutoGuidingLog.Items.Add(item);
+          item = new FASTGlobals.ColoredItem { Color = FASTGlobals.GuidingErrorColor, Text = log };
+          FASTGlobals.AutoguidingLogListBoxWithTimestamp.Items.Add(item);
+        }
+        else
+        {
+          FASTGlobals.ColoredItem item = new FASTGlobals.ColoredItem { Color = FASTGlobals.GuidingInfoColor, Text = logWithoutTimestamp };
+          lsbFASTAutoGuidingLog.Items.Add(item);
+          item = new FASTGlobals.ColoredItem { Color = FASTGlobals.GuidingInfoColor, Text = log };
+          FASTGlobals.AutoguidingLogListBoxWithTimestamp.Items.Add(item);
+        }
+      }
+      lsbFASTAutoGuidingLog.Refresh();
+      lsbFASTAutoGuidingLog.SelectedIndex = lsbFASTAutoGuidingLog.Items.Count - 1;
+    }
+    #endregion AUTO GUIDING LOG
+
+    private void drawguidegraph(int Index)
+		{
+			try
+			{
+				if(InvokeRequired)
+				{
+					Invoke(new Action<int>(this.drawguidegraph), Index);
+					return;
+				}
+
+				// The index is stored for the paint handler; Invalidate makes the picture box
+				// repaint on the UI thread using it.
+				_guidelogindex = Index;
+
+				this.pcbGuideGraph.Invalidate();
+			}
+			catch(Exception ex)
+			{
+				Tools.WriteTrace(ex, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+			}
+		}
+
+		private void writeastrometrylog(String log, bool update, bool FromRemote = false)
+		{
+			writelog(log, update, FromRemote);
+		}
+
+		private void writeimageanalysisdata(String log, bool update = false)
+		{
+			writelog(log, update, false);
+		}
+
+		private void writelog(String log, bool update, Brush LogColor)
+		{
+			if(InvokeRequired)
+			{
+				Invoke(new Action<string, bool, Brush>(this.writelog), log, update, LogColor);
+				return;
+			}
+
+			if(update)
+			{
+				// Update mode recolours the last line as well as extending it, so a result can
+				// colour the line that announced the step.
+				FASTGlobals.LogColors[FASTGlobals.LogColors.Count - 1] = LogColor;
+
+				lsbLog.Items[lsbLog.Items.Count - 1] = lsbLog.Items[lsbLog.Items.Count - 1]?.ToString() + log;
+			}
+			else
+			{
+				// This overload stamps the line with a four-digit year and writes only to lsbLog.
+				log = "[" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "] " + log;
+				FASTGlobals.LogColors.Add(FASTGlobals.ListboxColor);
+				lsbLog.Items.Add(log);
+			}
+
+			lsbLog.Refresh();
+			lsbLog.SelectedIndex = lsbLog.Items.Count - 1;
+		}
+
+    private void updatemanualexposure(bool IsEnded)
+		{
+			try
+			{
+				if(InvokeRequired)
+				{
+					Invoke(new Action<bool>(this.updatemanualexposure), IsEnded);
+					return;
+				}
+
+				// The cursor is restored only when the exposure ends; other calls change nothing.
+				if(IsEnded)
+				{
+					this.Cursor = Cursors.Default;
+				}
+			}
+			catch(Exception ex)
+			{
+				Tools.WriteTrace(ex, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+			}
+		}
+
+		private void updatedatagridviewafteresume()
+		{
+			try
+			{
+				if(InvokeRequired)
+				{
+					Invoke(new Action(this.updatedatagridviewafteresume));
+					return;
+				}
+				filldatagridviewfromdatatable(FASTGlobals.FASTSession.SessionDataTable, dgvSession);
+			}
+			catch(Exception ex)
+			{
+				Tools.WriteTrace(ex, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+			}
+		}
     }
 }

@@ -13,6 +13,11 @@ namespace FAST
 
     public partial class FASTMain
     {
+        /// <summary>
+        /// Variabile di progettazione necessaria.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
         private void InitializeComponentPart5()
         {
             grbRemoteData.Controls.Add(lblRemoteDECRMS);

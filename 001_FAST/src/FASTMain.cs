@@ -10,6 +10,7 @@ namespace FAST
 
 		private string _screenshotfolder;
 		private int _originalW;
+		private bool _resized, _canDrawAltitudeLine, _isexternalslew;
 		private int _originalH;
 		private string _imagepath;
 		private string _vcurvefilepath;

@@ -293,78 +293,6 @@ namespace FAST
             this.chkReadConnectionsFromFile.UseVisualStyleBackColor = true;
             this.chkReadConnectionsFromFile.CheckedChanged += new System.EventHandler(this.chkReadConnectionsFromFile_Validated);
             // 
-            // grbRunningThreads
-            // 
-            this.grbRunningThreads.AllowChangeBorderColor = true;
-            this.grbRunningThreads.BorderColor = System.Drawing.Color.Gray;
-            this.grbRunningThreads.Controls.Add(this.lblFASTAutoGuiding);
-            this.grbRunningThreads.Controls.Add(this.pcbFASTAutoGuiding);
-            this.grbRunningThreads.Controls.Add(this.pcbImageAnalysis);
-            this.grbRunningThreads.Controls.Add(this.lblImageAnalysis);
-            this.grbRunningThreads.Controls.Add(this.pcbCoolingThread);
-            this.grbRunningThreads.Controls.Add(this.pcbTelegram);
-            this.grbRunningThreads.Controls.Add(this.pcbWarmingThread);
-            this.grbRunningThreads.Controls.Add(this.pcbSlewingThread);
-            this.grbRunningThreads.Controls.Add(this.pcbCheckPierSideThread);
-            this.grbRunningThreads.Controls.Add(this.pcbReadTemperatureThread);
-            this.grbRunningThreads.Controls.Add(this.pcbCapturingThread);
-            this.grbRunningThreads.Controls.Add(this.pcbManualExposureThread);
-            this.grbRunningThreads.Controls.Add(this.pcbCheckForAINetworkStatus);
-            this.grbRunningThreads.Controls.Add(this.pcbSessionThread);
-            this.grbRunningThreads.Controls.Add(this.pcbCheckMeridianFlipThread);
-            this.grbRunningThreads.Controls.Add(this.pcbCheckForHang);
-            this.grbRunningThreads.Controls.Add(this.pcbReadGuideStatusThread);
-            this.grbRunningThreads.Controls.Add(this.lblCheckForAINetworkStatus);
-            this.grbRunningThreads.Controls.Add(this.lblCheckForHang);
-            this.grbRunningThreads.Controls.Add(this.lblTelegram);
-            this.grbRunningThreads.Controls.Add(this.lblWarmingThread);
-            this.grbRunningThreads.Controls.Add(this.lblCoolingThread);
-            this.grbRunningThreads.Controls.Add(this.lblCheckPierSideThread);
-            this.grbRunningThreads.Controls.Add(this.lblReadTemperatureThread);
-            this.grbRunningThreads.Controls.Add(this.lblSlewingThread);
-            this.grbRunningThreads.Controls.Add(this.lblManualExposureThread);
-            this.grbRunningThreads.Controls.Add(this.lblCapturingThread);
-            this.grbRunningThreads.Controls.Add(this.lblCheckMeridianFlipThread);
-            this.grbRunningThreads.Controls.Add(this.lblReadGuideStatusThread);
-            this.grbRunningThreads.Controls.Add(this.lblSessionThread);
-            this.grbRunningThreads.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
-            this.grbRunningThreads.ForeColor = System.Drawing.Color.Moccasin;
-            this.grbRunningThreads.Location = new System.Drawing.Point(769, 15);
-            this.grbRunningThreads.Name = "grbRunningThreads";
-            this.grbRunningThreads.SilentClick = false;
-            this.grbRunningThreads.Size = new System.Drawing.Size(105, 462);
-            this.grbRunningThreads.TabIndex = 320;
-            this.grbRunningThreads.TabStop = false;
-            this.grbRunningThreads.Text = "Running Threads";
-            this.grbRunningThreads.Tooltip = null;
-            // 
-            // lblFASTAutoGuiding
-            // 
-            this.lblFASTAutoGuiding.AutoSize = true;
-            this.lblFASTAutoGuiding.ForeColor = System.Drawing.Color.Moccasin;
-            this.lblFASTAutoGuiding.Location = new System.Drawing.Point(25, 431);
-            this.lblFASTAutoGuiding.Name = "lblFASTAutoGuiding";
-            this.lblFASTAutoGuiding.SilentOnClick = false;
-            this.lblFASTAutoGuiding.SilentOnDoubleClick = true;
-            this.lblFASTAutoGuiding.Size = new System.Drawing.Size(68, 14);
-            this.lblFASTAutoGuiding.TabIndex = 65;
-            this.lblFASTAutoGuiding.Text = "FAST AutoGuid.";
-            this.lblFASTAutoGuiding.Tooltip = null;
-            this.lblFASTAutoGuiding.UseCompatibleTextRendering = true;
-            // 
-            // pcbFASTAutoGuiding
-            // 
-            this.pcbFASTAutoGuiding.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
-            this.pcbFASTAutoGuiding.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("pcbFASTAutoGuiding.BackgroundImage")));
-            this.pcbFASTAutoGuiding.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-            this.pcbFASTAutoGuiding.Location = new System.Drawing.Point(8, 430);
-            this.pcbFASTAutoGuiding.Name = "pcbFASTAutoGuiding";
-            this.pcbFASTAutoGuiding.SilentClick = true;
-            this.pcbFASTAutoGuiding.Size = new System.Drawing.Size(15, 15);
-            this.pcbFASTAutoGuiding.TabIndex = 64;
-            this.pcbFASTAutoGuiding.TabStop = false;
-            this.pcbFASTAutoGuiding.Tooltip = null;
-            // 
             // pcbImageAnalysis
             // 
             this.pcbImageAnalysis.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
@@ -771,28 +699,6 @@ namespace FAST
             this.lblAltitude0.Tooltip = null;
             this.lblAltitude0.UseCompatibleTextRendering = true;
             // 
-            // lsbLog
-            // 
-            this.lsbLog.AllowDrop = true;
-            this.lsbLog.BackColor = System.Drawing.Color.Black;
-            this.lsbLog.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.lsbLog.ContextMenuStrip = this.cmsChangeLogDetails;
-            this.lsbLog.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
-            this.lsbLog.Font = new System.Drawing.Font("Microsoft Sans Serif", 7.5F);
-            this.lsbLog.ForeColor = System.Drawing.Color.Moccasin;
-            this.lsbLog.FormattingEnabled = true;
-            this.lsbLog.HorizontalScrollbar = true;
-            this.lsbLog.Location = new System.Drawing.Point(8, 189);
-            this.lsbLog.Name = "lsbLog";
-            this.lsbLog.ScrollAlwaysVisible = true;
-            this.lsbLog.SilentClick = false;
-            this.lsbLog.Size = new System.Drawing.Size(622, 286);
-            this.lsbLog.TabIndex = 319;
-            this.lsbLog.Tooltip = "Main log: double click to switch to the next log";
-            this.lsbLog.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.lsbLog_DrawItem);
-            this.lsbLog.DragEnter += new System.Windows.Forms.DragEventHandler(this.lsbLog_DragEnter);
-            this.lsbLog.MouseDown += new System.Windows.Forms.MouseEventHandler(this.lsbLog_MouseDown);
-            // 
             // lblAltitude12
             // 
             this.lblAltitude12.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
@@ -806,21 +712,6 @@ namespace FAST
             this.lblAltitude12.Text = "12";
             this.lblAltitude12.Tooltip = null;
             this.lblAltitude12.UseCompatibleTextRendering = true;
-            // 
-            // lblDummy3
-            // 
-            this.lblDummy3.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(22)))), ((int)(((byte)(22)))), ((int)(((byte)(22)))));
-            this.lblDummy3.Font = new System.Drawing.Font("Microsoft Sans Serif", 11F, System.Drawing.FontStyle.Bold);
-            this.lblDummy3.ForeColor = System.Drawing.Color.Moccasin;
-            this.lblDummy3.Location = new System.Drawing.Point(749, 113);
-            this.lblDummy3.Name = "lblDummy3";
-            this.lblDummy3.SilentOnClick = false;
-            this.lblDummy3.SilentOnDoubleClick = true;
-            this.lblDummy3.Size = new System.Drawing.Size(10, 20);
-            this.lblDummy3.TabIndex = 311;
-            this.lblDummy3.Text = "s";
-            this.lblDummy3.Tooltip = null;
-            this.lblDummy3.UseCompatibleTextRendering = true;
             // 
             // lblAltitude24
             // 
@@ -836,19 +727,6 @@ namespace FAST
             this.lblAltitude24.Tooltip = null;
             this.lblAltitude24.UseCompatibleTextRendering = true;
             // 
-            // ddcTimeToNextFLipCheck
-            // 
-            this.ddcTimeToNextFLipCheck.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(22)))), ((int)(((byte)(22)))), ((int)(((byte)(22)))));
-            this.ddcTimeToNextFLipCheck.DigitColor = System.Drawing.Color.Moccasin;
-            this.ddcTimeToNextFLipCheck.DigitText = "000";
-            this.ddcTimeToNextFLipCheck.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.ddcTimeToNextFLipCheck.ForeColor = System.Drawing.Color.Moccasin;
-            this.ddcTimeToNextFLipCheck.Location = new System.Drawing.Point(713, 115);
-            this.ddcTimeToNextFLipCheck.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
-            this.ddcTimeToNextFLipCheck.Name = "ddcTimeToNextFLipCheck";
-            this.ddcTimeToNextFLipCheck.Size = new System.Drawing.Size(40, 15);
-            this.ddcTimeToNextFLipCheck.TabIndex = 309;
-            // 
             // lblAltitude6
             // 
             this.lblAltitude6.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
@@ -862,21 +740,6 @@ namespace FAST
             this.lblAltitude6.Text = "6";
             this.lblAltitude6.Tooltip = null;
             this.lblAltitude6.UseCompatibleTextRendering = true;
-            // 
-            // lblTimeToNextFlipCheck
-            // 
-            this.lblTimeToNextFlipCheck.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(22)))), ((int)(((byte)(22)))), ((int)(((byte)(22)))));
-            this.lblTimeToNextFlipCheck.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F);
-            this.lblTimeToNextFlipCheck.ForeColor = System.Drawing.Color.Moccasin;
-            this.lblTimeToNextFlipCheck.Location = new System.Drawing.Point(637, 116);
-            this.lblTimeToNextFlipCheck.Name = "lblTimeToNextFlipCheck";
-            this.lblTimeToNextFlipCheck.SilentOnClick = false;
-            this.lblTimeToNextFlipCheck.SilentOnDoubleClick = true;
-            this.lblTimeToNextFlipCheck.Size = new System.Drawing.Size(82, 17);
-            this.lblTimeToNextFlipCheck.TabIndex = 310;
-            this.lblTimeToNextFlipCheck.Text = "FLIP CHK IN";
-            this.lblTimeToNextFlipCheck.Tooltip = "Time to next flip check";
-            this.lblTimeToNextFlipCheck.UseCompatibleTextRendering = true;
             // 
             // lblAltitude18
             // 
@@ -892,22 +755,6 @@ namespace FAST
             this.lblAltitude18.Tooltip = null;
             this.lblAltitude18.UseCompatibleTextRendering = true;
             // 
-            // lblOSCoolerUsage
-            // 
-            this.lblOSCoolerUsage.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(22)))), ((int)(((byte)(22)))), ((int)(((byte)(22)))));
-            this.lblOSCoolerUsage.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F);
-            this.lblOSCoolerUsage.ForeColor = System.Drawing.Color.Moccasin;
-            this.lblOSCoolerUsage.Location = new System.Drawing.Point(637, 47);
-            this.lblOSCoolerUsage.Name = "lblOSCoolerUsage";
-            this.lblOSCoolerUsage.SilentOnClick = false;
-            this.lblOSCoolerUsage.SilentOnDoubleClick = true;
-            this.lblOSCoolerUsage.Size = new System.Drawing.Size(61, 17);
-            this.lblOSCoolerUsage.TabIndex = 295;
-            this.lblOSCoolerUsage.Text = "USAGE";
-            this.lblOSCoolerUsage.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            this.lblOSCoolerUsage.Tooltip = "Cooler usage";
-            this.lblOSCoolerUsage.UseCompatibleTextRendering = true;
-            // 
             // lblAltitude45deg
             // 
             this.lblAltitude45deg.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
@@ -921,18 +768,6 @@ namespace FAST
             this.lblAltitude45deg.Text = "45°";
             this.lblAltitude45deg.Tooltip = null;
             this.lblAltitude45deg.UseCompatibleTextRendering = true;
-            // 
-            // ddcOSCoolerUsage
-            // 
-            this.ddcOSCoolerUsage.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(22)))), ((int)(((byte)(22)))), ((int)(((byte)(22)))));
-            this.ddcOSCoolerUsage.DigitColor = System.Drawing.Color.Moccasin;
-            this.ddcOSCoolerUsage.DigitText = "000";
-            this.ddcOSCoolerUsage.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.ddcOSCoolerUsage.Location = new System.Drawing.Point(699, 45);
-            this.ddcOSCoolerUsage.Margin = new System.Windows.Forms.Padding(4);
-            this.ddcOSCoolerUsage.Name = "ddcOSCoolerUsage";
-            this.ddcOSCoolerUsage.Size = new System.Drawing.Size(25, 19);
-            this.ddcOSCoolerUsage.TabIndex = 293;
             // 
             // lblAltitude90deg
             // 
@@ -948,21 +783,6 @@ namespace FAST
             this.lblAltitude90deg.Tooltip = null;
             this.lblAltitude90deg.UseCompatibleTextRendering = true;
             // 
-            // lblOSCoolerUsagePerc
-            // 
-            this.lblOSCoolerUsagePerc.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(22)))), ((int)(((byte)(22)))), ((int)(((byte)(22)))));
-            this.lblOSCoolerUsagePerc.Font = new System.Drawing.Font("Microsoft Sans Serif", 10F, System.Drawing.FontStyle.Bold);
-            this.lblOSCoolerUsagePerc.ForeColor = System.Drawing.Color.Moccasin;
-            this.lblOSCoolerUsagePerc.Location = new System.Drawing.Point(724, 47);
-            this.lblOSCoolerUsagePerc.Name = "lblOSCoolerUsagePerc";
-            this.lblOSCoolerUsagePerc.SilentOnClick = false;
-            this.lblOSCoolerUsagePerc.SilentOnDoubleClick = true;
-            this.lblOSCoolerUsagePerc.Size = new System.Drawing.Size(20, 17);
-            this.lblOSCoolerUsagePerc.TabIndex = 294;
-            this.lblOSCoolerUsagePerc.Text = "%";
-            this.lblOSCoolerUsagePerc.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.lblOSCoolerUsagePerc.Tooltip = null;
-            // 
             // lblAltitude0deg
             // 
             this.lblAltitude0deg.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
@@ -976,65 +796,6 @@ namespace FAST
             this.lblAltitude0deg.Text = " 0°";
             this.lblAltitude0deg.Tooltip = null;
             this.lblAltitude0deg.UseCompatibleTextRendering = true;
-            // 
-            // lblOSTemperature
-            // 
-            this.lblOSTemperature.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(22)))), ((int)(((byte)(22)))), ((int)(((byte)(22)))));
-            this.lblOSTemperature.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F);
-            this.lblOSTemperature.ForeColor = System.Drawing.Color.Moccasin;
-            this.lblOSTemperature.Location = new System.Drawing.Point(637, 25);
-            this.lblOSTemperature.Name = "lblOSTemperature";
-            this.lblOSTemperature.SilentOnClick = false;
-            this.lblOSTemperature.SilentOnDoubleClick = true;
-            this.lblOSTemperature.Size = new System.Drawing.Size(61, 17);
-            this.lblOSTemperature.TabIndex = 292;
-            this.lblOSTemperature.Text = "TEMP.";
-            this.lblOSTemperature.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            this.lblOSTemperature.Tooltip = "Camera temperature";
-            this.lblOSTemperature.UseCompatibleTextRendering = true;
-            // 
-            // ddcOSTemperature
-            // 
-            this.ddcOSTemperature.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(22)))), ((int)(((byte)(22)))), ((int)(((byte)(22)))));
-            this.ddcOSTemperature.DigitColor = System.Drawing.Color.Moccasin;
-            this.ddcOSTemperature.DigitText = "00.0";
-            this.ddcOSTemperature.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.ddcOSTemperature.Location = new System.Drawing.Point(712, 25);
-            this.ddcOSTemperature.Margin = new System.Windows.Forms.Padding(4);
-            this.ddcOSTemperature.Name = "ddcOSTemperature";
-            this.ddcOSTemperature.Size = new System.Drawing.Size(26, 16);
-            this.ddcOSTemperature.TabIndex = 290;
-            // 
-            // lblOSTemperatureSign
-            // 
-            this.lblOSTemperatureSign.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(22)))), ((int)(((byte)(22)))), ((int)(((byte)(22)))));
-            this.lblOSTemperatureSign.Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblOSTemperatureSign.ForeColor = System.Drawing.Color.Moccasin;
-            this.lblOSTemperatureSign.Location = new System.Drawing.Point(697, 24);
-            this.lblOSTemperatureSign.Name = "lblOSTemperatureSign";
-            this.lblOSTemperatureSign.SilentOnClick = false;
-            this.lblOSTemperatureSign.SilentOnDoubleClick = true;
-            this.lblOSTemperatureSign.Size = new System.Drawing.Size(15, 19);
-            this.lblOSTemperatureSign.TabIndex = 291;
-            this.lblOSTemperatureSign.Text = "+";
-            this.lblOSTemperatureSign.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.lblOSTemperatureSign.Tooltip = null;
-            this.lblOSTemperatureSign.UseCompatibleTextRendering = true;
-            // 
-            // lblOSDegreeSign
-            // 
-            this.lblOSDegreeSign.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(22)))), ((int)(((byte)(22)))), ((int)(((byte)(22)))));
-            this.lblOSDegreeSign.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Bold);
-            this.lblOSDegreeSign.ForeColor = System.Drawing.Color.Moccasin;
-            this.lblOSDegreeSign.Location = new System.Drawing.Point(740, 26);
-            this.lblOSDegreeSign.Name = "lblOSDegreeSign";
-            this.lblOSDegreeSign.SilentOnClick = false;
-            this.lblOSDegreeSign.SilentOnDoubleClick = true;
-            this.lblOSDegreeSign.Size = new System.Drawing.Size(20, 17);
-            this.lblOSDegreeSign.TabIndex = 289;
-            this.lblOSDegreeSign.Text = "°C";
-            this.lblOSDegreeSign.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.lblOSDegreeSign.Tooltip = null;
             // 
             // lblLocaTime
             // 

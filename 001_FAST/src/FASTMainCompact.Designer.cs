@@ -6,11 +6,6 @@ namespace FAST
     partial class FASTMainCompact
     {
         /// <summary>
-        /// Variabile di progettazione necessaria.
-        /// </summary>
-        private System.ComponentModel.IContainer components = null;
-
-        /// <summary>
         /// Pulire le risorse in uso.
         /// </summary>
         /// <param name="disposing">ha valore true se le risorse gestite devono essere eliminate, false in caso contrario.</param>
