@@ -43,11 +43,16 @@ namespace FAST
         public const int CS_DBLCLKS = 0x0008, GWL_STYLE = -16, WS_MINIMIZEBOX = 0x00020000, WS_VSCROLL = 0x00200000;
         public const int GUIDEMEASURESPERWIDTH = 60, KERNELSIZE = 1, MAXCPUMEMPOINTS = 100, VCURVEGRIDSIZEX = 10, VCURVEGRIDSIZEY = 8;
         public const double ALTTIMEGAP = 0.25, FARFOCUS = 20, MINHFDVARIANCEFORBACKLASH = 0.5, RESFACTOR = 206.3;
+        // The session's hang monitor waits for a frame file NUMBEROFTRIES times its exposure plus TIMEOUT (ms).
+        public const int NUMBEROFTRIES = 3, TIMEOUT = 60000;
+        public const string FASTPROCESSNAME = "FAST.exe", FASTGUARDIANPROCESSNAME = "FASTGuardian.exe";
         public static readonly int[] PHD2EXPOSURES = { 10, 20, 50, 100, 200, 500, 1000, 1500, 2000, 2500, 3000, 3500, 4000, 4500, 5000, 6000, 7000, 8000, 9000, 10000, 15000 };
 
         public static string FASTMyDocumentsPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
         public static string FASTMyDocumentsPath1 = FASTMyDocumentsPath + "\\FAST";
         public static string TraceFile = FASTMyDocumentsPath1 + "\\logs\\trace.txt";
+        // FASTCurrentFolder: the program's folder (the guardian program sits beside FAST.exe).
+        public static string FASTCurrentFolder = Application.StartupPath, FASTLogPath = FASTMyDocumentsPath1 + "\\logs", FASTSettingsPath = FASTMyDocumentsPath1 + "\\tmp";
         public static string MainLogFileName = $"MainLog_{FASTTools.Tools.GetTimeStamp()}.txt", AutoguidingLogFileName = $"AutoguidingLog_{FASTTools.Tools.GetTimeStamp()}.txt", WeatherForecastsLogFileName = "WeatherForecasts.txt";
         public static string DecSep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
         public static string NotDecSep = DecSep == "," ? "." : ",";
@@ -101,6 +106,8 @@ namespace FAST
             public const double CHECKINTERVAL = 10;
 
             public static bool NoFilterWheel, SessionRunning, Flipped, WheelHasMoved, HardAbortReceived, FramingQualityCheck, CanStartImageAnalysis, Abort, Pause, StopSessionWaitingForMeridianFlip, OnAbortDisconnect, NoFocuser, UseFocusMax, UseFASTAutofocus, EnableRemoteActions, EnableFocusPointRecalculation, EnableSessionReschedulingOnAbort, FocusPointRecalculated, ResumedFromFlip, HardAbort, ExposureStartedBeforeFlip, NeedRepointingToTarget, CanPerformSessionRescheduling, AutoGuidingGraphIntegrated, Focusing, Resume, RestartingFromRescheduling, SessionRealTimeFOVFetchForce, ManualFocus, ConvertRMSToArcsec, MultiSession, SessionEnded, ManualExposureAbort, PerformSessionKill, IdleStatus, PSSucceeded, FocusSkipped, PreExposureFlipCheck, PostExposureFlipCheck, NeedToSlewToTarget, FramingQualityCheckFailed, AbortForMeridianFlip;
+            // GetImage: the session's capture thread clears it when an exposure ends and sets it once the image is saved.
+            public static bool GetImage;
             public static double PlateScale, SearchRadius, WaitTimeForMeridianFlip, OnAbortWaitTimeForNewScheduling, FocusStarMagnitude, InSessionFWHM, RMSRA, RMSDEC, PreFlipPositionAngle, RealTimeFOVZoomFactor = 1;
             public static int CurrentAction, ImageCounter, ABORTCODE, CurrentFrameTimeAtCompletion, CurrentRecoveryAttemptFromAFErrors, MaxRecoveryAttemptFromAFErrors = 3, CurrentReschedulingAttempt, TotalImageCounter, LastFilter = -1;
             public static short HangTimeout, IdleTimeAfterMeridianFlip, MaxReschedulingAttempts;
@@ -118,6 +125,9 @@ namespace FAST
             public static Stopwatch TimeToNextFlipCheck;
             public static List<FWHMMeasuresClass> FWHMMeasures = new List<FWHMMeasuresClass>();
             public static FASTTools.Tools.MosaicBuilder MosaicBuilder;
+
+            // Writes a camera frame as a 16-bit FITS file with the header values of FASTFITHeader.
+            public static void Save16Image(int[,] ImageArray, int Width, int Height, string Filename) => FASTTools.Tools.PlateSolve.ImageHandler.WriteFIT(ImageArray, Filename, FASTFITHeader.RightAscensionHHMMSS, FASTFITHeader.DeclinationDDMMSS, FASTFITHeader.Exposure, FASTFITHeader.CCDTemperature, FASTFITHeader.Altitude, FASTFITHeader.FocalLength, FASTFITHeader.PixelSizeX, FASTFITHeader.PixelSizeY, FASTFITHeader.BinX, FASTFITHeader.BinY, Width, Height, FASTFITHeader.SideOfPier, "", FASTFITHeader.SiteLongitude, FASTFITHeader.SiteLatitude, "", FASTFITHeader.Gain, FASTFITHeader.CameraDescription);
         }
 
         public static class FASTAutofocus
@@ -133,7 +143,7 @@ namespace FAST
             public static int Mainfilter, GaussianFitStarArea, CurrentFlux, MinFlux, MaxFlux, DefocusSign = 1, PolyOrder, StepAmplitude, MainfilterBup, MainfilterForRecovery, RoIX, RoIY, FocuserStartingPosition;
             public static int TempRoIW, TempRoIH;
             public static short StarDetectionKernelMaxSize, MetricComputationAttempts, FocusOnFieldMinStars, MetricComputationAttemptsForVCurve, RoIW, RoIH, VCurveSteps, MaxAutofocusAttempts, ManualMoveStep, StarDetectionKernelMaxSizeBackup, MetricComputationAttemptsBackup;
-            public static string FILTERDATAFILENAME = FASTMyDocumentsPath1 + "\\filterdata.fast", BLACKLISTFILENAME = FASTMyDocumentsPath1 + "\\blacklist.fast", ErrorMessage, VCurvePath, MessageType, CurrentHIPCode;
+            public static string FILTERDATAFILENAME = FASTMyDocumentsPath1 + "\\filterdata.fast", BLACKLISTFILENAME = FASTMyDocumentsPath1 + "\\blacklist.fast", VCurveHistoryPath = FASTMyDocumentsPath1 + "\\autofocus", PSFCSVHistoryPath = FASTMyDocumentsPath1 + "\\tmpautofocus", ErrorMessage, VCurvePath, MessageType, CurrentHIPCode;
             public static DateTime LastAutofocusTimeStamp;
             public static List<FilterMagDataClass> FilterMagData = new List<FilterMagDataClass>();
             public static List<string> BlackListedHIPs = new List<string>();
@@ -280,6 +290,7 @@ namespace FAST
         {
             public class ScriptFunctionsClass { public string Function, OutParamLabel; public List<object> InputParams = new List<object>(); public object OutParamValue; }
             public static bool ScriptActionRunning, SimbadObjectFound;
+            public static string LogPath = FASTMyDocumentsPath1 + "\\logs";
             public static List<string> ScriptOutput = new List<string>();
             public static List<ScriptFunctionsClass> ScriptFunctions = new List<ScriptFunctionsClass>();
             public static List<string> AssignmentKeyWords = new List<string> { "FASTConvertRAToHHMMSS", "FASTConvertDECToDDMMSS" };

@@ -19,6 +19,30 @@ namespace FAST
 {
     public partial class FASTMain : Form
     {
+        // _abortcapturingthread stops the exposure countdown; _canopenfocusassistant lets the manual focus assistant open; _currentduration is the running session exposure (s).
+        private bool _abortcapturingthread, _canopenfocusassistant;
+        private double _currentduration;
+
+        private void updatemousepointer(bool Busy)
+        {
+            if (InvokeRequired) { Invoke(new Action<bool>(updatemousepointer), Busy); return; }
+            Cursor = Busy ? Cursors.WaitCursor : Cursors.Default;
+        }
+
+        private void updatecoolerandwarmingbuttons(bool Enabled)
+        {
+            if (InvokeRequired) { Invoke(new Action<bool>(updatecoolerandwarmingbuttons), Enabled); return; }
+            tsbCooling.Enabled = tsbWarmingUp.Enabled = Enabled;
+        }
+
+        // Waits up to Seconds for the file to appear.
+        private bool DoesFileExist(string Filename, double Seconds)
+        {
+            for (Stopwatch sw = Stopwatch.StartNew(); !File.Exists(Filename); Thread.Sleep(100))
+                if (sw.Elapsed.TotalSeconds > Seconds) return false;
+            return true;
+        }
+
         #region Public methods
         
 
@@ -1108,10 +1132,12 @@ namespace FAST
                                 {
                                     // disable search of focal star that will be done after the first autofocus procedure, which is mandatory
                                     FASTGlobals.FASTAutofocus.AutoFindFocusStar = false;
+#if FASTMAINCOMPACT
                                     WriteCamInfo(0, false);
 
                                     // getting the best focus point and hfd associated
                                     getBestFitRAandHFD(FASTGlobals.Automation.Telescope.RightAscension * 15, FASTGlobals.FASTOptics.DECFocus, FASTGlobals.Automation.Telescope.SiteLatitude, FASTGlobals.FASTAutofocus.MeridianAngularDistanceForAF, FASTGlobals.FASTAutofocus.RotationAngleForAF, FASTGlobals.FASTAutofocus.RaTrialsAFMinAlt, FASTGlobals.FASTSession.ForceLBFGSBOptimizationForAF, FASTGlobals.FASTAutofocus.MaxAnglesAllowed, FASTGlobals.FASTAutofocus.StarMinDistancePixel, FASTGlobals.FASTAutofocus.HFDThreshold);
+#endif
 
                                     // performing initial autofocus
                                     if (!autofocus())
@@ -1917,11 +1943,15 @@ namespace FAST
                             {
                                 try
                                 {
+#if FASTMAINCOMPACT
                                     lblFrameType.Text = strFrameType;
-                                    lblFilter.Text = row.Cells[5].Value.ToString();
+#endif
+                                    lblCurrentFilter.Text = row.Cells[5].Value.ToString();
+#if FASTMAINCOMPACT
                                     updateExposureLabel(row.Cells[2].Value.ToString(), binning);
                                     lblMinimumQuality.Text = row.Cells[7].Value.ToString();
                                     lblBinning.Text = row.Cells[8].Value.ToString();
+#endif
                                 }
                                 catch { }
                                 return 0;
@@ -2245,14 +2275,15 @@ namespace FAST
                                                 // from now on no pixel array manipulation can occur but wait for imagearray to be updated
                                                 FASTGlobals.FASTSession.GetImage = false;
 
-                                                // The array is cast to byte[,]. A camera returning
-                                                // another element type throws here and the frame
-                                                // counts as failed.
-                                                byte[,] imageData = (byte[,])FASTGlobals.Automation.ASCOMCamera.ImageArray;
+                                                // The array is cast to int[,], the type the camera
+                                                // returns. Another element type throws here and the
+                                                // frame counts as failed.
+                                                int[,] imageData = (int[,])FASTGlobals.Automation.ASCOMCamera.ImageArray;
                                                 FASTGlobals.FASTSession.Save16Image(imageData, FASTGlobals.Automation.ASCOMCamera.CameraXSize, FASTGlobals.Automation.ASCOMCamera.CameraYSize, filename);
                                             }
                                             FASTGlobals.FASTSession.GetImage = true;
 
+#if FASTMAINCOMPACT
                                             // tinting filters
                                             Func<int> tintfilters = delegate ()
                                             {
@@ -2279,6 +2310,7 @@ namespace FAST
                                                 return 0;
                                             };
                                             Invoke(tintfilters);
+#endif
                                         }
                                         catch (Exception e1)
                                         {
@@ -2373,7 +2405,7 @@ namespace FAST
                                                         try
                                                         {
                                                             while (!FASTGlobals.Automation.ASCOMCamera.ImageReady) { Thread.Sleep(15); }
-                                                            byte[,] imageData = (byte[,])FASTGlobals.Automation.ASCOMCamera.ImageArray;
+                                                            int[,] imageData = (int[,])FASTGlobals.Automation.ASCOMCamera.ImageArray;
                                                             FASTGlobals.FASTSession.Save16Image(imageData, FASTGlobals.Automation.ASCOMCamera.CameraXSize, FASTGlobals.Automation.ASCOMCamera.CameraYSize, filename);
                                                         }
                                                         catch { }
@@ -2487,6 +2519,7 @@ namespace FAST
                                 // check for flip after exposure
                                 FASTGlobals.FASTSession.PostExposureFlipCheck = FASTGlobals.Tools.CheckIfFlipped(FASTGlobals.Automation.Telescope.SiderealTime * 15, FASTGlobals.Automation.Telescope.RightAscension * 15);
 
+#if FASTMAINCOMPACT
                                 // updating filter label
                                 dI1 = delegate ()
                                 {
@@ -2495,6 +2528,7 @@ namespace FAST
                                     return 0;
                                 };
                                 Invoke(dI1);
+#endif
 
                                 if (FASTGlobals.FASTTelegram.SendImagePreview)
                                 {
@@ -2508,9 +2542,9 @@ namespace FAST
                                             // only if the path is not null or it doesn't contain folder created by FAST (ex. immediate exposure/slewing from camera control form)
                                             if (!(FASTGlobals.FASTSession.SessionPath == "" ||
                                                 FASTGlobals.FASTSession.SessionPath == FASTGlobals.FASTLogPath ||
-                                                FASTGlobals.FASTSession.SessionPath == FASTGlobals.FASTPlateSolve.ASTAPDatabasePath ||
+                                                FASTGlobals.FASTSession.SessionPath == FASTGlobals.FASTPlateSolve.G18CataloguePath ||
                                                 FASTGlobals.FASTSession.SessionPath == FASTGlobals.FASTSettingsPath ||
-                                                FASTGlobals.FASTSession.SessionPath == FASTGlobals.FASTTraceFilePath ||
+                                                FASTGlobals.FASTSession.SessionPath == FASTGlobals.TraceFile ||
                                                 FASTGlobals.FASTSession.SessionPath == FASTGlobals.FASTAutofocus.VCurveHistoryPath ||
                                                 FASTGlobals.FASTSession.SessionPath == FASTGlobals.FASTAutofocus.PSFCSVHistoryPath ||
                                                 FASTGlobals.FASTSession.SessionPath == FASTGlobals.FASTScripting.LogPath))
@@ -2525,6 +2559,7 @@ namespace FAST
                                                         Thread.Sleep(15);
                                                 }
 
+#if FASTMAINCOMPACT
                                                 switch (FASTGlobals.FASTTelegram.PhotoType)
                                                 {
                                                     case FASTGlobals.TelegramPhotoType.SCREENSHOT:
@@ -2734,6 +2769,8 @@ namespace FAST
                                                             break;
                                                         }
                                                 }
+#endif
+                                                sendImagePreviewViaTelegram(filename);
                                             }
                                         });
                                         sendCapture.Start();
@@ -3802,6 +3839,7 @@ namespace FAST
                             // device controls so the user can start again.
                             Func<int> dI1 = delegate ()
                             {
+#if FASTMAINCOMPACT
                                 // unset button for autoflip
                                 BTN_UNSETFILP.Enabled = false;
 
@@ -3814,15 +3852,18 @@ namespace FAST
 
                                 // unlock directory/session/rootfilename fields
                                 txtSessionPath.Enabled = txtSessionName.Enabled = txtDirectoryName.Enabled = true;
+#endif
 
                                 // unlock abort button
-                                BTN_Abort.Enabled = false;
+                                btnAbort.Enabled = false;
+#if FASTMAINCOMPACT
 
                                 // unlock newsession button and checkbox
                                 BTN_NewSession.Enabled = cboxOnAbortDisconnect.Enabled = true;
 
                                 // unlock devices groupbox
                                 grpbxDevices.Enabled = true;
+#endif
                                 return 0;
                             };
                             // The row is marked done before the throw, because the throw leaves

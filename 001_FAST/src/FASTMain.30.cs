@@ -952,6 +952,16 @@ namespace FAST
         private void InitializeComponentPart2()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FASTMain));
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle2 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle4 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle5 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle6 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle7 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle8 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle9 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle10 = new System.Windows.Forms.DataGridViewCellStyle();
             // 
             // grbRunningThreads
             // 
@@ -1191,6 +1201,702 @@ namespace FAST
             this.lblOSDegreeSign.Text = "°C";
             this.lblOSDegreeSign.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.lblOSDegreeSign.Tooltip = null;
+            //
+            // lblDECSign
+            //
+            lblDECSign.BackColor = Color.FromArgb(22, 22, 22);
+            lblDECSign.Font = new Font("Microsoft Sans Serif", 7.5f);
+            lblDECSign.ForeColor = System.Drawing.Color.Wheat;
+            lblDECSign.Location = new System.Drawing.Point(901, 414);
+            lblDECSign.Name = "lblDECSign";
+            lblDECSign.SilentOnClick = false;
+            lblDECSign.SilentOnDoubleClick = true;
+            lblDECSign.Size = new System.Drawing.Size(16, 17);
+            lblDECSign.TabIndex = 273;
+            lblDECSign.Text = "N";
+            lblDECSign.TextAlign = ContentAlignment.MiddleCenter;
+            lblDECSign.Tooltip = null;
+            //
+            // ddcCurrentDEC
+            //
+            ddcCurrentDEC.BackColor = Color.FromArgb(22, 22, 22);
+            ddcCurrentDEC.DigitColor = System.Drawing.Color.Moccasin;
+            ddcCurrentDEC.DigitText = "00:00:00";
+            ddcCurrentDEC.Font = new Font("Microsoft Sans Serif", 8.25f);
+            ddcCurrentDEC.ForeColor = System.Drawing.Color.Moccasin;
+            ddcCurrentDEC.Location = new System.Drawing.Point(917, 412);
+            ddcCurrentDEC.Margin = new Padding(3, 4, 3, 4);
+            ddcCurrentDEC.Name = "ddcCurrentDEC";
+            ddcCurrentDEC.Size = new System.Drawing.Size(60, 20);
+            ddcCurrentDEC.TabIndex = 275;
+            //
+            // lblCurrentDEC
+            //
+            lblCurrentDEC.BackColor = Color.FromArgb(22, 22, 22);
+            lblCurrentDEC.Font = new Font("Microsoft Sans Serif", 8.0f);
+            lblCurrentDEC.ForeColor = System.Drawing.Color.Wheat;
+            lblCurrentDEC.Location = new System.Drawing.Point(855, 415);
+            lblCurrentDEC.Name = "lblCurrentDEC";
+            lblCurrentDEC.SilentOnClick = false;
+            lblCurrentDEC.SilentOnDoubleClick = true;
+            lblCurrentDEC.Size = new System.Drawing.Size(50, 17);
+            lblCurrentDEC.TabIndex = 274;
+            lblCurrentDEC.Text = "DEC";
+            lblCurrentDEC.Tooltip = null;
+            lblCurrentDEC.UseCompatibleTextRendering = true;
+            //
+            // lblCurrentRA
+            //
+            lblCurrentRA.BackColor = Color.FromArgb(22, 22, 22);
+            lblCurrentRA.Font = new Font("Microsoft Sans Serif", 8.0f);
+            lblCurrentRA.ForeColor = System.Drawing.Color.Wheat;
+            lblCurrentRA.Location = new System.Drawing.Point(856, 397);
+            lblCurrentRA.Name = "lblCurrentRA";
+            lblCurrentRA.SilentOnClick = false;
+            lblCurrentRA.SilentOnDoubleClick = true;
+            lblCurrentRA.Size = new System.Drawing.Size(60, 17);
+            lblCurrentRA.TabIndex = 271;
+            lblCurrentRA.Text = "RA";
+            lblCurrentRA.Tooltip = null;
+            lblCurrentRA.UseCompatibleTextRendering = true;
+            //
+            // ddcCurrentRA
+            //
+            ddcCurrentRA.BackColor = Color.FromArgb(22, 22, 22);
+            ddcCurrentRA.DigitColor = System.Drawing.Color.Moccasin;
+            ddcCurrentRA.DigitText = "00:00:00";
+            ddcCurrentRA.Font = new Font("Microsoft Sans Serif", 8.25f);
+            ddcCurrentRA.ForeColor = System.Drawing.Color.Moccasin;
+            ddcCurrentRA.Location = new System.Drawing.Point(917, 394);
+            ddcCurrentRA.Margin = new Padding(3, 4, 3, 4);
+            ddcCurrentRA.Name = "ddcCurrentRA";
+            ddcCurrentRA.Size = new System.Drawing.Size(60, 20);
+            ddcCurrentRA.TabIndex = 272;
+            //
+            // grbCameraControl
+            //
+            grbCameraControl.AllowChangeBorderColor = true;
+            grbCameraControl.BorderColor = System.Drawing.Color.Gray;
+            grbCameraControl.Controls.Add(bpbCoolingStatus);
+            grbCameraControl.Controls.Add(cmbOSFrameType);
+            grbCameraControl.Controls.Add(cmbOSFilter);
+            grbCameraControl.Controls.Add(lblGain);
+            grbCameraControl.Controls.Add(nudGain);
+            grbCameraControl.Controls.Add(lblCameraTemp);
+            grbCameraControl.Controls.Add(pcbStopManualExposure);
+            grbCameraControl.Controls.Add(lblManualExpBinning);
+            grbCameraControl.Controls.Add(nudBinning);
+            grbCameraControl.Controls.Add(nudOSFrameNumber);
+            grbCameraControl.Controls.Add(lblOSFrameNumber);
+            grbCameraControl.Controls.Add(lblOSFrameType);
+            grbCameraControl.Controls.Add(lblOSExposureStatus);
+            grbCameraControl.Controls.Add(nudTemperature);
+            grbCameraControl.Controls.Add(lblOSFilter);
+            grbCameraControl.Controls.Add(lblOSExposure);
+            grbCameraControl.Controls.Add(nudOSExposure);
+            grbCameraControl.Font = new Font("Microsoft Sans Serif", 6.5f);
+            grbCameraControl.ForeColor = System.Drawing.Color.Moccasin;
+            grbCameraControl.Location = new System.Drawing.Point(255, 15);
+            grbCameraControl.Name = "grbCameraControl";
+            grbCameraControl.SilentClick = false;
+            grbCameraControl.Size = new System.Drawing.Size(242, 109);
+            grbCameraControl.TabIndex = 138;
+            grbCameraControl.TabStop = false;
+            grbCameraControl.Text = "Camera Control";
+            grbCameraControl.Tooltip = null;
+            //
+            // bpbCoolingStatus
+            //
+            bpbCoolingStatus.BackColor = Color.FromArgb(65, 90, 140);
+            bpbCoolingStatus.Font = new Font("Microsoft Sans Serif", 10.0f);
+            bpbCoolingStatus.ForeColor = System.Drawing.Color.ForestGreen;
+            bpbCoolingStatus.Location = new System.Drawing.Point(115, 88);
+            bpbCoolingStatus.Name = "bpbCoolingStatus";
+            bpbCoolingStatus.Orientation = Orientation.Horizontal;
+            bpbCoolingStatus.Size = new System.Drawing.Size(122, 15);
+            bpbCoolingStatus.TabIndex = 256;
+            bpbCoolingStatus.Text = "basicProgressBar1";
+            bpbCoolingStatus.TextColor = System.Drawing.Color.White;
+            bpbCoolingStatus.Value = 0;
+            //
+            // cmbOSFrameType
+            //
+            cmbOSFrameType.BackColor = Color.FromArgb(65, 90, 140);
+            cmbOSFrameType.DropDownStyle = ComboBoxStyle.DropDownList;
+            cmbOSFrameType.FlatStyle = FlatStyle.Popup;
+            cmbOSFrameType.Font = new Font("Microsoft Sans Serif", 7.0f);
+            cmbOSFrameType.ForeColor = System.Drawing.Color.White;
+            cmbOSFrameType.FormattingEnabled = true;
+            cmbOSFrameType.Items.AddRange(new object[] { "Light", "Bias", "Flat", "Dark" });
+            cmbOSFrameType.Location = new System.Drawing.Point(160, 41);
+            cmbOSFrameType.Name = "cmbOSFrameType";
+            cmbOSFrameType.Size = new System.Drawing.Size(77, 20);
+            cmbOSFrameType.TabIndex = 3;
+            //
+            // cmbOSFilter
+            //
+            cmbOSFilter.BackColor = Color.FromArgb(65, 90, 140);
+            cmbOSFilter.DropDownStyle = ComboBoxStyle.DropDownList;
+            cmbOSFilter.FlatStyle = FlatStyle.Popup;
+            cmbOSFilter.Font = new Font("Microsoft Sans Serif", 7.0f);
+            cmbOSFilter.ForeColor = System.Drawing.Color.White;
+            cmbOSFilter.FormattingEnabled = true;
+            cmbOSFilter.Items.AddRange(new object[] { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" });
+            cmbOSFilter.Location = new System.Drawing.Point(160, 17);
+            cmbOSFilter.Name = "cmbOSFilter";
+            cmbOSFilter.Size = new System.Drawing.Size(77, 20);
+            cmbOSFilter.TabIndex = 2;
+            //
+            // lblGain
+            //
+            lblGain.ForeColor = System.Drawing.Color.Moccasin;
+            lblGain.Location = new System.Drawing.Point(4, 15);
+            lblGain.Name = "lblGain";
+            lblGain.SilentOnClick = false;
+            lblGain.SilentOnDoubleClick = true;
+            lblGain.Size = new System.Drawing.Size(52, 15);
+            lblGain.TabIndex = 168;
+            lblGain.Text = "GAIN";
+            lblGain.TextAlign = ContentAlignment.MiddleLeft;
+            lblGain.Tooltip = "Camera gain";
+            lblGain.UseCompatibleTextRendering = true;
+            //
+            // nudGain
+            //
+            nudGain.BackColor = Color.FromArgb(65, 90, 140);
+            nudGain.BorderStyle = BorderStyle.None;
+            nudGain.Font = new Font("Microsoft Sans Serif", 7.0f);
+            nudGain.ForeColor = System.Drawing.Color.Gainsboro;
+            nudGain.Location = new System.Drawing.Point(57, 16);
+            nudGain.Maximum = new decimal(new int[] { 20000, 0, 0, 0 });
+            nudGain.Name = "nudGain";
+            nudGain.Size = new System.Drawing.Size(40, 14);
+            nudGain.TabIndex = 167;
+            nudGain.TextAlign = HorizontalAlignment.Center;
+            nudGain.Tooltip = "Gain";
+            nudGain.Value = new decimal(new int[] { 1, 0, 0, 0 });
+            //
+            // lblCameraTemp
+            //
+            lblCameraTemp.Anchor = AnchorStyles.None;
+            lblCameraTemp.Font = new Font("Microsoft Sans Serif", 6.5f);
+            lblCameraTemp.Location = new System.Drawing.Point(4, 87);
+            lblCameraTemp.Name = "lblCameraTemp";
+            lblCameraTemp.SilentOnClick = false;
+            lblCameraTemp.SilentOnDoubleClick = true;
+            lblCameraTemp.Size = new System.Drawing.Size(52, 13);
+            lblCameraTemp.TabIndex = 69;
+            lblCameraTemp.Text = "TEMP. (°C)";
+            lblCameraTemp.TextAlign = ContentAlignment.MiddleLeft;
+            lblCameraTemp.Tooltip = null;
+            lblCameraTemp.UseCompatibleTextRendering = true;
+            //
+            // pcbStopManualExposure
+            //
+            pcbStopManualExposure.BackColor = Color.FromArgb(17, 5, 9);
+            pcbStopManualExposure.BackgroundImage = Properties.Resources.cross;
+            pcbStopManualExposure.BackgroundImageLayout = ImageLayout.Stretch;
+            pcbStopManualExposure.Enabled = false;
+            pcbStopManualExposure.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+            pcbStopManualExposure.Location = new System.Drawing.Point(122, 68);
+            pcbStopManualExposure.Margin = new Padding(2, 3, 2, 3);
+            pcbStopManualExposure.Name = "pcbStopManualExposure";
+            pcbStopManualExposure.SilentClick = false;
+            pcbStopManualExposure.Size = new System.Drawing.Size(18, 18);
+            pcbStopManualExposure.TabIndex = 166;
+            pcbStopManualExposure.TabStop = false;
+            pcbStopManualExposure.Tooltip = "Stop manual exposure";
+            //
+            // lblManualExpBinning
+            //
+            lblManualExpBinning.ForeColor = System.Drawing.Color.Moccasin;
+            lblManualExpBinning.Location = new System.Drawing.Point(4, 51);
+            lblManualExpBinning.Name = "lblManualExpBinning";
+            lblManualExpBinning.SilentOnClick = false;
+            lblManualExpBinning.SilentOnDoubleClick = true;
+            lblManualExpBinning.Size = new System.Drawing.Size(52, 15);
+            lblManualExpBinning.TabIndex = 89;
+            lblManualExpBinning.Text = "BINNING";
+            lblManualExpBinning.TextAlign = ContentAlignment.MiddleLeft;
+            lblManualExpBinning.Tooltip = "Binning";
+            lblManualExpBinning.UseCompatibleTextRendering = true;
+            //
+            // nudBinning
+            //
+            nudBinning.BackColor = Color.FromArgb(65, 90, 140);
+            nudBinning.BorderStyle = BorderStyle.None;
+            nudBinning.Font = new Font("Microsoft Sans Serif", 7.0f);
+            nudBinning.ForeColor = System.Drawing.Color.Gainsboro;
+            nudBinning.Location = new System.Drawing.Point(57, 52);
+            nudBinning.Maximum = new decimal(new int[] { 3, 0, 0, 0 });
+            nudBinning.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
+            nudBinning.Name = "nudBinning";
+            nudBinning.Size = new System.Drawing.Size(40, 14);
+            nudBinning.TabIndex = 88;
+            nudBinning.TextAlign = HorizontalAlignment.Center;
+            nudBinning.Value = new decimal(new int[] { 1, 0, 0, 0 });
+            //
+            // nudOSFrameNumber
+            //
+            nudOSFrameNumber.BackColor = Color.FromArgb(65, 90, 140);
+            nudOSFrameNumber.BorderStyle = BorderStyle.None;
+            nudOSFrameNumber.Font = new Font("Microsoft Sans Serif", 7.0f);
+            nudOSFrameNumber.ForeColor = System.Drawing.Color.Gainsboro;
+            nudOSFrameNumber.Location = new System.Drawing.Point(57, 34);
+            nudOSFrameNumber.Maximum = new decimal(new int[] { 20000, 0, 0, 0 });
+            nudOSFrameNumber.Name = "nudOSFrameNumber";
+            nudOSFrameNumber.Size = new System.Drawing.Size(40, 14);
+            nudOSFrameNumber.TabIndex = 4;
+            nudOSFrameNumber.TextAlign = HorizontalAlignment.Center;
+            nudOSFrameNumber.Value = new decimal(new int[] { 1, 0, 0, 0 });
+            //
+            // lblOSFrameNumber
+            //
+            lblOSFrameNumber.ForeColor = System.Drawing.Color.Moccasin;
+            lblOSFrameNumber.Location = new System.Drawing.Point(4, 33);
+            lblOSFrameNumber.Name = "lblOSFrameNumber";
+            lblOSFrameNumber.SilentOnClick = false;
+            lblOSFrameNumber.SilentOnDoubleClick = true;
+            lblOSFrameNumber.Size = new System.Drawing.Size(52, 15);
+            lblOSFrameNumber.TabIndex = 86;
+            lblOSFrameNumber.Text = "FRM. NR.";
+            lblOSFrameNumber.TextAlign = ContentAlignment.MiddleLeft;
+            lblOSFrameNumber.Tooltip = "Number of frames to be taken";
+            lblOSFrameNumber.UseCompatibleTextRendering = true;
+            //
+            // lblOSFrameType
+            //
+            lblOSFrameType.ForeColor = System.Drawing.Color.Moccasin;
+            lblOSFrameType.Location = new System.Drawing.Point(106, 44);
+            lblOSFrameType.Name = "lblOSFrameType";
+            lblOSFrameType.SilentOnClick = false;
+            lblOSFrameType.SilentOnDoubleClick = true;
+            lblOSFrameType.Size = new System.Drawing.Size(53, 15);
+            lblOSFrameType.TabIndex = 84;
+            lblOSFrameType.Text = "FRM. TYPE";
+            lblOSFrameType.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            lblOSFrameType.Tooltip = "Frame type";
+            lblOSFrameType.UseCompatibleTextRendering = true;
+            //
+            // lblOSExposureStatus
+            //
+            lblOSExposureStatus.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
+            lblOSExposureStatus.AutoSize = true;
+            lblOSExposureStatus.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+            lblOSExposureStatus.ForeColor = System.Drawing.Color.Firebrick;
+            lblOSExposureStatus.Location = new System.Drawing.Point(275, 13);
+            lblOSExposureStatus.Name = "lblOSExposureStatus";
+            lblOSExposureStatus.SilentOnClick = false;
+            lblOSExposureStatus.SilentOnDoubleClick = true;
+            lblOSExposureStatus.Size = new System.Drawing.Size(43, 13);
+            lblOSExposureStatus.TabIndex = 74;
+            lblOSExposureStatus.Text = "Status";
+            lblOSExposureStatus.Tooltip = null;
+            lblOSExposureStatus.Visible = false;
+            //
+            // nudTemperature
+            //
+            nudTemperature.Anchor = AnchorStyles.None;
+            nudTemperature.BackColor = Color.FromArgb(65, 90, 140);
+            nudTemperature.BorderStyle = BorderStyle.None;
+            nudTemperature.DecimalPlaces = 1;
+            nudTemperature.Font = new Font("Microsoft Sans Serif", 7.0f);
+            nudTemperature.ForeColor = System.Drawing.Color.Gainsboro;
+            nudTemperature.Increment = new decimal(new int[] { 5, 0, 0, 65536 });
+            nudTemperature.Location = new System.Drawing.Point(57, 88);
+            nudTemperature.Maximum = new decimal(new int[] { 35, 0, 0, 0 });
+            nudTemperature.Minimum = new decimal(new int[] { 100, 0, 0, int.MinValue });
+            nudTemperature.Name = "nudTemperature";
+            nudTemperature.Size = new System.Drawing.Size(48, 14);
+            nudTemperature.TabIndex = 7;
+            nudTemperature.TextAlign = HorizontalAlignment.Center;
+            //
+            // lblOSFilter
+            //
+            lblOSFilter.ForeColor = System.Drawing.Color.Moccasin;
+            lblOSFilter.Location = new System.Drawing.Point(106, 20);
+            lblOSFilter.Name = "lblOSFilter";
+            lblOSFilter.SilentOnClick = false;
+            lblOSFilter.SilentOnDoubleClick = true;
+            lblOSFilter.Size = new System.Drawing.Size(53, 15);
+            lblOSFilter.TabIndex = 72;
+            lblOSFilter.Text = "FILTER";
+            lblOSFilter.TextAlign = ContentAlignment.MiddleLeft;
+            lblOSFilter.Tooltip = "Filter";
+            lblOSFilter.UseCompatibleTextRendering = true;
+            //
+            // lblOSExposure
+            //
+            lblOSExposure.ForeColor = System.Drawing.Color.Moccasin;
+            lblOSExposure.Location = new System.Drawing.Point(4, 71);
+            lblOSExposure.Name = "lblOSExposure";
+            lblOSExposure.SilentOnClick = false;
+            lblOSExposure.SilentOnDoubleClick = true;
+            lblOSExposure.Size = new System.Drawing.Size(52, 13);
+            lblOSExposure.TabIndex = 70;
+            lblOSExposure.Text = "EXP.";
+            lblOSExposure.Tooltip = "Exposure duration";
+            lblOSExposure.UseCompatibleTextRendering = true;
+            //
+            // nudOSExposure
+            //
+            nudOSExposure.BackColor = Color.FromArgb(65, 90, 140);
+            nudOSExposure.BorderStyle = BorderStyle.None;
+            nudOSExposure.DecimalPlaces = 3;
+            nudOSExposure.Font = new Font("Microsoft Sans Serif", 7.0f);
+            nudOSExposure.ForeColor = System.Drawing.Color.Gainsboro;
+            nudOSExposure.Increment = new decimal(new int[] { 250, 0, 0, 196608 });
+            nudOSExposure.Location = new System.Drawing.Point(57, 70);
+            nudOSExposure.Maximum = new decimal(new int[] { 20000, 0, 0, 0 });
+            nudOSExposure.Name = "nudOSExposure";
+            nudOSExposure.Size = new System.Drawing.Size(64, 14);
+            nudOSExposure.TabIndex = 1;
+            nudOSExposure.TextAlign = HorizontalAlignment.Center;
+            nudOSExposure.Value = new decimal(new int[] { 1000, 0, 0, 196608 });
+            // pcbRunActions
+            this.pcbRunActions.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.pcbRunActions.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
+            this.pcbRunActions.BackgroundImage = global::FAST.Properties.Resources.cog;
+            this.pcbRunActions.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.pcbRunActions.Enabled = false;
+            this.pcbRunActions.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.pcbRunActions.Location = new System.Drawing.Point(431, 218);
+            this.pcbRunActions.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
+            this.pcbRunActions.Name = "pcbRunActions";
+            this.pcbRunActions.SilentClick = false;
+            this.pcbRunActions.Size = new System.Drawing.Size(15, 15);
+            this.pcbRunActions.TabIndex = 187;
+            this.pcbRunActions.TabStop = false;
+            this.pcbRunActions.Tooltip = "Run actions";
+            // pcbExpandActionGrid
+            this.pcbExpandActionGrid.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.pcbExpandActionGrid.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
+            this.pcbExpandActionGrid.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.pcbExpandActionGrid.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.pcbExpandActionGrid.Location = new System.Drawing.Point(433, 16);
+            this.pcbExpandActionGrid.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
+            this.pcbExpandActionGrid.Name = "pcbExpandActionGrid";
+            this.pcbExpandActionGrid.SilentClick = false;
+            this.pcbExpandActionGrid.Size = new System.Drawing.Size(18, 18);
+            this.pcbExpandActionGrid.TabIndex = 172;
+            this.pcbExpandActionGrid.TabStop = false;
+            this.pcbExpandActionGrid.Tooltip = "Open expanded session grid";
+            // chkHardAbort
+            this.chkHardAbort.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.chkHardAbort.AutoSize = true;
+            this.chkHardAbort.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(18)))), ((int)(((byte)(6)))), ((int)(((byte)(10)))));
+            this.chkHardAbort.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.chkHardAbort.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.chkHardAbort.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
+            this.chkHardAbort.ForeColor = System.Drawing.Color.Moccasin;
+            this.chkHardAbort.Location = new System.Drawing.Point(313, 218);
+            this.chkHardAbort.Name = "chkHardAbort";
+            this.chkHardAbort.Size = new System.Drawing.Size(66, 16);
+            this.chkHardAbort.TabIndex = 149;
+            this.chkHardAbort.Text = "Hard Abort";
+            this.chkHardAbort.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.chkHardAbort.UseVisualStyleBackColor = false;
+            // pcbShowCurrentSessionProgress
+            this.pcbShowCurrentSessionProgress.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.pcbShowCurrentSessionProgress.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
+            this.pcbShowCurrentSessionProgress.BackgroundImage = global::FAST.Properties.Resources.information;
+            this.pcbShowCurrentSessionProgress.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
+            this.pcbShowCurrentSessionProgress.Location = new System.Drawing.Point(411, 218);
+            this.pcbShowCurrentSessionProgress.Name = "pcbShowCurrentSessionProgress";
+            this.pcbShowCurrentSessionProgress.SilentClick = false;
+            this.pcbShowCurrentSessionProgress.Size = new System.Drawing.Size(15, 15);
+            this.pcbShowCurrentSessionProgress.TabIndex = 148;
+            this.pcbShowCurrentSessionProgress.TabStop = false;
+            this.pcbShowCurrentSessionProgress.Tooltip = "Show current session progress";
+            // btnManualFocus
+            this.btnManualFocus.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.btnManualFocus.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
+            this.btnManualFocus.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.btnManualFocus.Enabled = false;
+            this.btnManualFocus.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
+            this.btnManualFocus.ForeColor = System.Drawing.Color.Gainsboro;
+            this.btnManualFocus.Location = new System.Drawing.Point(471, 218);
+            this.btnManualFocus.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
+            this.btnManualFocus.Name = "btnManualFocus";
+            this.btnManualFocus.SilentClick = false;
+            this.btnManualFocus.Size = new System.Drawing.Size(15, 15);
+            this.btnManualFocus.TabIndex = 70;
+            this.btnManualFocus.TabStop = false;
+            this.btnManualFocus.Text = "Manual Focus";
+            this.btnManualFocus.Tooltip = "Trigger manual focus";
+            // btnAbort
+            this.btnAbort.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.btnAbort.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
+            this.btnAbort.BackgroundImage = global::FAST.Properties.Resources.cross;
+            this.btnAbort.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.btnAbort.Enabled = false;
+            this.btnAbort.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.btnAbort.Location = new System.Drawing.Point(391, 218);
+            this.btnAbort.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
+            this.btnAbort.Name = "btnAbort";
+            this.btnAbort.SilentClick = false;
+            this.btnAbort.Size = new System.Drawing.Size(15, 15);
+            this.btnAbort.TabIndex = 8;
+            this.btnAbort.TabStop = false;
+            this.btnAbort.Tooltip = "Session abort";
+            // pcbFindInSimbaAndComputeTransitTime
+            this.pcbFindInSimbaAndComputeTransitTime.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
+            this.pcbFindInSimbaAndComputeTransitTime.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.pcbFindInSimbaAndComputeTransitTime.Location = new System.Drawing.Point(157, 218);
+            this.pcbFindInSimbaAndComputeTransitTime.Name = "pcbFindInSimbaAndComputeTransitTime";
+            this.pcbFindInSimbaAndComputeTransitTime.SilentClick = false;
+            this.pcbFindInSimbaAndComputeTransitTime.Size = new System.Drawing.Size(15, 15);
+            this.pcbFindInSimbaAndComputeTransitTime.TabIndex = 183;
+            this.pcbFindInSimbaAndComputeTransitTime.TabStop = false;
+            this.pcbFindInSimbaAndComputeTransitTime.Tooltip = "Search on SIMBAD and Compute Transit Time";
+            // txtSIMBADObjectName
+            this.txtSIMBADObjectName.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(65)))), ((int)(((byte)(90)))), ((int)(((byte)(140)))));
+            this.txtSIMBADObjectName.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.txtSIMBADObjectName.Font = new System.Drawing.Font("Microsoft Sans Serif", 7F);
+            this.txtSIMBADObjectName.ForeColor = System.Drawing.Color.Moccasin;
+            this.txtSIMBADObjectName.Location = new System.Drawing.Point(8, 216);
+            this.txtSIMBADObjectName.Name = "txtSIMBADObjectName";
+            this.txtSIMBADObjectName.Size = new System.Drawing.Size(128, 18);
+            this.txtSIMBADObjectName.TabIndex = 71;
+            this.txtSIMBADObjectName.Tooltip = null;
+            // pcbFASTExpandedTargetData
+            this.pcbFASTExpandedTargetData.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
+            this.pcbFASTExpandedTargetData.BackgroundImage = global::FAST.Properties.Resources.Expand1;
+            this.pcbFASTExpandedTargetData.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.pcbFASTExpandedTargetData.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.pcbFASTExpandedTargetData.Location = new System.Drawing.Point(175, 218);
+            this.pcbFASTExpandedTargetData.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
+            this.pcbFASTExpandedTargetData.Name = "pcbFASTExpandedTargetData";
+            this.pcbFASTExpandedTargetData.SilentClick = false;
+            this.pcbFASTExpandedTargetData.Size = new System.Drawing.Size(15, 15);
+            this.pcbFASTExpandedTargetData.TabIndex = 186;
+            this.pcbFASTExpandedTargetData.TabStop = false;
+            this.pcbFASTExpandedTargetData.Tooltip = "Expand Target Data";
+            // pcbSIMBADSearch
+            this.pcbSIMBADSearch.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
+            this.pcbSIMBADSearch.BackgroundImage = global::FAST.Properties.Resources.find;
+            this.pcbSIMBADSearch.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.pcbSIMBADSearch.Location = new System.Drawing.Point(139, 218);
+            this.pcbSIMBADSearch.Name = "pcbSIMBADSearch";
+            this.pcbSIMBADSearch.SilentClick = false;
+            this.pcbSIMBADSearch.Size = new System.Drawing.Size(15, 15);
+            this.pcbSIMBADSearch.TabIndex = 128;
+            this.pcbSIMBADSearch.TabStop = false;
+            this.pcbSIMBADSearch.Tooltip = "Search on SIMBAD";
+            // btnPause
+            this.btnPause.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.btnPause.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
+            this.btnPause.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.btnPause.Enabled = false;
+            this.btnPause.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.btnPause.Location = new System.Drawing.Point(451, 218);
+            this.btnPause.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
+            this.btnPause.Name = "btnPause";
+            this.btnPause.SilentClick = false;
+            this.btnPause.Size = new System.Drawing.Size(15, 15);
+            this.btnPause.TabIndex = 9;
+            this.btnPause.TabStop = false;
+            this.btnPause.Tooltip = "Session pause";
+            // dgvSession
+            this.dgvSession.AllowUserToAddRows = false;
+            this.dgvSession.AllowUserToDeleteRows = false;
+            this.dgvSession.AllowUserToResizeColumns = false;
+            this.dgvSession.AllowUserToResizeRows = false;
+            this.dgvSession.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.dgvSession.BackgroundColor = System.Drawing.Color.Black;
+            this.dgvSession.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.dgvSession.ColumnHeadersBorderStyle = System.Windows.Forms.DataGridViewHeaderBorderStyle.Single;
+            dataGridViewCellStyle1.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
+            dataGridViewCellStyle1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(68)))), ((int)(((byte)(13)))), ((int)(((byte)(28)))));
+            dataGridViewCellStyle1.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
+            dataGridViewCellStyle1.ForeColor = System.Drawing.Color.Moccasin;
+            dataGridViewCellStyle1.SelectionBackColor = System.Drawing.SystemColors.Highlight;
+            dataGridViewCellStyle1.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
+            dataGridViewCellStyle1.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
+            this.dgvSession.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle1;
+            this.dgvSession.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dgvSession.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            this.clnID,
+            this.clnActionType,
+            this.clnExposureTime,
+            this.clnFrameNumber,
+            this.clnFrameType,
+            this.clnFilter,
+            this.clnSensorTemp,
+            this.clnDone,
+            this.clnBinning,
+            this.clnDithering});
+            this.dgvSession.EnableHeadersVisualStyles = false;
+            this.dgvSession.Location = new System.Drawing.Point(9, 39);
+            this.dgvSession.MultiSelect = false;
+            this.dgvSession.Name = "dgvSession";
+            this.dgvSession.RowHeadersVisible = false;
+            this.dgvSession.RowHeadersWidth = 51;
+            dataGridViewCellStyle2.BackColor = System.Drawing.Color.Moccasin;
+            dataGridViewCellStyle2.ForeColor = System.Drawing.Color.Black;
+            this.dgvSession.RowsDefaultCellStyle = dataGridViewCellStyle2;
+            this.dgvSession.ScrollBars = System.Windows.Forms.ScrollBars.Horizontal;
+            this.dgvSession.Size = new System.Drawing.Size(479, 174);
+            this.dgvSession.TabIndex = 18;
+            // clnID
+            dataGridViewCellStyle3.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
+            dataGridViewCellStyle3.ForeColor = System.Drawing.Color.Black;
+            dataGridViewCellStyle3.NullValue = null;
+            this.clnID.DefaultCellStyle = dataGridViewCellStyle3;
+            this.clnID.HeaderText = "";
+            this.clnID.MinimumWidth = 6;
+            this.clnID.Name = "clnID";
+            this.clnID.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            this.clnID.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+            this.clnID.Width = 23;
+            // clnActionType
+            dataGridViewCellStyle4.ForeColor = System.Drawing.Color.Black;
+            this.clnActionType.DefaultCellStyle = dataGridViewCellStyle4;
+            this.clnActionType.HeaderText = "Action Type";
+            this.clnActionType.Items.AddRange(new object[] {
+            "Target",
+            "Focus",
+            "Park",
+            "Warm up",
+            "Disconnect",
+            "Stop Tracking",
+            "Start Tracking",
+            "Wait till",
+            "Get Forecasts",
+            "Cooling",
+            "Idle"});
+            this.clnActionType.MinimumWidth = 6;
+            this.clnActionType.Name = "clnActionType";
+            this.clnActionType.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            this.clnActionType.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+            this.clnActionType.Width = 125;
+            // clnExposureTime
+            dataGridViewCellStyle5.ForeColor = System.Drawing.Color.Black;
+            this.clnExposureTime.DefaultCellStyle = dataGridViewCellStyle5;
+            this.clnExposureTime.HeaderText = "Exp. (s)";
+            this.clnExposureTime.MinimumWidth = 6;
+            this.clnExposureTime.Name = "clnExposureTime";
+            this.clnExposureTime.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            this.clnExposureTime.Width = 60;
+            // clnFrameNumber
+            dataGridViewCellStyle6.ForeColor = System.Drawing.Color.Black;
+            this.clnFrameNumber.DefaultCellStyle = dataGridViewCellStyle6;
+            this.clnFrameNumber.HeaderText = "Frame #";
+            this.clnFrameNumber.MinimumWidth = 6;
+            this.clnFrameNumber.Name = "clnFrameNumber";
+            this.clnFrameNumber.Width = 48;
+            // clnFrameType
+            dataGridViewCellStyle7.ForeColor = System.Drawing.Color.Black;
+            this.clnFrameType.DefaultCellStyle = dataGridViewCellStyle7;
+            this.clnFrameType.HeaderText = "Type";
+            this.clnFrameType.Items.AddRange(new object[] {
+            "Light",
+            "Flat",
+            "Dark",
+            "Bias"});
+            this.clnFrameType.MinimumWidth = 6;
+            this.clnFrameType.Name = "clnFrameType";
+            this.clnFrameType.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            this.clnFrameType.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+            this.clnFrameType.Width = 50;
+            // clnFilter
+            dataGridViewCellStyle8.ForeColor = System.Drawing.Color.Black;
+            this.clnFilter.DefaultCellStyle = dataGridViewCellStyle8;
+            this.clnFilter.HeaderText = "Filter";
+            this.clnFilter.MinimumWidth = 6;
+            this.clnFilter.Name = "clnFilter";
+            this.clnFilter.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            this.clnFilter.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+            this.clnFilter.Width = 60;
+            // clnSensorTemp
+            dataGridViewCellStyle9.ForeColor = System.Drawing.Color.Black;
+            this.clnSensorTemp.DefaultCellStyle = dataGridViewCellStyle9;
+            this.clnSensorTemp.HeaderText = "Sensor Temp.";
+            this.clnSensorTemp.MinimumWidth = 6;
+            this.clnSensorTemp.Name = "clnSensorTemp";
+            this.clnSensorTemp.Visible = false;
+            this.clnSensorTemp.Width = 60;
+            // clnDone
+            this.clnDone.HeaderText = "Action Done";
+            this.clnDone.MinimumWidth = 6;
+            this.clnDone.Name = "clnDone";
+            this.clnDone.Visible = false;
+            this.clnDone.Width = 125;
+            // clnBinning
+            dataGridViewCellStyle10.ForeColor = System.Drawing.Color.Black;
+            this.clnBinning.DefaultCellStyle = dataGridViewCellStyle10;
+            this.clnBinning.HeaderText = "Bin.";
+            this.clnBinning.MinimumWidth = 6;
+            this.clnBinning.Name = "clnBinning";
+            this.clnBinning.Width = 30;
+            // clnDithering
+            this.clnDithering.HeaderText = "Dither.";
+            this.clnDithering.MinimumWidth = 6;
+            this.clnDithering.Name = "clnDithering";
+            this.clnDithering.Width = 42;
+            // txtSessionName
+            this.txtSessionName.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.txtSessionName.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(65)))), ((int)(((byte)(90)))), ((int)(((byte)(140)))));
+            this.txtSessionName.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.txtSessionName.Font = new System.Drawing.Font("Microsoft Sans Serif", 7F);
+            this.txtSessionName.ForeColor = System.Drawing.Color.Moccasin;
+            this.txtSessionName.Location = new System.Drawing.Point(46, 16);
+            this.txtSessionName.Name = "txtSessionName";
+            this.txtSessionName.Size = new System.Drawing.Size(86, 18);
+            this.txtSessionName.TabIndex = 1;
+            this.txtSessionName.Tooltip = null;
+            // lblSessionName
+            this.lblSessionName.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.lblSessionName.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
+            this.lblSessionName.ForeColor = System.Drawing.Color.Moccasin;
+            this.lblSessionName.Location = new System.Drawing.Point(12, 19);
+            this.lblSessionName.Name = "lblSessionName";
+            this.lblSessionName.SilentOnClick = false;
+            this.lblSessionName.SilentOnDoubleClick = true;
+            this.lblSessionName.Size = new System.Drawing.Size(34, 13);
+            this.lblSessionName.TabIndex = 16;
+            this.lblSessionName.Text = "Name";
+            this.lblSessionName.Tooltip = null;
+            this.lblSessionName.UseCompatibleTextRendering = true;
+            // txtSessionPath
+            this.txtSessionPath.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.txtSessionPath.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(65)))), ((int)(((byte)(90)))), ((int)(((byte)(140)))));
+            this.txtSessionPath.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.txtSessionPath.Font = new System.Drawing.Font("Microsoft Sans Serif", 7F);
+            this.txtSessionPath.ForeColor = System.Drawing.Color.Moccasin;
+            this.txtSessionPath.Location = new System.Drawing.Point(167, 16);
+            this.txtSessionPath.Name = "txtSessionPath";
+            this.txtSessionPath.ReadOnly = true;
+            this.txtSessionPath.Size = new System.Drawing.Size(261, 18);
+            this.txtSessionPath.TabIndex = 0;
+            this.txtSessionPath.Tooltip = null;
+            // lblSessionPath
+            this.lblSessionPath.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.lblSessionPath.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
+            this.lblSessionPath.ForeColor = System.Drawing.Color.Moccasin;
+            this.lblSessionPath.Location = new System.Drawing.Point(138, 18);
+            this.lblSessionPath.Name = "lblSessionPath";
+            this.lblSessionPath.SilentOnClick = false;
+            this.lblSessionPath.SilentOnDoubleClick = true;
+            this.lblSessionPath.Size = new System.Drawing.Size(27, 13);
+            this.lblSessionPath.TabIndex = 4;
+            this.lblSessionPath.Text = "Path";
+            this.lblSessionPath.Tooltip = null;
+            this.lblSessionPath.UseCompatibleTextRendering = true;
+            // 
+            // ddcImageCounter
+            // 
+            this.ddcImageCounter.AutoSize = true;
+            this.ddcImageCounter.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(22)))), ((int)(((byte)(22)))), ((int)(((byte)(22)))));
+            this.ddcImageCounter.DigitColor = System.Drawing.Color.Moccasin;
+            this.ddcImageCounter.DigitText = "000";
+            this.ddcImageCounter.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.ddcImageCounter.ForeColor = System.Drawing.Color.Gainsboro;
+            this.ddcImageCounter.Location = new System.Drawing.Point(950, 335);
+            this.ddcImageCounter.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
+            this.ddcImageCounter.Name = "ddcImageCounter";
+            this.ddcImageCounter.Size = new System.Drawing.Size(28, 15);
+            this.ddcImageCounter.TabIndex = 323;
         }
     }
 }

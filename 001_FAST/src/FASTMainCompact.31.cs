@@ -138,21 +138,6 @@ namespace FAST
             fastpsPictureBox6.TabStop = false;
             fastpsPictureBox6.Tooltip = null;
             //
-            // lblDECSign
-            //
-            lblDECSign.BackColor = Color.FromArgb(22, 22, 22);
-            lblDECSign.Font = new Font("Microsoft Sans Serif", 7.5f);
-            lblDECSign.ForeColor = System.Drawing.Color.Wheat;
-            lblDECSign.Location = new System.Drawing.Point(683, 206);
-            lblDECSign.Name = "lblDECSign";
-            lblDECSign.SilentOnClick = false;
-            lblDECSign.SilentOnDoubleClick = true;
-            lblDECSign.Size = new System.Drawing.Size(16, 17);
-            lblDECSign.TabIndex = 273;
-            lblDECSign.Text = "N";
-            lblDECSign.TextAlign = ContentAlignment.MiddleCenter;
-            lblDECSign.Tooltip = null;
-            //
             // pcbSlewing
             //
             pcbSlewing.BackColor = Color.FromArgb(22, 22, 22);
@@ -271,19 +256,6 @@ namespace FAST
             lblLongitude.Tooltip = null;
             lblLongitude.UseCompatibleTextRendering = true;
             //
-            // ddcCurrentDEC
-            //
-            ddcCurrentDEC.BackColor = Color.FromArgb(22, 22, 22);
-            ddcCurrentDEC.DigitColor = System.Drawing.Color.Moccasin;
-            ddcCurrentDEC.DigitText = "00:00:00";
-            ddcCurrentDEC.Font = new Font("Microsoft Sans Serif", 8.25f);
-            ddcCurrentDEC.ForeColor = System.Drawing.Color.Moccasin;
-            ddcCurrentDEC.Location = new System.Drawing.Point(700, 204);
-            ddcCurrentDEC.Margin = new Padding(3, 4, 3, 4);
-            ddcCurrentDEC.Name = "ddcCurrentDEC";
-            ddcCurrentDEC.Size = new System.Drawing.Size(60, 20);
-            ddcCurrentDEC.TabIndex = 275;
-            //
             // lblSlewing
             //
             lblSlewing.BackColor = Color.FromArgb(22, 22, 22);
@@ -354,49 +326,6 @@ namespace FAST
             fastpsPictureBox7.TabIndex = 279;
             fastpsPictureBox7.TabStop = false;
             fastpsPictureBox7.Tooltip = null;
-            //
-            // lblCurrentDEC
-            //
-            lblCurrentDEC.BackColor = Color.FromArgb(22, 22, 22);
-            lblCurrentDEC.Font = new Font("Microsoft Sans Serif", 8.0f);
-            lblCurrentDEC.ForeColor = System.Drawing.Color.Wheat;
-            lblCurrentDEC.Location = new System.Drawing.Point(637, 207);
-            lblCurrentDEC.Name = "lblCurrentDEC";
-            lblCurrentDEC.SilentOnClick = false;
-            lblCurrentDEC.SilentOnDoubleClick = true;
-            lblCurrentDEC.Size = new System.Drawing.Size(50, 17);
-            lblCurrentDEC.TabIndex = 274;
-            lblCurrentDEC.Text = "DEC";
-            lblCurrentDEC.Tooltip = null;
-            lblCurrentDEC.UseCompatibleTextRendering = true;
-            //
-            // lblCurrentRA
-            //
-            lblCurrentRA.BackColor = Color.FromArgb(22, 22, 22);
-            lblCurrentRA.Font = new Font("Microsoft Sans Serif", 8.0f);
-            lblCurrentRA.ForeColor = System.Drawing.Color.Wheat;
-            lblCurrentRA.Location = new System.Drawing.Point(638, 189);
-            lblCurrentRA.Name = "lblCurrentRA";
-            lblCurrentRA.SilentOnClick = false;
-            lblCurrentRA.SilentOnDoubleClick = true;
-            lblCurrentRA.Size = new System.Drawing.Size(60, 17);
-            lblCurrentRA.TabIndex = 271;
-            lblCurrentRA.Text = "RA";
-            lblCurrentRA.Tooltip = null;
-            lblCurrentRA.UseCompatibleTextRendering = true;
-            //
-            // ddcCurrentRA
-            //
-            ddcCurrentRA.BackColor = Color.FromArgb(22, 22, 22);
-            ddcCurrentRA.DigitColor = System.Drawing.Color.Moccasin;
-            ddcCurrentRA.DigitText = "00:00:00";
-            ddcCurrentRA.Font = new Font("Microsoft Sans Serif", 8.25f);
-            ddcCurrentRA.ForeColor = System.Drawing.Color.Moccasin;
-            ddcCurrentRA.Location = new System.Drawing.Point(700, 186);
-            ddcCurrentRA.Margin = new Padding(3, 4, 3, 4);
-            ddcCurrentRA.Name = "ddcCurrentRA";
-            ddcCurrentRA.Size = new System.Drawing.Size(60, 20);
-            ddcCurrentRA.TabIndex = 272;
             //
             // fastpsPictureBox1
             //
@@ -579,290 +508,21 @@ namespace FAST
             lblCameraStatus.Tooltip = null;
             lblCameraStatus.UseCompatibleTextRendering = true;
             //
-            // grbCameraControl
-            //
-            grbCameraControl.AllowChangeBorderColor = true;
-            grbCameraControl.BorderColor = System.Drawing.Color.Gray;
-            grbCameraControl.Controls.Add(bpbCoolingStatus);
-            grbCameraControl.Controls.Add(cmbOSFrameType);
-            grbCameraControl.Controls.Add(cmbOSFilter);
-            grbCameraControl.Controls.Add(lblGain);
-            grbCameraControl.Controls.Add(nudGain);
-            grbCameraControl.Controls.Add(lblCameraTemp);
-            grbCameraControl.Controls.Add(pcbStopManualExposure);
-            grbCameraControl.Controls.Add(lblManualExpBinning);
-            grbCameraControl.Controls.Add(nudBinning);
-            grbCameraControl.Controls.Add(nudOSFrameNumber);
-            grbCameraControl.Controls.Add(lblOSFrameNumber);
-            grbCameraControl.Controls.Add(lblOSFrameType);
-            grbCameraControl.Controls.Add(lblOSExposureStatus);
-            grbCameraControl.Controls.Add(nudTemperature);
-            grbCameraControl.Controls.Add(lblOSFilter);
-            grbCameraControl.Controls.Add(lblOSExposure);
-            grbCameraControl.Controls.Add(nudOSExposure);
-            grbCameraControl.Font = new Font("Microsoft Sans Serif", 6.5f);
-            grbCameraControl.ForeColor = System.Drawing.Color.Moccasin;
-            grbCameraControl.Location = new System.Drawing.Point(255, 15);
-            grbCameraControl.Name = "grbCameraControl";
-            grbCameraControl.SilentClick = false;
-            grbCameraControl.Size = new System.Drawing.Size(242, 109);
-            grbCameraControl.TabIndex = 138;
-            grbCameraControl.TabStop = false;
-            grbCameraControl.Text = "Camera Control";
-            grbCameraControl.Tooltip = null;
-            //
-            // bpbCoolingStatus
-            //
-            bpbCoolingStatus.BackColor = Color.FromArgb(65, 90, 140);
-            bpbCoolingStatus.Font = new Font("Microsoft Sans Serif", 10.0f);
-            bpbCoolingStatus.ForeColor = System.Drawing.Color.ForestGreen;
-            bpbCoolingStatus.Location = new System.Drawing.Point(115, 88);
-            bpbCoolingStatus.Name = "bpbCoolingStatus";
-            bpbCoolingStatus.Orientation = Orientation.Horizontal;
-            bpbCoolingStatus.Size = new System.Drawing.Size(122, 15);
-            bpbCoolingStatus.TabIndex = 256;
-            bpbCoolingStatus.Text = "basicProgressBar1";
-            bpbCoolingStatus.TextColor = System.Drawing.Color.White;
-            bpbCoolingStatus.Value = 0;
-            //
-            // cmbOSFrameType
-            //
-            cmbOSFrameType.BackColor = Color.FromArgb(65, 90, 140);
-            cmbOSFrameType.DropDownStyle = ComboBoxStyle.DropDownList;
-            cmbOSFrameType.FlatStyle = FlatStyle.Popup;
-            cmbOSFrameType.Font = new Font("Microsoft Sans Serif", 7.0f);
-            cmbOSFrameType.ForeColor = System.Drawing.Color.White;
-            cmbOSFrameType.FormattingEnabled = true;
-            cmbOSFrameType.Items.AddRange(new object[] { "Light", "Bias", "Flat", "Dark" });
-            cmbOSFrameType.Location = new System.Drawing.Point(160, 41);
-            cmbOSFrameType.Name = "cmbOSFrameType";
-            cmbOSFrameType.Size = new System.Drawing.Size(77, 20);
-            cmbOSFrameType.TabIndex = 3;
-            //
             // cmbOSFilter
             //
-            cmbOSFilter.BackColor = Color.FromArgb(65, 90, 140);
-            cmbOSFilter.DropDownStyle = ComboBoxStyle.DropDownList;
-            cmbOSFilter.FlatStyle = FlatStyle.Popup;
-            cmbOSFilter.Font = new Font("Microsoft Sans Serif", 7.0f);
-            cmbOSFilter.ForeColor = System.Drawing.Color.White;
-            cmbOSFilter.FormattingEnabled = true;
-            cmbOSFilter.Items.AddRange(new object[] { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" });
-            cmbOSFilter.Location = new System.Drawing.Point(160, 17);
-            cmbOSFilter.Name = "cmbOSFilter";
-            cmbOSFilter.Size = new System.Drawing.Size(77, 20);
-            cmbOSFilter.TabIndex = 2;
             cmbOSFilter.SelectedIndexChanged += CmbOSFilter_SelectedIndexChanged;
-            //
-            // lblGain
-            //
-            lblGain.ForeColor = System.Drawing.Color.Moccasin;
-            lblGain.Location = new System.Drawing.Point(4, 15);
-            lblGain.Name = "lblGain";
-            lblGain.SilentOnClick = false;
-            lblGain.SilentOnDoubleClick = true;
-            lblGain.Size = new System.Drawing.Size(52, 15);
-            lblGain.TabIndex = 168;
-            lblGain.Text = "GAIN";
-            lblGain.TextAlign = ContentAlignment.MiddleLeft;
-            lblGain.Tooltip = "Camera gain";
-            lblGain.UseCompatibleTextRendering = true;
             //
             // nudGain
             //
-            nudGain.BackColor = Color.FromArgb(65, 90, 140);
-            nudGain.BorderStyle = BorderStyle.None;
-            nudGain.Font = new Font("Microsoft Sans Serif", 7.0f);
-            nudGain.ForeColor = System.Drawing.Color.Gainsboro;
-            nudGain.Location = new System.Drawing.Point(57, 16);
-            nudGain.Maximum = new decimal(new int[] { 20000, 0, 0, 0 });
-            nudGain.Name = "nudGain";
-            nudGain.Size = new System.Drawing.Size(40, 14);
-            nudGain.TabIndex = 167;
-            nudGain.TextAlign = HorizontalAlignment.Center;
-            nudGain.Tooltip = "Gain";
-            nudGain.Value = new decimal(new int[] { 1, 0, 0, 0 });
             nudGain.ValueChanged += NudGain_ValueChanged;
-            //
-            // lblCameraTemp
-            //
-            lblCameraTemp.Anchor = AnchorStyles.None;
-            lblCameraTemp.Font = new Font("Microsoft Sans Serif", 6.5f);
-            lblCameraTemp.Location = new System.Drawing.Point(4, 87);
-            lblCameraTemp.Name = "lblCameraTemp";
-            lblCameraTemp.SilentOnClick = false;
-            lblCameraTemp.SilentOnDoubleClick = true;
-            lblCameraTemp.Size = new System.Drawing.Size(52, 13);
-            lblCameraTemp.TabIndex = 69;
-            lblCameraTemp.Text = "TEMP. (°C)";
-            lblCameraTemp.TextAlign = ContentAlignment.MiddleLeft;
-            lblCameraTemp.Tooltip = null;
-            lblCameraTemp.UseCompatibleTextRendering = true;
             //
             // pcbStopManualExposure
             //
-            pcbStopManualExposure.BackColor = Color.FromArgb(17, 5, 9);
-            pcbStopManualExposure.BackgroundImage = Properties.Resources.cross;
-            pcbStopManualExposure.BackgroundImageLayout = ImageLayout.Stretch;
-            pcbStopManualExposure.Enabled = false;
-            pcbStopManualExposure.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
-            pcbStopManualExposure.Location = new System.Drawing.Point(122, 68);
-            pcbStopManualExposure.Margin = new Padding(2, 3, 2, 3);
-            pcbStopManualExposure.Name = "pcbStopManualExposure";
-            pcbStopManualExposure.SilentClick = false;
-            pcbStopManualExposure.Size = new System.Drawing.Size(18, 18);
-            pcbStopManualExposure.TabIndex = 166;
-            pcbStopManualExposure.TabStop = false;
-            pcbStopManualExposure.Tooltip = "Stop manual exposure";
             pcbStopManualExposure.Click += PcbStopManualExposure_Click;
-            //
-            // lblManualExpBinning
-            //
-            lblManualExpBinning.ForeColor = System.Drawing.Color.Moccasin;
-            lblManualExpBinning.Location = new System.Drawing.Point(4, 51);
-            lblManualExpBinning.Name = "lblManualExpBinning";
-            lblManualExpBinning.SilentOnClick = false;
-            lblManualExpBinning.SilentOnDoubleClick = true;
-            lblManualExpBinning.Size = new System.Drawing.Size(52, 15);
-            lblManualExpBinning.TabIndex = 89;
-            lblManualExpBinning.Text = "BINNING";
-            lblManualExpBinning.TextAlign = ContentAlignment.MiddleLeft;
-            lblManualExpBinning.Tooltip = "Binning";
-            lblManualExpBinning.UseCompatibleTextRendering = true;
             //
             // nudBinning
             //
-            nudBinning.BackColor = Color.FromArgb(65, 90, 140);
-            nudBinning.BorderStyle = BorderStyle.None;
-            nudBinning.Font = new Font("Microsoft Sans Serif", 7.0f);
-            nudBinning.ForeColor = System.Drawing.Color.Gainsboro;
-            nudBinning.Location = new System.Drawing.Point(57, 52);
-            nudBinning.Maximum = new decimal(new int[] { 3, 0, 0, 0 });
-            nudBinning.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
-            nudBinning.Name = "nudBinning";
-            nudBinning.Size = new System.Drawing.Size(40, 14);
-            nudBinning.TabIndex = 88;
-            nudBinning.TextAlign = HorizontalAlignment.Center;
-            nudBinning.Value = new decimal(new int[] { 1, 0, 0, 0 });
             nudBinning.ValueChanged += NudBinning_ValueChanged;
-            //
-            // nudOSFrameNumber
-            //
-            nudOSFrameNumber.BackColor = Color.FromArgb(65, 90, 140);
-            nudOSFrameNumber.BorderStyle = BorderStyle.None;
-            nudOSFrameNumber.Font = new Font("Microsoft Sans Serif", 7.0f);
-            nudOSFrameNumber.ForeColor = System.Drawing.Color.Gainsboro;
-            nudOSFrameNumber.Location = new System.Drawing.Point(57, 34);
-            nudOSFrameNumber.Maximum = new decimal(new int[] { 20000, 0, 0, 0 });
-            nudOSFrameNumber.Name = "nudOSFrameNumber";
-            nudOSFrameNumber.Size = new System.Drawing.Size(40, 14);
-            nudOSFrameNumber.TabIndex = 4;
-            nudOSFrameNumber.TextAlign = HorizontalAlignment.Center;
-            nudOSFrameNumber.Value = new decimal(new int[] { 1, 0, 0, 0 });
-            //
-            // lblOSFrameNumber
-            //
-            lblOSFrameNumber.ForeColor = System.Drawing.Color.Moccasin;
-            lblOSFrameNumber.Location = new System.Drawing.Point(4, 33);
-            lblOSFrameNumber.Name = "lblOSFrameNumber";
-            lblOSFrameNumber.SilentOnClick = false;
-            lblOSFrameNumber.SilentOnDoubleClick = true;
-            lblOSFrameNumber.Size = new System.Drawing.Size(52, 15);
-            lblOSFrameNumber.TabIndex = 86;
-            lblOSFrameNumber.Text = "FRM. NR.";
-            lblOSFrameNumber.TextAlign = ContentAlignment.MiddleLeft;
-            lblOSFrameNumber.Tooltip = "Number of frames to be taken";
-            lblOSFrameNumber.UseCompatibleTextRendering = true;
-            //
-            // lblOSFrameType
-            //
-            lblOSFrameType.ForeColor = System.Drawing.Color.Moccasin;
-            lblOSFrameType.Location = new System.Drawing.Point(106, 44);
-            lblOSFrameType.Name = "lblOSFrameType";
-            lblOSFrameType.SilentOnClick = false;
-            lblOSFrameType.SilentOnDoubleClick = true;
-            lblOSFrameType.Size = new System.Drawing.Size(53, 15);
-            lblOSFrameType.TabIndex = 84;
-            lblOSFrameType.Text = "FRM. TYPE";
-            lblOSFrameType.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            lblOSFrameType.Tooltip = "Frame type";
-            lblOSFrameType.UseCompatibleTextRendering = true;
-            //
-            // lblOSExposureStatus
-            //
-            lblOSExposureStatus.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
-            lblOSExposureStatus.AutoSize = true;
-            lblOSExposureStatus.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
-            lblOSExposureStatus.ForeColor = System.Drawing.Color.Firebrick;
-            lblOSExposureStatus.Location = new System.Drawing.Point(275, 13);
-            lblOSExposureStatus.Name = "lblOSExposureStatus";
-            lblOSExposureStatus.SilentOnClick = false;
-            lblOSExposureStatus.SilentOnDoubleClick = true;
-            lblOSExposureStatus.Size = new System.Drawing.Size(43, 13);
-            lblOSExposureStatus.TabIndex = 74;
-            lblOSExposureStatus.Text = "Status";
-            lblOSExposureStatus.Tooltip = null;
-            lblOSExposureStatus.Visible = false;
-            //
-            // nudTemperature
-            //
-            nudTemperature.Anchor = AnchorStyles.None;
-            nudTemperature.BackColor = Color.FromArgb(65, 90, 140);
-            nudTemperature.BorderStyle = BorderStyle.None;
-            nudTemperature.DecimalPlaces = 1;
-            nudTemperature.Font = new Font("Microsoft Sans Serif", 7.0f);
-            nudTemperature.ForeColor = System.Drawing.Color.Gainsboro;
-            nudTemperature.Increment = new decimal(new int[] { 5, 0, 0, 65536 });
-            nudTemperature.Location = new System.Drawing.Point(57, 88);
-            nudTemperature.Maximum = new decimal(new int[] { 35, 0, 0, 0 });
-            nudTemperature.Minimum = new decimal(new int[] { 100, 0, 0, int.MinValue });
-            nudTemperature.Name = "nudTemperature";
-            nudTemperature.Size = new System.Drawing.Size(48, 14);
-            nudTemperature.TabIndex = 7;
-            nudTemperature.TextAlign = HorizontalAlignment.Center;
-            //
-            // lblOSFilter
-            //
-            lblOSFilter.ForeColor = System.Drawing.Color.Moccasin;
-            lblOSFilter.Location = new System.Drawing.Point(106, 20);
-            lblOSFilter.Name = "lblOSFilter";
-            lblOSFilter.SilentOnClick = false;
-            lblOSFilter.SilentOnDoubleClick = true;
-            lblOSFilter.Size = new System.Drawing.Size(53, 15);
-            lblOSFilter.TabIndex = 72;
-            lblOSFilter.Text = "FILTER";
-            lblOSFilter.TextAlign = ContentAlignment.MiddleLeft;
-            lblOSFilter.Tooltip = "Filter";
-            lblOSFilter.UseCompatibleTextRendering = true;
-            //
-            // lblOSExposure
-            //
-            lblOSExposure.ForeColor = System.Drawing.Color.Moccasin;
-            lblOSExposure.Location = new System.Drawing.Point(4, 71);
-            lblOSExposure.Name = "lblOSExposure";
-            lblOSExposure.SilentOnClick = false;
-            lblOSExposure.SilentOnDoubleClick = true;
-            lblOSExposure.Size = new System.Drawing.Size(52, 13);
-            lblOSExposure.TabIndex = 70;
-            lblOSExposure.Text = "EXP.";
-            lblOSExposure.Tooltip = "Exposure duration";
-            lblOSExposure.UseCompatibleTextRendering = true;
-            //
-            // nudOSExposure
-            //
-            nudOSExposure.BackColor = Color.FromArgb(65, 90, 140);
-            nudOSExposure.BorderStyle = BorderStyle.None;
-            nudOSExposure.DecimalPlaces = 3;
-            nudOSExposure.Font = new Font("Microsoft Sans Serif", 7.0f);
-            nudOSExposure.ForeColor = System.Drawing.Color.Gainsboro;
-            nudOSExposure.Increment = new decimal(new int[] { 250, 0, 0, 196608 });
-            nudOSExposure.Location = new System.Drawing.Point(57, 70);
-            nudOSExposure.Maximum = new decimal(new int[] { 20000, 0, 0, 0 });
-            nudOSExposure.Name = "nudOSExposure";
-            nudOSExposure.Size = new System.Drawing.Size(64, 14);
-            nudOSExposure.TabIndex = 1;
-            nudOSExposure.TextAlign = HorizontalAlignment.Center;
-            nudOSExposure.Value = new decimal(new int[] { 1000, 0, 0, 196608 });
             //
             // grbFocusField
             //

@@ -21,16 +21,6 @@ namespace FAST
         /// </summary>
         private void InitializeComponentPart4()
         {
-            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
-            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle2 = new System.Windows.Forms.DataGridViewCellStyle();
-            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
-            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle4 = new System.Windows.Forms.DataGridViewCellStyle();
-            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle5 = new System.Windows.Forms.DataGridViewCellStyle();
-            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle6 = new System.Windows.Forms.DataGridViewCellStyle();
-            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle7 = new System.Windows.Forms.DataGridViewCellStyle();
-            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle8 = new System.Windows.Forms.DataGridViewCellStyle();
-            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle9 = new System.Windows.Forms.DataGridViewCellStyle();
-            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle10 = new System.Windows.Forms.DataGridViewCellStyle();
             // pcbSlewToFocus
             this.pcbSlewToFocus.Location = new System.Drawing.Point(27, 56);
             this.pcbSlewToFocus.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
@@ -458,362 +448,45 @@ namespace FAST
             this.btnSaveSession.Tooltip = "Save session";
             this.btnSaveSession.Click += new System.EventHandler(this.btnSaveSession_Click);
             // pcbRunActions
-            this.pcbRunActions.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.pcbRunActions.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
-            this.pcbRunActions.BackgroundImage = global::FAST.Properties.Resources.cog;
-            this.pcbRunActions.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-            this.pcbRunActions.Enabled = false;
-            this.pcbRunActions.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.pcbRunActions.Location = new System.Drawing.Point(431, 218);
-            this.pcbRunActions.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
-            this.pcbRunActions.Name = "pcbRunActions";
-            this.pcbRunActions.SilentClick = false;
-            this.pcbRunActions.Size = new System.Drawing.Size(15, 15);
-            this.pcbRunActions.TabIndex = 187;
-            this.pcbRunActions.TabStop = false;
-            this.pcbRunActions.Tooltip = "Run actions";
             this.pcbRunActions.Click += new System.EventHandler(this.PcbRunActions_Click);
             // pcbExpandActionGrid
-            this.pcbExpandActionGrid.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.pcbExpandActionGrid.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
-            this.pcbExpandActionGrid.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.pcbExpandActionGrid.Image = global::FAST.Properties.Resources.shield;
             this.pcbExpandActionGrid.CustomTextRendering = false;
             this.pcbExpandActionGrid.FlatAppearance.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(65)))), ((int)(((byte)(90)))), ((int)(((byte)(140)))));
             this.pcbExpandActionGrid.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.pcbExpandActionGrid.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.pcbExpandActionGrid.Image = global::FAST.Properties.Resources.shield;
-            this.pcbExpandActionGrid.Location = new System.Drawing.Point(433, 16);
-            this.pcbExpandActionGrid.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
-            this.pcbExpandActionGrid.Name = "pcbExpandActionGrid";
-            this.pcbExpandActionGrid.SilentClick = false;
-            this.pcbExpandActionGrid.Size = new System.Drawing.Size(18, 18);
-            this.pcbExpandActionGrid.TabIndex = 172;
-            this.pcbExpandActionGrid.TabStop = false;
-            this.pcbExpandActionGrid.Tooltip = "Open expanded session grid";
             this.pcbExpandActionGrid.UseVisualStyleBackColor = false;
             this.pcbExpandActionGrid.Click += new System.EventHandler(this.btnExpandActionGrid_Click);
             // chkHardAbort
-            this.chkHardAbort.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.chkHardAbort.AutoSize = true;
-            this.chkHardAbort.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(18)))), ((int)(((byte)(6)))), ((int)(((byte)(10)))));
-            this.chkHardAbort.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.chkHardAbort.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.chkHardAbort.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
-            this.chkHardAbort.ForeColor = System.Drawing.Color.Moccasin;
-            this.chkHardAbort.Location = new System.Drawing.Point(313, 218);
-            this.chkHardAbort.Name = "chkHardAbort";
-            this.chkHardAbort.Size = new System.Drawing.Size(66, 16);
-            this.chkHardAbort.TabIndex = 149;
-            this.chkHardAbort.Text = "Hard Abort";
-            this.chkHardAbort.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.chkHardAbort.UseVisualStyleBackColor = false;
             this.chkHardAbort.CheckedChanged += new System.EventHandler(this.ChkHardAbort_CheckedChanged);
             // pcbShowCurrentSessionProgress
-            this.pcbShowCurrentSessionProgress.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.pcbShowCurrentSessionProgress.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
-            this.pcbShowCurrentSessionProgress.BackgroundImage = global::FAST.Properties.Resources.information;
-            this.pcbShowCurrentSessionProgress.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
-            this.pcbShowCurrentSessionProgress.Location = new System.Drawing.Point(411, 218);
-            this.pcbShowCurrentSessionProgress.Name = "pcbShowCurrentSessionProgress";
-            this.pcbShowCurrentSessionProgress.SilentClick = false;
-            this.pcbShowCurrentSessionProgress.Size = new System.Drawing.Size(15, 15);
-            this.pcbShowCurrentSessionProgress.TabIndex = 148;
-            this.pcbShowCurrentSessionProgress.TabStop = false;
-            this.pcbShowCurrentSessionProgress.Tooltip = "Show current session progress";
             this.pcbShowCurrentSessionProgress.Click += new System.EventHandler(this.pcbShowCurrentSessionProgress_Click);
             // btnManualFocus
-            this.btnManualFocus.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.btnManualFocus.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
             this.btnManualFocus.BackgroundImage = global::FAST.Properties.Resources.pencil;
-            this.btnManualFocus.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-            this.btnManualFocus.Enabled = false;
-            this.btnManualFocus.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
-            this.btnManualFocus.ForeColor = System.Drawing.Color.Gainsboro;
-            this.btnManualFocus.Location = new System.Drawing.Point(471, 218);
-            this.btnManualFocus.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
-            this.btnManualFocus.Name = "btnManualFocus";
-            this.btnManualFocus.SilentClick = false;
-            this.btnManualFocus.Size = new System.Drawing.Size(15, 15);
-            this.btnManualFocus.TabIndex = 70;
-            this.btnManualFocus.TabStop = false;
-            this.btnManualFocus.Text = "Manual Focus";
-            this.btnManualFocus.Tooltip = "Trigger manual focus";
             this.btnManualFocus.Click += new System.EventHandler(this.btnManualFocus_Click);
             // btnAbort
-            this.btnAbort.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.btnAbort.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
-            this.btnAbort.BackgroundImage = global::FAST.Properties.Resources.cross;
-            this.btnAbort.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-            this.btnAbort.Enabled = false;
-            this.btnAbort.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.btnAbort.Location = new System.Drawing.Point(391, 218);
-            this.btnAbort.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
-            this.btnAbort.Name = "btnAbort";
-            this.btnAbort.SilentClick = false;
-            this.btnAbort.Size = new System.Drawing.Size(15, 15);
-            this.btnAbort.TabIndex = 8;
-            this.btnAbort.TabStop = false;
-            this.btnAbort.Tooltip = "Session abort";
             this.btnAbort.Click += new System.EventHandler(this.btnAbort_Click);
             // pcbFindInSimbaAndComputeTransitTime
-            this.pcbFindInSimbaAndComputeTransitTime.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
             this.pcbFindInSimbaAndComputeTransitTime.BackgroundImage = global::FAST.Properties.Resources.clock;
-            this.pcbFindInSimbaAndComputeTransitTime.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-            this.pcbFindInSimbaAndComputeTransitTime.Location = new System.Drawing.Point(157, 218);
-            this.pcbFindInSimbaAndComputeTransitTime.Name = "pcbFindInSimbaAndComputeTransitTime";
-            this.pcbFindInSimbaAndComputeTransitTime.SilentClick = false;
-            this.pcbFindInSimbaAndComputeTransitTime.Size = new System.Drawing.Size(15, 15);
-            this.pcbFindInSimbaAndComputeTransitTime.TabIndex = 183;
-            this.pcbFindInSimbaAndComputeTransitTime.TabStop = false;
-            this.pcbFindInSimbaAndComputeTransitTime.Tooltip = "Search on SIMBAD and Compute Transit Time";
             this.pcbFindInSimbaAndComputeTransitTime.Click += new System.EventHandler(this.PcbFindInSimbaAndComputeTransitTime_Click);
-            // txtSIMBADObjectName
-            this.txtSIMBADObjectName.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(65)))), ((int)(((byte)(90)))), ((int)(((byte)(140)))));
-            this.txtSIMBADObjectName.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.txtSIMBADObjectName.Font = new System.Drawing.Font("Microsoft Sans Serif", 7F);
-            this.txtSIMBADObjectName.ForeColor = System.Drawing.Color.Moccasin;
-            this.txtSIMBADObjectName.Location = new System.Drawing.Point(8, 216);
-            this.txtSIMBADObjectName.Name = "txtSIMBADObjectName";
-            this.txtSIMBADObjectName.Size = new System.Drawing.Size(128, 18);
-            this.txtSIMBADObjectName.TabIndex = 71;
-            this.txtSIMBADObjectName.Tooltip = null;
             // pcbFASTExpandedTargetData
-            this.pcbFASTExpandedTargetData.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
-            this.pcbFASTExpandedTargetData.BackgroundImage = global::FAST.Properties.Resources.Expand1;
-            this.pcbFASTExpandedTargetData.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-            this.pcbFASTExpandedTargetData.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.pcbFASTExpandedTargetData.Location = new System.Drawing.Point(175, 218);
-            this.pcbFASTExpandedTargetData.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
-            this.pcbFASTExpandedTargetData.Name = "pcbFASTExpandedTargetData";
-            this.pcbFASTExpandedTargetData.SilentClick = false;
-            this.pcbFASTExpandedTargetData.Size = new System.Drawing.Size(15, 15);
-            this.pcbFASTExpandedTargetData.TabIndex = 186;
-            this.pcbFASTExpandedTargetData.TabStop = false;
-            this.pcbFASTExpandedTargetData.Tooltip = "Expand Target Data";
             this.pcbFASTExpandedTargetData.Click += new System.EventHandler(this.PcbFASTExpandedTargetData_Click);
             // pcbSIMBADSearch
-            this.pcbSIMBADSearch.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
-            this.pcbSIMBADSearch.BackgroundImage = global::FAST.Properties.Resources.find;
-            this.pcbSIMBADSearch.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-            this.pcbSIMBADSearch.Location = new System.Drawing.Point(139, 218);
-            this.pcbSIMBADSearch.Name = "pcbSIMBADSearch";
-            this.pcbSIMBADSearch.SilentClick = false;
-            this.pcbSIMBADSearch.Size = new System.Drawing.Size(15, 15);
-            this.pcbSIMBADSearch.TabIndex = 128;
-            this.pcbSIMBADSearch.TabStop = false;
-            this.pcbSIMBADSearch.Tooltip = "Search on SIMBAD";
             this.pcbSIMBADSearch.Click += new System.EventHandler(this.PcbSIMBADSearch_Click);
             // btnPause
-            this.btnPause.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.btnPause.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(5)))), ((int)(((byte)(9)))));
             this.btnPause.BackgroundImage = global::FAST.Properties.Resources.control_pause_blue;
-            this.btnPause.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-            this.btnPause.Enabled = false;
-            this.btnPause.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.btnPause.Location = new System.Drawing.Point(451, 218);
-            this.btnPause.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
-            this.btnPause.Name = "btnPause";
-            this.btnPause.SilentClick = false;
-            this.btnPause.Size = new System.Drawing.Size(15, 15);
-            this.btnPause.TabIndex = 9;
-            this.btnPause.TabStop = false;
-            this.btnPause.Tooltip = "Session pause";
             this.btnPause.Click += new System.EventHandler(this.btnPause_Click);
             // dgvSession
-            this.dgvSession.AllowUserToAddRows = false;
-            this.dgvSession.AllowUserToDeleteRows = false;
-            this.dgvSession.AllowUserToResizeColumns = false;
-            this.dgvSession.AllowUserToResizeRows = false;
-            this.dgvSession.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.dgvSession.BackgroundColor = System.Drawing.Color.Black;
-            this.dgvSession.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.dgvSession.ColumnHeadersBorderStyle = System.Windows.Forms.DataGridViewHeaderBorderStyle.Single;
-            dataGridViewCellStyle1.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
-            dataGridViewCellStyle1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(68)))), ((int)(((byte)(13)))), ((int)(((byte)(28)))));
-            dataGridViewCellStyle1.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
-            dataGridViewCellStyle1.ForeColor = System.Drawing.Color.Moccasin;
-            dataGridViewCellStyle1.SelectionBackColor = System.Drawing.SystemColors.Highlight;
-            dataGridViewCellStyle1.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
-            dataGridViewCellStyle1.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
-            this.dgvSession.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle1;
-            this.dgvSession.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
-            this.dgvSession.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
-            this.clnID,
-            this.clnActionType,
-            this.clnExposureTime,
-            this.clnFrameNumber,
-            this.clnFrameType,
-            this.clnFilter,
-            this.clnSensorTemp,
-            this.clnDone,
-            this.clnBinning,
-            this.clnDithering});
-            this.dgvSession.EnableHeadersVisualStyles = false;
-            this.dgvSession.Location = new System.Drawing.Point(9, 39);
-            this.dgvSession.MultiSelect = false;
-            this.dgvSession.Name = "dgvSession";
-            this.dgvSession.RowHeadersVisible = false;
-            this.dgvSession.RowHeadersWidth = 51;
-            dataGridViewCellStyle2.BackColor = System.Drawing.Color.Moccasin;
-            dataGridViewCellStyle2.ForeColor = System.Drawing.Color.Black;
-            this.dgvSession.RowsDefaultCellStyle = dataGridViewCellStyle2;
-            this.dgvSession.ScrollBars = System.Windows.Forms.ScrollBars.Horizontal;
-            this.dgvSession.Size = new System.Drawing.Size(479, 174);
-            this.dgvSession.TabIndex = 18;
             this.dgvSession.CellEnter += new System.Windows.Forms.DataGridViewCellEventHandler(this.DgvSession_CellEnter);
             this.dgvSession.CellLeave += new System.Windows.Forms.DataGridViewCellEventHandler(this.DgvSession_CellLeave);
             this.dgvSession.CellPainting += new System.Windows.Forms.DataGridViewCellPaintingEventHandler(this.DgvSession_CellPainting);
             this.dgvSession.CellValidated += new System.Windows.Forms.DataGridViewCellEventHandler(this.DgvSession_CellValidated);
             this.dgvSession.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvSession_CellValueChanged);
             this.dgvSession.MouseDown += new System.Windows.Forms.MouseEventHandler(this.dgvSession_MouseDown);
-            // clnID
-            dataGridViewCellStyle3.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
-            dataGridViewCellStyle3.ForeColor = System.Drawing.Color.Black;
-            dataGridViewCellStyle3.NullValue = null;
-            this.clnID.DefaultCellStyle = dataGridViewCellStyle3;
-            this.clnID.HeaderText = "";
-            this.clnID.MinimumWidth = 6;
-            this.clnID.Name = "clnID";
-            this.clnID.Resizable = System.Windows.Forms.DataGridViewTriState.False;
-            this.clnID.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
-            this.clnID.Width = 23;
-            // clnActionType
-            dataGridViewCellStyle4.ForeColor = System.Drawing.Color.Black;
-            this.clnActionType.DefaultCellStyle = dataGridViewCellStyle4;
-            this.clnActionType.HeaderText = "Action Type";
-            this.clnActionType.Items.AddRange(new object[] {
-            "Target",
-            "Focus",
-            "Park",
-            "Warm up",
-            "Disconnect",
-            "Stop Tracking",
-            "Start Tracking",
-            "Wait till",
-            "Get Forecasts",
-            "Cooling",
-            "Idle"});
-            this.clnActionType.MinimumWidth = 6;
-            this.clnActionType.Name = "clnActionType";
-            this.clnActionType.Resizable = System.Windows.Forms.DataGridViewTriState.False;
-            this.clnActionType.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
-            this.clnActionType.Width = 125;
-            // clnExposureTime
-            dataGridViewCellStyle5.ForeColor = System.Drawing.Color.Black;
-            this.clnExposureTime.DefaultCellStyle = dataGridViewCellStyle5;
-            this.clnExposureTime.HeaderText = "Exp. (s)";
-            this.clnExposureTime.MinimumWidth = 6;
-            this.clnExposureTime.Name = "clnExposureTime";
-            this.clnExposureTime.Resizable = System.Windows.Forms.DataGridViewTriState.False;
-            this.clnExposureTime.Width = 60;
-            // clnFrameNumber
-            dataGridViewCellStyle6.ForeColor = System.Drawing.Color.Black;
-            this.clnFrameNumber.DefaultCellStyle = dataGridViewCellStyle6;
-            this.clnFrameNumber.HeaderText = "Frame #";
-            this.clnFrameNumber.MinimumWidth = 6;
-            this.clnFrameNumber.Name = "clnFrameNumber";
-            this.clnFrameNumber.Width = 48;
-            // clnFrameType
-            dataGridViewCellStyle7.ForeColor = System.Drawing.Color.Black;
-            this.clnFrameType.DefaultCellStyle = dataGridViewCellStyle7;
-            this.clnFrameType.HeaderText = "Type";
-            this.clnFrameType.Items.AddRange(new object[] {
-            "Light",
-            "Flat",
-            "Dark",
-            "Bias"});
-            this.clnFrameType.MinimumWidth = 6;
-            this.clnFrameType.Name = "clnFrameType";
-            this.clnFrameType.Resizable = System.Windows.Forms.DataGridViewTriState.False;
-            this.clnFrameType.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
-            this.clnFrameType.Width = 50;
-            // clnFilter
-            dataGridViewCellStyle8.ForeColor = System.Drawing.Color.Black;
-            this.clnFilter.DefaultCellStyle = dataGridViewCellStyle8;
-            this.clnFilter.HeaderText = "Filter";
-            this.clnFilter.MinimumWidth = 6;
-            this.clnFilter.Name = "clnFilter";
-            this.clnFilter.Resizable = System.Windows.Forms.DataGridViewTriState.False;
-            this.clnFilter.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
-            this.clnFilter.Width = 60;
-            // clnSensorTemp
-            dataGridViewCellStyle9.ForeColor = System.Drawing.Color.Black;
-            this.clnSensorTemp.DefaultCellStyle = dataGridViewCellStyle9;
-            this.clnSensorTemp.HeaderText = "Sensor Temp.";
-            this.clnSensorTemp.MinimumWidth = 6;
-            this.clnSensorTemp.Name = "clnSensorTemp";
-            this.clnSensorTemp.Visible = false;
-            this.clnSensorTemp.Width = 60;
-            // clnDone
-            this.clnDone.HeaderText = "Action Done";
-            this.clnDone.MinimumWidth = 6;
-            this.clnDone.Name = "clnDone";
-            this.clnDone.Visible = false;
-            this.clnDone.Width = 125;
-            // clnBinning
-            dataGridViewCellStyle10.ForeColor = System.Drawing.Color.Black;
-            this.clnBinning.DefaultCellStyle = dataGridViewCellStyle10;
-            this.clnBinning.HeaderText = "Bin.";
-            this.clnBinning.MinimumWidth = 6;
-            this.clnBinning.Name = "clnBinning";
-            this.clnBinning.Width = 30;
-            // clnDithering
-            this.clnDithering.HeaderText = "Dither.";
-            this.clnDithering.MinimumWidth = 6;
-            this.clnDithering.Name = "clnDithering";
-            this.clnDithering.Width = 42;
             // txtSessionName
-            this.txtSessionName.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.txtSessionName.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(65)))), ((int)(((byte)(90)))), ((int)(((byte)(140)))));
-            this.txtSessionName.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.txtSessionName.Font = new System.Drawing.Font("Microsoft Sans Serif", 7F);
-            this.txtSessionName.ForeColor = System.Drawing.Color.Moccasin;
-            this.txtSessionName.Location = new System.Drawing.Point(46, 16);
-            this.txtSessionName.Name = "txtSessionName";
-            this.txtSessionName.Size = new System.Drawing.Size(86, 18);
-            this.txtSessionName.TabIndex = 1;
-            this.txtSessionName.Tooltip = null;
             this.txtSessionName.Validated += new System.EventHandler(this.TxtSessionName_Validated);
-            // lblSessionName
-            this.lblSessionName.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.lblSessionName.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
-            this.lblSessionName.ForeColor = System.Drawing.Color.Moccasin;
-            this.lblSessionName.Location = new System.Drawing.Point(12, 19);
-            this.lblSessionName.Name = "lblSessionName";
-            this.lblSessionName.SilentOnClick = false;
-            this.lblSessionName.SilentOnDoubleClick = true;
-            this.lblSessionName.Size = new System.Drawing.Size(34, 13);
-            this.lblSessionName.TabIndex = 16;
-            this.lblSessionName.Text = "Name";
-            this.lblSessionName.Tooltip = null;
-            this.lblSessionName.UseCompatibleTextRendering = true;
             // txtSessionPath
-            this.txtSessionPath.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.txtSessionPath.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(65)))), ((int)(((byte)(90)))), ((int)(((byte)(140)))));
-            this.txtSessionPath.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.txtSessionPath.Font = new System.Drawing.Font("Microsoft Sans Serif", 7F);
-            this.txtSessionPath.ForeColor = System.Drawing.Color.Moccasin;
-            this.txtSessionPath.Location = new System.Drawing.Point(167, 16);
-            this.txtSessionPath.Name = "txtSessionPath";
-            this.txtSessionPath.ReadOnly = true;
-            this.txtSessionPath.Size = new System.Drawing.Size(261, 18);
-            this.txtSessionPath.TabIndex = 0;
-            this.txtSessionPath.Tooltip = null;
             this.txtSessionPath.DoubleClick += new System.EventHandler(this.txtSessionPath_DoubleClick);
             this.txtSessionPath.Validated += new System.EventHandler(this.TxtSessionPath_Validated);
-            // lblSessionPath
-            this.lblSessionPath.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.lblSessionPath.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);
-            this.lblSessionPath.ForeColor = System.Drawing.Color.Moccasin;
-            this.lblSessionPath.Location = new System.Drawing.Point(138, 18);
-            this.lblSessionPath.Name = "lblSessionPath";
-            this.lblSessionPath.SilentOnClick = false;
-            this.lblSessionPath.SilentOnDoubleClick = true;
-            this.lblSessionPath.Size = new System.Drawing.Size(27, 13);
-            this.lblSessionPath.TabIndex = 4;
-            this.lblSessionPath.Text = "Path";
-            this.lblSessionPath.Tooltip = null;
-            this.lblSessionPath.UseCompatibleTextRendering = true;
             // lblKernelSize
             this.lblKernelSize.AutoSize = true;
             this.lblKernelSize.Font = new System.Drawing.Font("Microsoft Sans Serif", 6.5F);

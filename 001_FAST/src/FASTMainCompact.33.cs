@@ -548,20 +548,6 @@ namespace FAST
             this.lblImageCounter.Tooltip = null;
             this.lblImageCounter.UseCompatibleTextRendering = true;
             // 
-            // ddcImageCounter
-            // 
-            this.ddcImageCounter.AutoSize = true;
-            this.ddcImageCounter.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(22)))), ((int)(((byte)(22)))), ((int)(((byte)(22)))));
-            this.ddcImageCounter.DigitColor = System.Drawing.Color.Moccasin;
-            this.ddcImageCounter.DigitText = "000";
-            this.ddcImageCounter.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.ddcImageCounter.ForeColor = System.Drawing.Color.Gainsboro;
-            this.ddcImageCounter.Location = new System.Drawing.Point(468, 417);
-            this.ddcImageCounter.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
-            this.ddcImageCounter.Name = "ddcImageCounter";
-            this.ddcImageCounter.Size = new System.Drawing.Size(28, 15);
-            this.ddcImageCounter.TabIndex = 323;
-            // 
             // bpbCurrentExposure
             // 
             this.bpbCurrentExposure.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(65)))), ((int)(((byte)(90)))), ((int)(((byte)(140)))));

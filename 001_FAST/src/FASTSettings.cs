@@ -15,7 +15,7 @@ namespace FAST
         // Filter names of the mapping grid, refilled by setSettings: the choices offered for GSMainFilter.
         public static List<string> AvailableFilters = new List<string>();
         public SettingsClass Settings = new SettingsClass();
-        public FASTCustomControls.FASTPropertyGrid SettingsPropertyGrid = new FASTCustomControls.FASTPropertyGrid { Dock = DockStyle.Fill };
+        public PropertyGrid SettingsPropertyGrid = new PropertyGrid { Dock = DockStyle.Fill };
 
         public FASTSettings()
         {

@@ -10,7 +10,7 @@ namespace Owf.Controls
         string digitText = "";
         Color digitColor = Color.Moccasin;
 
-        public DigitalDisplayControl() => SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
+        public DigitalDisplayControl() => SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor, true);
 
         public string DigitText { get => digitText; set { digitText = value ?? ""; Invalidate(); } }
 

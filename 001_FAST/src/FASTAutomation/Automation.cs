@@ -212,6 +212,13 @@ namespace FAST.FASTAutomation
             return true;
         }
 
+        // Mount and camera still answer; a driver that dropped its link returns false or throws.
+        public bool CheckDevicesConnection()
+        {
+            try { return Telescope.Connected && (FASTGlobals.FASTOptics.InterfaceMaximDL ? Camera.LinkEnabled : ASCOMCamera.Connected); }
+            catch { return false; }
+        }
+
         public bool DisconnectTelescope(bool Park, bool IsASCOM)
         {
             ErrorMessage = "";
