@@ -38,6 +38,8 @@ namespace FAST
             DgvFilterMapping.Columns.AddRange(clnFilterID, clnFilterName, clnClearFilter);
             MainLogListBoxWithTimestamp = addLogTwin(FASTGlobalsMainLogListBoxWithTimestamp_DrawItem);
             AutoguidingLogListBoxWithTimestamp = addLogTwin(FASTGlobalsAutoguidingLogListBoxWithTimestamp_DrawItem);
+            // Wait till, target temperature and idle time: read by the cell rules, the session table and the session file, laid out nowhere.
+            dgvSession.Columns.AddRange(new FASTCustomControls.CalendarColumn { Name = "clnWaitTill", HeaderText = "Wait till" }, new FASTCustomControls.NumericUpDownColumn { Name = "clnTempTarget", HeaderText = "Temp" }, new DataGridViewTextBoxColumn { Name = "clnIdle", HeaderText = "Idle" });
             setupdatatablefromdatagridview(FASTSession.SessionDataTable, dgvSession);
 
             // The settings defaults (the polling intervals among them), then config.fast, then the values derived from both.
@@ -482,15 +484,16 @@ namespace FAST
         #region Equipment
 
         /// <summary>
-        /// Connects the disconnected devices, or, when the button offers "Disconnect all" and after an abort, disconnects the
-        /// connected ones. Recovery always connects.
+        /// As the button's "Connect all" / "Disconnect all": with any device connected (and after an abort) it disconnects the
+        /// connected ones, otherwise it connects them all. Recovery always connects.
         /// </summary>
         private void tsbConnect_Click(object sender, EventArgs e)
         {
             string source = (e as FeedbackEventArgs)?.SourceCall;
-            Color toggled = source == "FromAbort" || source != "FromRecovery" && tsbConnect.ToolTipText == "Disconnect all" ? ConnectedColor : DisconnectedColor;
-            foreach (var (button, click) in new (ToolStripItem, EventHandler)[] { (tsbConnectMount, tsbConnectMount_Click), (tsbConnectCamera, tsbConnectCamera_Click),
-                (tsbConnectFocuser, tsbConnectFocuser_Click), (tsbConnectFilterWheel, TsbConnectFilterWheel_Click), (tsbConnectPHD2, tsbConnectPHD2_Click) })
+            var devices = new (ToolStripItem, EventHandler)[] { (tsbConnectMount, tsbConnectMount_Click), (tsbConnectCamera, tsbConnectCamera_Click),
+                (tsbConnectFocuser, tsbConnectFocuser_Click), (tsbConnectFilterWheel, TsbConnectFilterWheel_Click), (tsbConnectPHD2, tsbConnectPHD2_Click) };
+            Color toggled = source == "FromAbort" || source != "FromRecovery" && devices.Any(d => d.Item1.ForeColor == ConnectedColor) ? ConnectedColor : DisconnectedColor;
+            foreach (var (button, click) in devices)
                 if (button.ForeColor == toggled) click(button, e);
             startThread(checkForConnectionStatus);
         }

@@ -67,7 +67,7 @@ namespace FAST
             public bool PHD2ClearCalibrationAfterMeridianFlip { get; set; }
             public bool PHD2AllowFASTToSelectGuideStar { get; set; }
             public bool PHD2ClearCalibrationAtSessionStart { get; set; }
-            public string PHD2Exposure { get; set; }
+            public string PHD2Exposure { get; set; } = "1000";
             public string PHD2ProfileID { get; set; }
             public bool PHD2ActivateDithering { get; set; }
             public bool GSWaitForMeridianFlip { get; set; }
@@ -219,7 +219,7 @@ namespace FAST
             public bool AGForceCalibrationAfterMeridianFlip { get; set; }
             public short AGMaxCalibrationStepsForRaisingError { get; set; }
             public bool AGPulseDirectOnCamera { get; set; }
-            public string AGBinning { get; set; }
+            public string AGBinning { get; set; } = "1";
             public short AGDelayBetweenCorrections { get; set; }
             public string TGChatID { get; set; }
             public bool TGAllMessages { get; set; } = true;
@@ -274,7 +274,7 @@ namespace FAST
             public int PFRealTimeFOVProgressBarHandler { get; set; } = 100;
             public int PFTemperatureProgressBarHandler { get; set; } = 1000;
             public int PFPerformSessionKill { get; set; } = 1000;
-            public int PFWaitTimeForConnectionToDevices { get; set; }
+            public int PFWaitTimeForConnectionToDevices { get; set; } = 60000;
         }
     }
 
