@@ -19,6 +19,7 @@ namespace FAST.Tests
         static FASTMain Start()
         {
             Environment.CurrentDirectory = Path.GetDirectoryName(new Uri(typeof(FASTMain).Assembly.CodeBase).LocalPath);
+            Environment.SetEnvironmentVariable("FAST_STUB_CATALOGUE", Path.Combine(Environment.CurrentDirectory, "astap"));
             var main = typeof(FASTMain).Assembly.GetType("FAST.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
             var ui = new Thread(() => main.Invoke(null, null)) { IsBackground = true };
             ui.SetApartmentState(ApartmentState.STA);
