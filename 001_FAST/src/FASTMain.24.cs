@@ -239,6 +239,7 @@ namespace FAST
                     // return the focuser to it.
                     FASTGlobals.FASTAutofocus.FocuserStartingPosition = FASTGlobals.Automation.ASCOMFocuser.Position;
                     writelog(string.Format("> Focuser starting position is: {0}", FASTGlobals.FASTAutofocus.FocuserStartingPosition.ToString()));
+                    Directory.CreateDirectory(FASTGlobals.FASTAutofocus.PSFCSVHistoryPath);
                     int i = 1;
                     double OldHFDValue = -1;
                     bool itisok = false;

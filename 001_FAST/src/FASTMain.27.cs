@@ -640,7 +640,7 @@ namespace FAST
                                         // Each accepted action is added as a new last row of the
                                         // session grid, using the first item of column 5. Every
                                         // row's cell behaviour is then refreshed.
-                                        dgvSession.Rows.Insert(dgvSession.Rows.Count, new object[] { "", action, "", "", "Light", ((DataGridViewComboBoxColumn)dgvSession.Columns[5]).Items[0], "0", "false", "1", "false" });
+                                        dgvSession.Rows.Insert(dgvSession.Rows.Count, new object[] { new System.Drawing.Bitmap(1, 1), action, "", "", "Light", ((DataGridViewComboBoxColumn)dgvSession.Columns[5]).Items[0], "0", "false", "1", "false" });
                                         foreach (DataGridViewRow dgvrow in dgvSession.Rows)
                                         {
                                             UpdateCellBehaviour(dgvSession, dgvrow, false);
@@ -717,7 +717,7 @@ namespace FAST
                 {
                     for (int i = ((lsbFASTAutoGuidingLog.Items.Count - 10) < 0 ? 0 : lsbFASTAutoGuidingLog.Items.Count - 10); i <= lsbFASTAutoGuidingLog.Items.Count - 1; i++)
                     {
-                        FASTCommunications.CommunicationObject.SendMessage(String.Format("GUIDINGLOG {0};", ((ColoredItem)lsbFASTAutoGuidingLog.Items[i]).Text));
+                        FASTCommunications.CommunicationObject.SendMessage(String.Format("GUIDINGLOG {0};", lsbFASTAutoGuidingLog.Items[i]));
                         Thread.Sleep(100);
                     }
                 }

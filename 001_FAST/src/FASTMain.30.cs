@@ -940,6 +940,10 @@ namespace FAST
             grbSession.Name = "grbSession";
             grbSession.SilentClick = false;
             grbSession.Size = new Size(486, 234);
+            btnAddLine.Bounds = new Rectangle(205, 383, 20, 20);
+            btnRemoveLine.Bounds = new Rectangle(228, 383, 20, 20);
+            btnSort.Bounds = new Rectangle(251, 383, 20, 20);
+            button1.Bounds = new Rectangle(274, 383, 20, 20);
             grbSession.TabIndex = 3;
             grbSession.TabStop = false;
             InitializeComponentPart2();
@@ -1002,7 +1006,7 @@ namespace FAST
             this.grbRunningThreads.Location = new System.Drawing.Point(769, 15);
             this.grbRunningThreads.Name = "grbRunningThreads";
             this.grbRunningThreads.SilentClick = false;
-            this.grbRunningThreads.Size = new System.Drawing.Size(105, 462);
+            this.grbRunningThreads.Size = new System.Drawing.Size(470, 62);
             this.grbRunningThreads.TabIndex = 320;
             this.grbRunningThreads.TabStop = false;
             this.grbRunningThreads.Text = "Running Threads";
@@ -1046,11 +1050,11 @@ namespace FAST
             this.lsbLog.ForeColor = System.Drawing.Color.Moccasin;
             this.lsbLog.FormattingEnabled = true;
             this.lsbLog.HorizontalScrollbar = true;
-            this.lsbLog.Location = new System.Drawing.Point(8, 189);
+            this.lsbLog.Location = new System.Drawing.Point(992, 80);
             this.lsbLog.Name = "lsbLog";
             this.lsbLog.ScrollAlwaysVisible = true;
             this.lsbLog.SilentClick = false;
-            this.lsbLog.Size = new System.Drawing.Size(622, 286);
+            this.lsbLog.Size = new System.Drawing.Size(374, 634);
             this.lsbLog.TabIndex = 319;
             this.lsbLog.Tooltip = "Main log: double click to switch to the next log";
             this.lsbLog.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.lsbLog_DrawItem);

@@ -167,8 +167,11 @@ namespace FAST
                 }
                 // These Camera dimensions are assigned last, so they are the values that remain
                 // whichever branch above ran.
-                FASTGlobals.FASTOptics.Width = FASTGlobals.Automation.Camera.NumX;
-                FASTGlobals.FASTOptics.Height = FASTGlobals.Automation.Camera.NumY;
+                else
+                {
+                    FASTGlobals.FASTOptics.Width = FASTGlobals.Automation.Camera.NumX;
+                    FASTGlobals.FASTOptics.Height = FASTGlobals.Automation.Camera.NumY;
+                }
                 lsbPoints.Items.Clear();
                 FASTGlobals.FASTAutofocus.VCurvePoints.Clear();
                 pcbVCurve.Invalidate();

@@ -643,15 +643,13 @@ namespace FAST
                             break;
                         case "TelegramCriticalMessages":
                             // Both Telegram radio elements write the same MessagePriority field,
-                            // so whichever comes later in the file decides the result. For
-                            // example, TelegramCriticalMessages set to X followed by
-                            // TelegramPHD2Messages not set to X ends as AllMessages.
+                            // this one, first in the file, sets CriticalMessages or resets to AllMessages.
                             FASTGlobals.FASTTelegram.MessagePriority = radiobutton.Checked ? FASTGlobals.TelegramMessagePriority.CriticalMessages : FASTGlobals.TelegramMessagePriority.AllMessages;
                             break;
                         case "TelegramPHD2Messages":
-                            // An unchecked value here resets MessagePriority to AllMessages, even
-                            // if an earlier element chose CriticalMessages.
-                            FASTGlobals.FASTTelegram.MessagePriority = radiobutton.Checked ? FASTGlobals.TelegramMessagePriority.PHD2Messages : FASTGlobals.TelegramMessagePriority.AllMessages;
+                            // An unchecked value here keeps what TelegramCriticalMessages, written
+                            // before it, chose, so a saved CRITICAL loads back as CRITICAL.
+                            FASTGlobals.FASTTelegram.MessagePriority = radiobutton.Checked ? FASTGlobals.TelegramMessagePriority.PHD2Messages : FASTGlobals.FASTTelegram.MessagePriority;
                             break;
                         case "DitheringEnabled":
                             FASTGlobals.FASTDithering.DitheringIsEnabled = checkbox.Checked;

@@ -72,7 +72,7 @@ namespace FAST
             // The background loops update the window through Invoke, so they start once it is shown.
             Shown += (s, e) =>
             {
-                foreach (ThreadStart loop in new ThreadStart[] { savelogs, checkforsessionrunning, checkthreads, CheckPlateSolveMessages, checkmemoryandCPU, checkForLimits,
+                foreach (ThreadStart loop in new ThreadStart[] { savelogs, checkforsessionrunning, checkthreads, checkmemoryandCPU, checkForLimits,
                     updateinstantradec, updateLST, updateCurrentTime, checkSessionExitCodes, updateAltitudeGraph, checkForHangExtended, checkDriveSpace,
                     checkForFeatureActivation, checkIfRDARestartIsRequired, checkForRemoteActions, sendLogDataToClient, checkConnectionToClientStatus,
                     performSessionKill, getFocuserTemperature, checkIfSessionReschedulingIsNeeded, retrieveCurrentFOVSurveyImage })
@@ -181,6 +181,42 @@ namespace FAST
         private void sendRemoteAction(string Action)
         {
             if (FASTCommunications.AllowSendActionsToClient) FASTCommunications.CommunicationObject.SendMessage(Action);
+        }
+
+        /// <summary>
+        /// A line from FASTCommunication: the client's actions (AC,...) are carried out, the server's status (sendLogDataToClient) fills the remote data.
+        /// </summary>
+        public void ReceiveRemoteMessage(string Message)
+        {
+            string[] ac = Message.Split(',');
+            string code = Message.Split(' ')[0], value = Message.Length > code.Length ? Message.Substring(code.Length + 1).TrimEnd(';') : "";
+            if (ac[0] == "AC") writelog($"> Remote action received: {Message}", false);
+            if (Message == "AC,PARK") writelog(Automation.TelescopePark() ? "> Parking successfully done" : $"> Parking failed: {Automation.ErrorMessage}", false);
+            if (Message == "AC,WARMUP" && !Automation.CameraWarmUp(!FASTOptics.InterfaceMaximDL)) writelog($"> Warming up failed: {Automation.ErrorMessage}", false);
+            Invoke(new Action(() =>
+            {
+                if (ac[0] == "AC" && ac[1] == "OPEN")
+                {
+                    txtSessionName.Text = ac[2];
+                    txtSessionPath.Text = ac[3];
+                    TxtSessionPath_Validated(txtSessionPath, null);
+                    TxtSessionName_Validated(txtSessionName, null);
+                    tsbLoadSession_Click(tsbLoadSession, null);
+                }
+                if (Message == "AC,EXECUTESESSION") tsbExecuteSession_Click(tsbExecuteSession, null);
+                if (code == "TRANSMISSIONSTART") { lsbRemoteLog.Items.Clear(); lsbRemoteAutoguidingLog.Items.Clear(); }
+                if (code == "MAINLOG") writeremotelog(value, false, true);
+                if (code == "GUIDINGLOG") writeremoteautoguidinglog(value, false, true);
+                if (code == "IMAGE") RemoteGuideStarImage = Image.FromStream(new MemoryStream(Convert.FromBase64String(value)));
+                if (code == "D0004") { RemoteDECSign = value.Substring(0, 1); RemoteCurrentDEC = value.Substring(1); }
+                Action<string> set = new Dictionary<string, Action<string>> {
+                    { "D0001", v => RemoteTTT = v }, { "D0002", v => RemoteLST = v }, { "D0003", v => RemoteCurrentRA = v }, { "D0005", v => RemoteCurrentAltitude = v },
+                    { "D0006", v => RemoteCurrentTime = v }, { "D0007", v => RemoteRARMS = v }, { "D0008", v => RemoteDECRMS = v }, { "D0009", v => RemoteCameraTemperature = v },
+                    { "D0010", v => RemoteCameraCoolerUsage = v }, { "D0011", v => RemoteLASTFWHM = v }, { "D0012", v => RemoteCurrentExpoure = v }, { "D0013", v => RemoteSessionStatus = v },
+                    { "D0014", v => RemoteGuideStarFlux = v }, { "D0016", v => RemoteRemainingImages = v }, { "D0017", v => RemoteTracking = v }, { "D0018", v => RemoteFilter = v },
+                    { "D0019", v => RemotePierSide = v }, { "D0020", v => RemoteExternalTemperature = v } }.TryGetValue(code, out var s) ? s : null;
+                set?.Invoke(value);
+            }));
         }
 
         private void PcbRemotePark_Click(object sender, EventArgs e) => sendRemoteAction("AC,PARK");
@@ -584,6 +620,7 @@ namespace FAST
             string file = chooseFITSFile();
             if (file == null) return;
             FASTPlateSolve.PlateSolve = new Tools.PlateSolve(Network, FASTPlateSolve.SavePeaks, FASTSession.SessionTmpImageFile, FASTPlateSolve.HiRes, FASTPlateSolve.G18CataloguePath);
+            startThread(CheckPlateSolveMessages);
             FASTThreads.PlateSolve = startThread(() => PlateSolveThread(file));
         }
 

@@ -38,12 +38,12 @@ namespace FAST
         // The values config.fast does not hold start from the defaults below.
         public class SettingsClass
         {
-            public double OPFocalLength { get; set; }
-            public double OPCameraPixelSize { get; set; }
+            public double OPFocalLength { get; set; } = 1000;
+            public double OPCameraPixelSize { get; set; } = 3.75;
             public double OPPositionAngle { get; set; }
-            public int OPSensorWidth { get; set; }
-            public int OPSensorHeight { get; set; }
-            public short OPCoolerTimeOut { get; set; }
+            public int OPSensorWidth { get; set; } = 1280;
+            public int OPSensorHeight { get; set; } = 960;
+            public short OPCoolerTimeOut { get; set; } = 600;
             public double OPAltitudeLimitForRAAxis { get; set; }
             public bool OPOAG { get; set; }
             public bool OPCoolerUsageForWarmUpEndCheck { get; set; }
@@ -51,12 +51,12 @@ namespace FAST
             public short OPWarmUpWaitTimeBetweenSteps { get; set; }
             public double OPGuiderPixelSize { get; set; }
             public double OPGuideScopeFocalLength { get; set; }
-            public double PHD2SettlingOscillationWindow { get; set; }
-            public short PHD2SettlingTimeout { get; set; }
+            public double PHD2SettlingOscillationWindow { get; set; } = 1.5;
+            public short PHD2SettlingTimeout { get; set; } = 60;
             public short PHD2MaxFindStarAttempts { get; set; }
-            public short PHD2SettlingDuration { get; set; }
+            public short PHD2SettlingDuration { get; set; } = 5;
             public double PHD2OscillationThresholdForNotification { get; set; }
-            public string PHD2Path { get; set; }
+            public string PHD2Path { get; set; } = "";
             public int PHD2UpperGuideStarFluxValue { get; set; }
             public int PHD2LowerGuideStarFluxValue { get; set; }
             public bool PHD2IsOrchestratedByFAST { get; set; }
@@ -76,9 +76,9 @@ namespace FAST
             public bool GSDisconnectOnAbort { get; set; }
             public double GSWaitTimeForMeridianFlip { get; set; }
             public double GSHIPSearchRadius { get; set; }
-            public short GSSlewingAttempts { get; set; }
-            public short GSTargetProximityTolerance { get; set; }
-            public string GSVCurvePath { get; set; }
+            public short GSSlewingAttempts { get; set; } = 3;
+            public short GSTargetProximityTolerance { get; set; } = 50;
+            public string GSVCurvePath { get; set; } = "";
             public short GSHangTimeOut { get; set; }
             public bool GSWriteTraceFile { get; set; } = true;
             public bool GSUseASCOM { get; set; }
@@ -100,65 +100,65 @@ namespace FAST
             public bool GSInterfaceMaximDL { get; set; }
             public bool GSIgnoreMeridianFlipChecks { get; set; }
             [TypeConverter(typeof(FilterConverter))] public string GSMainFilter { get; set; }
-            public string FGSessionIsActiveFilename { get; set; }
-            public string FGFASTMustBeRestartedFilename { get; set; }
-            public string FGFASTAliveFilename { get; set; }
+            public string FGSessionIsActiveFilename { get; set; } = "sessionactive.fast";
+            public string FGFASTMustBeRestartedFilename { get; set; } = "restart.fast";
+            public string FGFASTAliveFilename { get; set; } = "alive.fast";
             public int FGPollingFrequency { get; set; }
             public int FGMaxTimeSpanBetweenAliveFiles { get; set; }
             public bool FGEnableGuardian { get; set; }
-            public double PSSearchRadius { get; set; }
-            public double PSMaxCatalogStarMagnitude { get; set; }
+            public double PSSearchRadius { get; set; } = 50;
+            public double PSMaxCatalogStarMagnitude { get; set; } = 15;
             public double PSMinCatalogStarMagnitude { get; set; }
-            public short PSMaxNumberOfStars { get; set; }
-            public int PSMaxNumberOfTriangles { get; set; }
-            public int PSStarArea { get; set; }
-            public double PSExposure { get; set; }
-            public short PSBinning { get; set; }
-            public short PSAttempts { get; set; }
+            public short PSMaxNumberOfStars { get; set; } = 50;
+            public int PSMaxNumberOfTriangles { get; set; } = 50000;
+            public int PSStarArea { get; set; } = 20;
+            public double PSExposure { get; set; } = 2;
+            public short PSBinning { get; set; } = 1;
+            public short PSAttempts { get; set; } = 3;
             public bool PSImageDownScaling { get; set; }
             public bool PSExtendedSearchOn { get; set; }
             public bool PSSavePeaks { get; set; }
             public bool PSDisableSync { get; set; }
             public string PSMessageType { get; set; }
-            public short AFVCurveSteps { get; set; }
-            public int AFStepsAmplitude { get; set; }
-            public double AFExposureDuration { get; set; }
-            public double AFFocusAreaHalfSide { get; set; }
-            public double AFFocusAreaMinHalfSide { get; set; }
-            public short AFStarArea { get; set; }
-            public double AFTargetExposure { get; set; }
-            public int AFMaxFocusStarFlux { get; set; }
-            public int AFMinFocusStarFlux { get; set; }
-            public double AFToleranceOnTargetExposure { get; set; }
-            public double AFDeltaHFD { get; set; }
-            public double AFInitialMagnitude { get; set; }
+            public short AFVCurveSteps { get; set; } = 20;
+            public int AFStepsAmplitude { get; set; } = 40;
+            public double AFExposureDuration { get; set; } = 1;
+            public double AFFocusAreaHalfSide { get; set; } = 40;
+            public double AFFocusAreaMinHalfSide { get; set; } = 10;
+            public short AFStarArea { get; set; } = 20;
+            public double AFTargetExposure { get; set; } = 1;
+            public int AFMaxFocusStarFlux { get; set; } = 60000000;
+            public int AFMinFocusStarFlux { get; set; } = 1000;
+            public double AFToleranceOnTargetExposure { get; set; } = 0.5;
+            public double AFDeltaHFD { get; set; } = 1;
+            public double AFInitialMagnitude { get; set; } = 3;
             public bool AFLinearInterpolation { get; set; }
             public bool AFAutofindFocusStar { get; set; }
             public bool AFUseAIForStarDetection { get; set; }
             public bool AFFocusOnField { get; set; }
             public bool AFSwitchToNewHFDRoutine { get; set; }
-            public bool AFHFDAsMetric { get; set; }
+            public bool AFHFDAsMetric { get; set; } = true;
             public bool AFLoadVCurve { get; set; }
             public bool AFTakeConfirmationFrame { get; set; }
-            public short AFFocusOnFieldMinStars { get; set; }
-            public double AFDefocusHFDTarget { get; set; }
-            public short AFMetricCalculationAttempts { get; set; }
-            public short AFMetricCalculationAttemptsForVCurve { get; set; }
-            public int AFPolyFittingOrder { get; set; }
+            public short AFFocusOnFieldMinStars { get; set; } = 3;
+            public double AFDefocusHFDTarget { get; set; } = 15;
+            public short AFMetricCalculationAttempts { get; set; } = 1;
+            public short AFMetricCalculationAttemptsForVCurve { get; set; } = 1;
+            public int AFPolyFittingOrder { get; set; } = 4;
             public bool AFDisableRoIAutoCalculation { get; set; }
-            public int AFROIX { get; set; }
-            public int AFROIY { get; set; }
-            public short AFROIW { get; set; }
-            public short AFROIH { get; set; }
+            public int AFROIX { get; set; } = 340;
+            public int AFROIY { get; set; } = 230;
+            public short AFROIW { get; set; } = 600;
+            public short AFROIH { get; set; } = 500;
             public double AFFOVPercentage { get; set; }
             public bool AFOutDefocusing { get; set; }
-            public double AFMaxTargetExposureAllowed { get; set; }
-            public double AFMinTargetExposureAllowed { get; set; }
-            public short AFMaxAutofocusAttempts { get; set; }
+            public double AFMaxTargetExposureAllowed { get; set; } = 10;
+            public double AFMinTargetExposureAllowed { get; set; } = 0.1;
+            public short AFMaxAutofocusAttempts { get; set; } = 3;
             public bool AFCheckForAdditionalStarsInFocusArea { get; set; }
             public double AFMaxHFDForRunningAutofocusAgain { get; set; }
             public string AFMessageType { get; set; }
-            public double AFCorrectionFactor { get; set; }
+            public double AFCorrectionFactor { get; set; } = 1;
             public bool AFGaussianFitForStarAreaDetection { get; set; }
             public bool AFWeightedIntensityForHFDCalculation { get; set; }
             public double AFManualNearFocus { get; set; }
@@ -168,21 +168,21 @@ namespace FAST
             public bool AFUseAutoFindStar { get; set; }
             public bool AFOnAutofindStarErrorSessionCanGoOn { get; set; }
             public bool AFBackToLastDitheredPosition { get; set; }
-            public string AIPath { get; set; }
+            public string AIPath { get; set; } = "";
             public bool AIEnabled { get; set; }
-            public double AGExposure { get; set; }
-            public double AGExposureFactorForInitialFindStar { get; set; }
-            public double AGMinCalibrationDistance { get; set; }
-            public short AGCalibrationImpulse { get; set; }
+            public double AGExposure { get; set; } = 1;
+            public double AGExposureFactorForInitialFindStar { get; set; } = 1;
+            public double AGMinCalibrationDistance { get; set; } = 10;
+            public short AGCalibrationImpulse { get; set; } = 500;
             public short AGCalibrationMaxAttempts { get; set; }
             public int AGGuideStarMinFlux { get; set; }
-            public int AGGuideStarMaxFlux { get; set; }
-            public int AGMaxNumberOfStars { get; set; }
+            public int AGGuideStarMaxFlux { get; set; } = 100000000;
+            public int AGMaxNumberOfStars { get; set; } = 20;
             public bool AGSkipCalibrationInSession { get; set; }
-            public short AGMaxRAPulse { get; set; }
-            public short AGMaxDECPulse { get; set; }
-            public double AGRACorrectionPercentage { get; set; }
-            public double AGDECCorrectionPercentage { get; set; }
+            public short AGMaxRAPulse { get; set; } = 2000;
+            public short AGMaxDECPulse { get; set; } = 2000;
+            public double AGRACorrectionPercentage { get; set; } = 0.8;
+            public double AGDECCorrectionPercentage { get; set; } = 0.8;
             public double AGSettlingOscillationWindow { get; set; }
             public double AGMinRADistanceForApplyingCorrection { get; set; }
             public double AGMinDECDistanceForApplyingCorrection { get; set; }
@@ -195,7 +195,7 @@ namespace FAST
             public bool AGApplyNoiseReduction { get; set; }
             public bool AGResampleGuiderImage { get; set; }
             public bool AGSaveGuiderImage { get; set; }
-            public short AGStarArea { get; set; }
+            public short AGStarArea { get; set; } = 40;
             public bool AGUseAI { get; set; }
             public string AGCalibrationFilePath { get; set; }
             public int AGMaxErrors { get; set; } = 5;
@@ -211,17 +211,17 @@ namespace FAST
             public string AGPeakDetectionAlgoritm { get; set; } = "Clustered";
             public double AGSigmaThreshold { get; set; } = 3;
             public int AGMinClusterSize { get; set; } = 3;
-            public double AGMaxExposureAllowed { get; set; }
-            public short AGMaxStarsAllowed { get; set; }
+            public double AGMaxExposureAllowed { get; set; } = 10;
+            public short AGMaxStarsAllowed { get; set; } = 200;
             public bool AGAdaptiveGuidingActive { get; set; }
             public short AGMaxSwingingAlerts { get; set; }
             public bool AGDisableCalibrationFlip { get; set; }
             public bool AGForceCalibrationAfterMeridianFlip { get; set; }
-            public short AGMaxCalibrationStepsForRaisingError { get; set; }
+            public short AGMaxCalibrationStepsForRaisingError { get; set; } = 20;
             public bool AGPulseDirectOnCamera { get; set; }
             public string AGBinning { get; set; } = "1";
             public short AGDelayBetweenCorrections { get; set; }
-            public string TGChatID { get; set; }
+            public string TGChatID { get; set; } = "";
             public bool TGAllMessages { get; set; } = true;
             public bool TGCriticalMessagesOnly { get; set; }
             public bool TGGuiderMessagesOnly { get; set; }
@@ -230,12 +230,12 @@ namespace FAST
             public bool TGAllowTelegramMessages { get; set; }
             public bool DTEnabled { get; set; }
             public double DTArcsecShift { get; set; }
-            public string DTPattern { get; set; }
+            public string DTPattern { get; set; } = "+R;+D;-R;-R;-D;-D;+R;+D";
             public bool RDACheckIfRDARestartIsRequired { get; set; }
-            public string RDAPath { get; set; }
-            public string RDAProcessName { get; set; }
-            public int CSListeningPort { get; set; }
-            public int CSConnectingPort { get; set; }
+            public string RDAPath { get; set; } = "";
+            public string RDAProcessName { get; set; } = "";
+            public int CSListeningPort { get; set; } = 8050;
+            public int CSConnectingPort { get; set; } = 8050;
             public string CSServerAddress { get; set; }
             public bool CSAllowSendLogToClient { get; set; } = true;
             public bool CSAllowSendActionsToClient { get; set; } = true;

@@ -309,7 +309,7 @@ namespace FASTTools
 
         public class SIMBAD
         {
-            const string SIMBADURL = @"https://simbad.u-strasbg.fr/simbad/sim-id?output.format=ASCII&Ident={0}";
+            static readonly string SIMBADURL = System.Configuration.ConfigurationManager.AppSettings["SimbadUrl"] ?? @"https://simbad.u-strasbg.fr/simbad/sim-id?output.format=ASCII&Ident={0}";
             const string TOBESEARCHED = "Coordinates(ICRS,ep=J2000,eq=2000):";
             readonly string _decsep;
             readonly string _notdecsep;
@@ -441,8 +441,8 @@ namespace FASTTools
         public class MosaicBuilder
         {
             const int BUFFER_SIZE = 10000;
-            const string URLCOORD = @"https://alasky.u-strasbg.fr/hips-image-services/hips2fits?hips={0}&ra={1}&dec={2}&fov={3}&width={4}&height={5}";
-            const string URLOBJ = @"https://alasky.u-strasbg.fr/hips-image-services/hips2fits?hips={0}&object={1}&fov={2}&width={3}&height={4}";
+            static readonly string URLCOORD = (System.Configuration.ConfigurationManager.AppSettings["Hips2FitsUrl"] ?? @"https://alasky.u-strasbg.fr/hips-image-services/hips2fits") + "?hips={0}&ra={1}&dec={2}&fov={3}&width={4}&height={5}";
+            static readonly string URLOBJ = (System.Configuration.ConfigurationManager.AppSettings["Hips2FitsUrl"] ?? @"https://alasky.u-strasbg.fr/hips-image-services/hips2fits") + "?hips={0}&object={1}&fov={2}&width={3}&height={4}";
 
             public double CD11;
             public double CD12;

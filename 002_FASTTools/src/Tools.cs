@@ -16,7 +16,7 @@ namespace FASTTools
     public partial class Tools
     {
 
-        private static readonly string FASTURLADDRESS = "https://www.updates.example/";
+        private static readonly string FASTURLADDRESS = System.Configuration.ConfigurationManager.AppSettings["FASTUpdateUrl"] ?? "https://www.updates.example/";
         private static readonly string JPLHORIZON = "https://ssd.jpl.nasa.gov/api/horizons.api?format=text&COMMAND='301'&OBJ_DATA='YES'&MAKE_EPHEM='YES'&EPHEM_TYPE='OBSERVER'&CENTER='500@399'&START_TIME='{0}'&STOP_TIME='{1}'&STEP_SIZE='1%20d'&QUANTITIES='1'";
         private static readonly int BUFFER_SIZE = 10000;
 
@@ -49,12 +49,12 @@ namespace FASTTools
 
                     int setupFilePosition = responseString.IndexOf(string.Format("FASTSetup{0}.rar", Version));
                     bool wordFound = false;
-                    int lastKnownPosition = responseString.IndexOf("https");
+                    int lastKnownPosition = responseString.IndexOf("http");
                     while (!wordFound)
                     {
                         lastKnownPosition++;
 
-                        int nextOccourencePosition = responseString.IndexOf("https", lastKnownPosition);
+                        int nextOccourencePosition = responseString.IndexOf("http", lastKnownPosition);
 
                         if (nextOccourencePosition == -1 || nextOccourencePosition > setupFilePosition)
                             wordFound = true;

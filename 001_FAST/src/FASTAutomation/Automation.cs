@@ -1782,6 +1782,7 @@ namespace FAST.FASTAutomation
                         FASTGlobals.Min = ADU[2];
                     }
 
+                    FillFITHeader();
                     ImageHandler.WriteFIT((int[,])ASCOMCamera.ImageArray, ImageName, FASTGlobals.FASTFITHeader.RightAscensionHHMMSS,
                         FASTGlobals.FASTFITHeader.DeclinationDDMMSS,
                         double.IsNaN(FASTGlobals.FASTFITHeader.Exposure) ? Exp : FASTGlobals.FASTFITHeader.Exposure,
@@ -1827,6 +1828,27 @@ namespace FAST.FASTAutomation
         /// <param name="SetFullFrame">Set full frame</param>
         /// <param name="FilterName">Filter name</param>
         /// <returns></returns>
+        /// <summary>The FITS header takes what the ASCOM mount and camera report when the frame is read.</summary>
+        private void FillFITHeader()
+        {
+            FASTGlobals.FASTFITHeader.CCDTemperature = ASCOMCamera.CCDTemperature;
+            FASTGlobals.FASTFITHeader.BinX = ASCOMCamera.BinX;
+            FASTGlobals.FASTFITHeader.BinY = ASCOMCamera.BinY;
+            FASTGlobals.FASTFITHeader.NumX = ASCOMCamera.NumX;
+            FASTGlobals.FASTFITHeader.NumY = ASCOMCamera.NumY;
+            FASTGlobals.FASTFITHeader.Gain = FASTGlobals.FASTOptics.Gain;
+            FASTGlobals.FASTFITHeader.CameraDescription = ASCOMCamera.Description;
+            FASTGlobals.FASTFITHeader.FocalLength = FASTGlobals.FASTOptics.FocalLength;
+            FASTGlobals.FASTFITHeader.PixelSizeX = FASTGlobals.FASTFITHeader.PixelSizeY = FASTGlobals.FASTOptics.PixelSize * ASCOMCamera.BinX;
+            if (!TelescopeConnected) return;
+            FASTGlobals.FASTFITHeader.RightAscensionHHMMSS = DoubleExtensions.FASTConvertRAToHHMMSS(Telescope.RightAscension * 15);
+            FASTGlobals.FASTFITHeader.DeclinationDDMMSS = DoubleExtensions.FASTConvertDECToDDMMSS(Telescope.Declination);
+            FASTGlobals.FASTFITHeader.Altitude = Telescope.Altitude;
+            FASTGlobals.FASTFITHeader.SiteLongitude = Telescope.SiteLongitude;
+            FASTGlobals.FASTFITHeader.SiteLatitude = Telescope.SiteLatitude;
+            FASTGlobals.FASTFITHeader.SideOfPier = Telescope.SideOfPier.ToString();
+        }
+
         public bool CameraExposeAndSave(double Exp, int FrameType, int Filter, string ImageName, bool IsAscom,
             bool SetFullFrame, string FilterName)
         {
@@ -1947,6 +1969,7 @@ namespace FAST.FASTAutomation
                     }
 
                     while (!ASCOMCamera.ImageReady) Thread.Sleep(1000);
+                    FillFITHeader();
                     ImageHandler.WriteFIT((int[,])ASCOMCamera.ImageArray, ImageName,
                         FASTGlobals.FASTFITHeader.RightAscensionHHMMSS, FASTGlobals.FASTFITHeader.DeclinationDDMMSS,
                         double.IsNaN(FASTGlobals.FASTFITHeader.Exposure) ? Exp : FASTGlobals.FASTFITHeader.Exposure,

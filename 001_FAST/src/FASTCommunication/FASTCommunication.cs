@@ -1,4 +1,8 @@
 using System;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Net;
+using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using FAST.FASTTelegram;
@@ -6,8 +10,8 @@ using FAST.FASTTelegram;
 namespace FAST.FASTCommunication
 {
     /// <summary>
-    /// Placeholder messaging component: starting the server does nothing, and connect, disconnect
-    /// and send always return true.
+    /// One line per message over TCP: the server (StartServer) takes one client at a time, the client connects with
+    /// ConnectToServer; the lines received go to FASTMain.ReceiveRemoteMessage.
     /// </summary>
     public class FASTCommunication
     {
@@ -18,8 +22,6 @@ namespace FAST.FASTCommunication
         {
             get
             {
-                // Both fields are never assigned in this class, so ClientConnected and ServerIsUp
-                // stay false.
                 return (_tcpClient != null && _tcpClient.Connected);
             }
         }
@@ -44,12 +46,31 @@ namespace FAST.FASTCommunication
         }
 
         /// <summary>
-        /// This async method has no await and completes immediately, so StartServer finishes at
-        /// once without a listener.
+        /// A new client replaces the previous one; a fresh connection frees the slot of sendLogDataToClient.
         /// </summary>
         private async Task StartTcpServerAsync()
         {
+            _tcpServer = new FASTTcpListener(IPAddress.Any, FASTGlobals.FASTCommunications.ListeningPort);
+            _tcpServer.Start();
+            while (true)
+            {
+                _tcpClient = await _tcpServer.AcceptTcpClientAsync();
+                _stream = _tcpClient.GetStream();
+                FASTGlobals.FASTCommunications.SlotIsAvailable = true;
+                receive(_tcpClient);
+            }
         }
+
+        private void receive(System.Net.Sockets.TcpClient Client) => Task.Run(() =>
+        {
+            try
+            {
+                StreamReader reader = new StreamReader(Client.GetStream());
+                string line;
+                while ((line = reader.ReadLine()) != null) FASTGlobals.MainFormCompact.ReceiveRemoteMessage(line);
+            }
+            catch (Exception ex) { ErrorMessage = ex.Message; }
+        });
 
         public async Task StartServer()
         {
@@ -58,22 +79,42 @@ namespace FAST.FASTCommunication
 
         public bool ConnectToServer()
         {
-            return true;
+            try
+            {
+                _tcpClient = new System.Net.Sockets.TcpClient(FASTGlobals.FASTCommunications.ServerAddress, FASTGlobals.FASTCommunications.ConnectingPort);
+                _stream = _tcpClient.GetStream();
+                ClientConnectionInitiated = true;
+                receive(_tcpClient);
+                return true;
+            }
+            catch (Exception ex) { ErrorMessage = ex.Message; return false; }
         }
 
         public bool DisconnectFromServer()
         {
+            ClientConnectionInitiated = false;
+            _tcpClient?.Close();
             return true;
         }
 
         public bool SendMessage(string Message)
         {
-            return true;
+            try
+            {
+                byte[] bytes = Encoding.UTF8.GetBytes(Message + "\n");
+                lock (this) _stream.Write(bytes, 0, bytes.Length);
+                return true;
+            }
+            catch (Exception ex) { ErrorMessage = ex.Message; return false; }
         }
 
         public bool SendImage(System.Drawing.Image CurrentImage)
         {
-            return true;
+            using (MemoryStream ms = new MemoryStream())
+            {
+                CurrentImage.Save(ms, ImageFormat.Png);
+                return SendMessage("IMAGE " + Convert.ToBase64String(ms.ToArray()));
+            }
         }
     }
 }

@@ -1,0 +1,169 @@
+// FAST's own guider and PHD2 guiding on the stand-in mount, guide camera and PHD2 server.
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+using AG = FAST.FASTGlobals.FASTAutoGuiding;
+using Tools = FASTTools.Tools;
+
+namespace FAST.Tests
+{
+    public class GuidingTests : IClassFixture<GuidingTests.Devices>
+    {
+        static bool clicked;
+
+        // Disconnects, after the class, the guide camera and the mount the tests connected.
+        public class Devices : IDisposable
+        {
+            public void Dispose()
+            {
+                if (!mount.IsValueCreated) return;
+                FASTGlobals.Automation.FASTGuidingCameraDisconnect();
+                if (clicked) { App.Click("tsbConnectMount_Click"); App.WaitFor(() => !FASTGlobals.Automation.TelescopeConnected, 30); }
+            }
+        }
+
+        static readonly Lazy<bool> mount = new Lazy<bool>(() =>
+        {
+            _ = App.Form;
+            var a = FASTGlobals.Automation;
+            FASTGlobals.TelescopeID = "FAST.Simulator.Telescope";
+            FASTGlobals.GuidingCameraID = "FAST.Simulator.Camera";
+            if (clicked = !a.TelescopeConnected) App.Click("tsbConnectMount_Click");   // as a user connects it: starts the pier-side check
+            Assert.True(App.WaitFor(() => a.TelescopeConnected && a.Telescope != null, 30), a.ErrorMessage);
+            Assert.True(a.FASTGuidingCameraConnect(), a.ErrorMessage);
+            // M13: many catalogue stars in the guide field
+            Assert.True(a.SlewToCoordinates(16.695, 36.46), a.ErrorMessage);
+            a.Tracking();
+            AG.Exposure = 1; AG.InitialExposureFactor = 1; AG.Binning = 1; AG.StarArea = 40; AG.MaxStars = 20; AG.CalibrationMinDistance = 10;
+            AG.CalibrationImpulseDurationMS = 500; AG.MaxCalibrationStepsForRaisingError = 20; AG.MinFlux = 0; AG.MaxFlux = 60000000; AG.SigmaThreshold = 3;
+            return true;
+        });
+
+        static string Log() => string.Join("\n", App.Field<System.Windows.Forms.ListBox>("lsbFASTAutoGuidingLog").Items.Cast<object>());
+
+        static readonly Lazy<bool> calibrated = new Lazy<bool>(() => mount.Value && App.Call("autoGuidingCalibrationNewConcept") == null && !AG.CalibrationFailed);
+
+        [Fact]
+        public void CalibrationYieldsTheMountAxisAnglesAndWritesItsFile()
+        {
+            Assert.True(calibrated.Value, Log());
+            // stand-in: north up, east left; RA pulses at 0.5x sidereal * cos(dec), 0.77"/px
+            Assert.InRange(AG.PolarAngleRAAxis, 175, 185);
+            Assert.InRange(AG.PolarAngleDECAxis, 265, 275);
+            Assert.InRange(AG.ImpulsePerPixelRAMS, 115, 145);
+            Assert.InRange(AG.ImpulsePerPixelDECMS, 95, 115);
+            Assert.InRange(double.Parse(File.ReadLines(AG.CalibrationFilePath).First(), System.Globalization.CultureInfo.InvariantCulture), 175, 185);
+        }
+
+        [Fact]
+        public void GuidingCorrectionsTakeAnOffsetBack()
+        {
+            Assert.True(calibrated.Value, Log());
+            App.Click("TsbFASTAutoGuidingStart_Click");
+            try
+            {
+                Assert.True(App.WaitFor(() => AG.AutoGuidingIsRunning && AG.DistanceHistory.Count >= 2, 40), Log());
+                FASTGlobals.Automation.FASTGuidingPulse(1000, ASCOM.DeviceInterface.GuideDirections.guideWest);
+                int n = AG.DistanceHistory.Count;
+                Assert.True(App.WaitFor(() => AG.DistanceHistory.Count >= n + 4, 40), Log());
+                var ra = AG.DistanceHistory.Skip(n).Select(d => Math.Abs(d[0])).ToList();
+                Assert.True(ra.Max() > 4 && ra.Last() < 1.5, string.Join(" ", ra));
+            }
+            finally { App.Click("TsbFASTAutoGuidingStart_Click"); App.WaitFor(() => !FASTGlobals.FASTThreads.FASTAutoGuiding.IsAlive, 30); }
+        }
+
+        [Fact]
+        public void DitherByPulsesMovesTheMountByTheRequestedArcseconds()
+        {
+            Assert.True(calibrated.Value, Log());
+            var t = FASTGlobals.Automation.Telescope;
+            double ra = t.RightAscension;
+            Assert.True(FASTGlobals.Automation.Dither(FASTGlobals.Axis.RA, 8, 1), FASTGlobals.Automation.ErrorMessage);
+            Assert.InRange((ra - t.RightAscension) * 54000 * Math.Cos(t.Declination * Math.PI / 180), 6.5, 9.5);   // west, 8" on the sky
+        }
+
+        [Fact]
+        public void InitializationWithNoStarInTheFluxRangeAdjustsAndFails()
+        {
+            Assert.True(mount.Value);
+            int maxflux = AG.MaxFlux;
+            double exposure = AG.Exposure;
+            AG.MaxFlux = 1;
+            try
+            {
+                Assert.False((bool)App.Call("autoGuidingInitialization"));
+                Assert.Equal(Tools.AutoGuiding.FindGuideStarErrorCodes.FEW_STARS, AG.AutoGuidingTools.ErrorCode);
+                Assert.Equal(1.2 * exposure, AG.Exposure, 6);
+            }
+            finally { AG.MaxFlux = maxflux; AG.Exposure = exposure; }
+        }
+
+        [Fact]
+        public void PierSideCheckSeesTheMountCrossTheMeridian()
+        {
+            Assert.True(mount.Value);
+            var a = FASTGlobals.Automation;
+            FASTGlobals.FASTOptics.ForcePierSideCheck = true;
+            try
+            {
+                bool Side(double ha)
+                {
+                    Assert.True(a.SlewToCoordinates((a.Telescope.SiderealTime - ha + 24) % 24, 36.46), a.ErrorMessage);
+                    System.Threading.Thread.Sleep(FASTGlobals.FASTPollingFrequencies.Checkforpierside + 500);
+                    Assert.Equal("PIER: " + (FASTGlobals.FASTSession.Flipped ? "POINTING WEST" : "POINTING EAST"), App.Field<System.Windows.Forms.Label>("lblPierSideNew").Text);
+                    return FASTGlobals.FASTSession.Flipped;
+                }
+                Assert.False(Side(-1));   // east of the meridian
+                Assert.True(Side(1));     // west of it: flipped
+            }
+            finally { FASTGlobals.FASTOptics.ForcePierSideCheck = false; a.SlewToCoordinates(16.695, 36.46); }
+        }
+
+        [Fact]
+        public void PHD2ConnectsGuidesSettlesDithersAndReportsWhenNotReachable()
+        {
+            _ = App.Form;
+            string folder = FASTGlobals.PHD2.PHD2Folder;
+            bool orchestrated = FASTGlobals.PHD2.FASTIsOrchestrated;
+            FASTStubs.Servers.PHD2Server.Start(4400);
+            try
+            {
+                FASTGlobals.PHD2.PHD2Folder = typeof(FASTStubs.Servers.PHD2Server).Assembly.Location;
+                FASTGlobals.PHD2.FASTIsOrchestrated = true;
+                App.Call("btnLaunchPHD2_Click", null, null);
+                var p = FASTGlobals.PHD2.PHD2Object;
+                Assert.True(p.Running && p.Connected, p.ErrorMessage);
+                Assert.True((bool)App.Call("startautoguiding"), FASTGlobals.FASTException?.Message);
+                Assert.Equal("Guiding", p.GetAppState());
+                // the session's star-lost watch reads the guide steps (the graph's data) and aborts when the star is lost
+                FASTGlobals.IsExposing = FASTGlobals.FASTSession.SessionRunning = true;
+                var watch = new System.Threading.Thread(() => typeof(FASTMain).GetMethod("checkForStarLost", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(App.Form, null)) { IsBackground = true };
+                watch.Start();
+                try
+                {
+                    Assert.True(App.WaitFor(() => p.GuidingLog.Count > 2, 30));
+                    FASTStubs.Servers.PHD2Server.Clouds = 1;
+                    Assert.True(watch.Join(30000));
+                    Assert.True(FASTGlobals.FASTSession.HardAbortReceived);
+                    Assert.Equal(FASTGlobals.SessionExitCodes.PHDFINDSTARFAILURE, FASTGlobals.FASTSession.SessionExitStatus);
+                }
+                finally { FASTGlobals.IsExposing = FASTGlobals.FASTSession.SessionRunning = FASTGlobals.FASTSession.HardAbortReceived = false; FASTStubs.Servers.PHD2Server.Clouds = 0; }
+                int exposure = p.GetExposure();
+                App.Click("btnPHD2IncExp_Click");
+                Assert.True(p.GetExposure() > exposure);
+                Assert.True(p.Dither(1, 1, 1, 5), p.ErrorMessage);   // as the session dithers
+                Assert.True((bool)App.Call("stopautoguiding"), FASTGlobals.FASTException?.Message);
+                Assert.Equal("Stopped", p.GetAppState());
+                App.Call("btnLaunchPHD2_Click", null, null);
+            }
+            finally { FASTStubs.Servers.PHD2Server.Stop(); }
+            FASTGlobals.PHD2.PHD2Folder = "true";
+            App.Call("btnLaunchPHD2_Click", null, null);
+            Assert.False(FASTGlobals.PHD2.PHD2Object.Running);
+            Assert.NotEmpty(FASTGlobals.PHD2.PHD2Object.ErrorMessage);
+            FASTGlobals.PHD2.FASTIsOrchestrated = orchestrated;
+            FASTGlobals.PHD2.PHD2Folder = folder;
+        }
+    }
+}

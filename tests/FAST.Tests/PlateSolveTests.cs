@@ -1,0 +1,143 @@
+// Plate solving (FAST's solver through PlateSolveThread, the ASTAP stand-in), sync, and SIMBAD through the web stand-in.
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using FASTStubs.Servers;
+using Xunit;
+using PS = FAST.FASTGlobals.FASTPlateSolve;
+
+namespace FAST.Tests
+{
+    public class PlateSolveTests : IClassFixture<PlateSolveTests.Web>
+    {
+        // M13 (16h41m41.6s +36°27'41"), where the stand-in catalogue has stars.
+        const double RA = 16.6949, DEC = 36.4613;
+        static readonly Lazy<FASTAutomation.Automation> mount = new Lazy<FASTAutomation.Automation>(() =>
+        {
+            _ = App.Form;
+            Directory.CreateDirectory(FASTGlobals.FASTMyDocumentsPath1 + "\\tmp"); // the installer's folders, where ASTAP and the plate-solve slew write
+            var a = FASTGlobals.Automation;
+            FASTGlobals.TelescopeID = "FAST.Simulator.Telescope";
+            FASTGlobals.CameraID = "FAST.Simulator.Camera";
+            FASTGlobals.FocuserID = "FAST.Simulator.Focuser";
+            Assert.True(a.ConnectTelescope(true) && a.ConnectCamera(true), a.ErrorMessage);
+            Assert.True(a.ConnectASCOMFocuser() && a.MoveFocuserAbsolute(25000), a.ErrorMessage);
+            Assert.True(a.SlewToCoordinates(RA, DEC), a.ErrorMessage);
+            a.Tracking();
+            return a;
+        });
+
+        // A frame of the stand-in camera where the mount points, with the header FAST writes (nothing in FAST fills FASTFITHeader yet).
+        static string capture(string type)
+        {
+            var a = mount.Value;
+            FASTGlobals.FASTFITHeader.RightAscensionHHMMSS = FASTGlobals.Tools.ConvertRAToHHMMSS(a.Telescope.RightAscension * 15);
+            FASTGlobals.FASTFITHeader.DeclinationDDMMSS = FASTGlobals.Tools.ConvertDECToDDMMSS(a.Telescope.Declination);
+            FASTGlobals.FASTFITHeader.FocalLength = FASTGlobals.FASTOptics.FocalLength;
+            FASTGlobals.FASTFITHeader.PixelSizeX = FASTGlobals.FASTFITHeader.PixelSizeY = FASTGlobals.FASTOptics.PixelSize;
+            var file = Path.Combine(Path.GetTempPath(), $"k8_{type}.fit");
+            Assert.True(a.CameraExposeAndSave(2, type, 0, file, true, "L", 1), a.ErrorMessage);
+            return file;
+        }
+
+        // As tsbAstrometry_Click, past the file dialog.
+        static FASTTools.Tools.PlateSolve.AstrometricResults solve(string file)
+        {
+            PS.PlateSolve = new FASTTools.Tools.PlateSolve(FASTGlobals.Network, PS.SavePeaks, FASTGlobals.FASTSession.SessionTmpImageFile, PS.HiRes, PS.G18CataloguePath);
+            var log = new Thread(App.Form.CheckPlateSolveMessages);
+            log.Start();
+            App.Form.PlateSolveThread(file);
+            Assert.True(log.Join(5000));
+            return PS.PlateSolve.Astrometry;
+        }
+
+        static string lastLog(int n) => (string)App.Form.Invoke(new Func<string>(() => string.Join("\n", App.Field<ListBox>("lsbLog").Items.Cast<object>().Reverse().Take(n))));
+
+        [Fact]
+        public void CapturedFrameSolvesToTheMountPointingAndSyncAcceptsIt()
+        {
+            var before = mount.Value.Telescope.RightAscension;
+            var c = solve(capture("Light"));
+            Assert.True(c.Solved, lastLog(30));
+            Assert.Contains("Astrometry solved", lastLog(10));
+            Assert.InRange(c.PlateCenter.RA / 15, before - 0.01, before + 0.01);
+            App.Click("PcbSync_Click");
+            Assert.Equal(Math.Round(c.PlateCenter.RA / 15, 3), Math.Round(mount.Value.Telescope.RightAscension, 3));
+            Assert.Equal(Math.Round(c.PlateCenter.DEC, 3), Math.Round(mount.Value.Telescope.Declination, 3));
+        }
+
+        [Fact]
+        public void SlewWithPlateSolveSyncsOutThePointingError()
+        {
+            var a = mount.Value;
+            Assert.True(a.Sync(RA + 0.01, DEC - 0.05), a.ErrorMessage); // a mount off by 9' and 3'
+            PS.PlateSolveOnSlew = true;
+            // on its own thread, as PcbSlewToTarget_Click runs it
+            var slew = new Thread(() => typeof(FASTMain).GetMethod("slewing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(App.Form, new object[] { RA, DEC, true }));
+            try { slew.Start(); Assert.True(slew.Join(120000)); }
+            finally { PS.PlateSolveOnSlew = false; }
+            Assert.Contains("Slewing succeeded", lastLog(3));
+            Assert.InRange(FASTGlobals.FASTSession.Astrometry.PlateCenter.RA / 15, RA - 0.002, RA + 0.002);
+            Assert.InRange(a.Telescope.RightAscension, RA - 0.002, RA + 0.002);
+        }
+
+        [Fact]
+        public void FrameWithoutStarsIsNotSolved()
+        {
+            // the header of a captured frame over an empty sky: bias and noise
+            var file = capture("Light");
+            var b = File.ReadAllBytes(file);
+            var r = new Random(1);
+            for (int i = 2880; i < b.Length; i += 2) { b[i] = 0x82; b[i + 1] = (byte)r.Next(64); }
+            File.WriteAllBytes(file, b);
+            Assert.NotEqual(true, solve(file)?.Solved);
+            Assert.Contains("too few stars", lastLog(5));
+        }
+
+        [Fact]
+        public void AstapStandInSolvesTheFrame()
+        {
+            var file = capture("Light");
+            Assert.True((bool)App.Call("runASTAPSolver", file));
+            Assert.InRange(PS.PlateSolve.Astrometry.PlateCenter.DEC, DEC - 0.1, DEC + 0.1);
+        }
+
+        // The web stand-in the tests' App.config points SIMBAD and hips2fits at; one already listening there (another test's or process's) serves as well.
+        public class Web : IDisposable
+        {
+            readonly bool started = true;
+            public Web() { try { WebServer.Start(8080); } catch (System.Net.Sockets.SocketException) { started = false; } }
+            public void Dispose() { if (started) WebServer.Stop(); }
+        }
+
+        [Fact]
+        public void SimbadFillsTheTargetAndReportsUnknownNames()
+        {
+            FASTGlobals.FASTScripting.ScriptActionRunning = true; // no message boxes, as in scripts
+            try
+            {
+                foreach (var (name, ra, dec) in new[] { ("M31", "004244", "411608N"), ("Sirius", "064509", "164258S"), ("NoSuchThing", "064509", "164258S") })
+                {
+                    App.Form.Invoke(new Action(() => App.Field<TextBox>("txtSIMBADObjectName").Text = name));
+                    App.Click("PcbSIMBADSearch_Click");
+                    Assert.Equal(name != "NoSuchThing", FASTGlobals.FASTScripting.SimbadObjectFound);
+                    Assert.Equal(ra + dec, string.Concat(new[] { "txtRATargetHH", "txtRATargetMM", "txtRATargetSS", "txtDECTargetDD", "txtDECTargetMM", "txtDECTargetSS", "txtDECTargetSign" }.Select(t => App.Field<Control>(t).Text)));
+                }
+            }
+            finally { FASTGlobals.FASTScripting.ScriptActionRunning = false; }
+        }
+
+        [Fact]
+        public void MosaicBuilderShowsTheSurveyImageOfAnObject()
+        {
+            App.Click("TsbMosaicBuilder_Click");
+            var f = (Form)App.Form.Invoke(new Func<Form>(() => Application.OpenForms.Cast<Form>().Last(x => x is FASTMosaicBuilder)));
+            T c<T>(string n) => (T)typeof(FASTMosaicBuilder).GetField(n, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f);
+            f.Invoke(new Action(() => { c<TextBox>("txtObject").Text = "M13"; c<Button>("btnGet").PerformClick(); }));
+            Assert.True(App.WaitFor(() => c<PictureBox>("pcbSurvey").Image != null, 30));
+            f.Invoke(new Action(f.Close));
+        }
+    }
+}

@@ -1,0 +1,169 @@
+// Telegram and weather on the web stand-in, the remote server/client, file-drop actions and scripts.
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using FASTStubs.Servers;
+using Xunit;
+using static FAST.FASTGlobals;
+using TG = FAST.FASTGlobals.FASTTelegram;
+using SC = FAST.FASTGlobals.FASTScripting;
+
+namespace FAST.Tests
+{
+    public class RemoteTests
+    {
+        static readonly Lazy<bool> web = new Lazy<bool>(() => { try { WebServer.Start(); } catch { } File.AppendAllText(WebServer.TelegramLog, ""); return true; });
+
+        static bool Mount()
+        {
+            _ = App.Form;
+            TelescopeID = "FAST.Simulator.Telescope";
+            if (!Automation.TelescopeConnected) Assert.True(Automation.ConnectTelescope(true), Automation.ErrorMessage);
+            return true;
+        }
+
+        static T OnUI<T>(Func<T> f) => (T)App.Form.Invoke(f);
+
+        [Fact]
+        public void TelegramSendsOnlyMessagesOfTheChosenPriority()
+        {
+            Assert.True(web.Value);
+            TG.CanSendMessages = true; TG.TelegramChatID = "42"; TG.MessagePriority = TelegramMessagePriority.CRITICAL;
+            Assert.True(TG.FASTTelegramObj.Connect(), TG.FASTTelegramObj.OutputMessage);
+            try
+            {
+                TG.FASTTelegramObj.SendMessage("k10 guider", TelegramMessagePriority.GUIDERMESSAGES);
+                TG.FASTTelegramObj.SendMessage("k10 critical", TelegramMessagePriority.CRITICAL);
+                // The stand-in on 8080 may be another process's: what it received is read from its log.
+                Assert.True(App.WaitFor(() => File.ReadAllText(WebServer.TelegramLog).Contains("sendMessage 42 k10 critical"), 20));
+                Thread.Sleep(1000);
+                Assert.DoesNotContain("sendMessage 42 k10 guider", File.ReadAllText(WebServer.TelegramLog));
+            }
+            finally { TG.FASTTelegramObj.Disconnect(); TG.CanSendMessages = false; }
+        }
+
+        [Fact]
+        public void ForecastIsParsedFromTheWeatherService()
+        {
+            Assert.True(web.Value);
+            FASTGlobals.OpenWeatherMapClass.OpenWeatherMapURL = "http://127.0.0.1:8080/data/2.5/onecall?lat={0}&lon={1}&exclude=daily&appid={2}";
+            var owm = new FASTOpenWeather.OpenWeatherMapClass(9, 45);
+            var r = owm.ParseJson(owm.QueryServer());
+            Assert.Equal(45, r.lat);
+            Assert.Equal(48, r.hourly.Count);
+            Assert.Equal(61, r.minutely.Count);
+            Assert.True(r.hourly[1].LocalTime > r.hourly[0].LocalTime);
+            Assert.Null(owm.ParseJson(""));
+        }
+
+        [Fact]
+        public void ServerPushesStatusToClientAndCarriesOutRemotePark()
+        {
+            Assert.True(Mount());
+            FASTCommunications.ListeningPort = FASTCommunications.ConnectingPort = 18050;
+            FASTCommunications.ServerAddress = "127.0.0.1";
+            FASTCommunications.AllowSendLogToClient = true;
+            App.Click("TsbStartServer_Click");
+            var client = new FASTCommunication.FASTCommunication();
+            Assert.True(App.WaitFor(() => client.ConnectToServer(), 10), client.ErrorMessage);
+            try
+            {
+                var status = App.Field<Label>("lblRemoteSessionStatus");
+                Assert.True(App.WaitFor(() => OnUI(() => status.Text == FASTSession.SessionStatus.ToString() && App.Field<ListBox>("lsbRemoteLog").Items.Count > 0), 30));
+                Assert.True(client.SendMessage("AC,PARK"));
+                Assert.True(App.WaitFor(() => Automation.Telescope.AtPark, 60));
+            }
+            finally { client.DisconnectFromServer(); Automation.Telescope.Unpark(); Automation.Telescope.Tracking = true; }
+        }
+
+        [Fact]
+        public void ScriptRunsItsCommandsInOrderAndStopsAtAnError()
+        {
+            _ = App.Form;
+            var f = OnUI(() => { var s = new FASTScripting(); s.Show(); return s; });
+            T Get<T>(string n) => (T)typeof(FASTScripting).GetField(n, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f);
+            try
+            {
+                OnUI(() => Get<TextBox>("txtScript").Text = "ra = FASTConvertRAToHHMMSS(82.5)\r\ndec = FASTConvertDECToDDMMSS(-22.25)\r\nSlewToCoordinates(ra, dec)\r\nNoSuchCommand(1)\r\nPause(x)\r\nPause(10)");
+                OnUI(() => { Get<Button>("btnRun").PerformClick(); return 0; });
+                Assert.True(App.WaitFor(() => OnUI(() => Get<TextBox>("txtOutput").Text.Contains("Script ended")), 30));
+                Assert.Equal(3, SC.ScriptOutput.Count);
+                Assert.StartsWith("ra = ", SC.ScriptOutput[0]);
+                Assert.StartsWith("dec = ", SC.ScriptOutput[1]);
+                Assert.Equal("Script error", SC.ScriptOutput[2]);
+                Assert.Equal("05", OnUI(() => App.Field<TextBox>("txtRATargetHH").Text));
+                Assert.Equal("S", OnUI(() => App.Field<Control>("txtDECTargetSign").Text));
+            }
+            finally { OnUI(() => { f.Close(); return 0; }); }
+        }
+
+        [Fact]
+        public void UpdateSetupIsDownloadedFromTheUpdateSite()
+        {
+            Assert.True(web.Value);
+            var file = Path.Combine(Path.GetTempPath(), "k10setup.rar");
+            Assert.True(FASTTools.Tools.GetUpdates(file, FASTVersion));
+            Assert.Equal("FAST setup " + FASTVersion, File.ReadAllText(file));
+            Assert.False(FASTTools.Tools.GetUpdates(file, "9.9.9.9"));
+        }
+
+        [Fact]
+        public void AINetworkIsLoadedAndDroppedByItsButton()
+        {
+            _ = App.Form;
+            NetworkPath = Path.Combine(Path.GetTempPath(), "k10.cnn");
+            File.WriteAllText(NetworkPath, "2 # layers\n2 1\n0.5 1 -1\n");
+            App.Click("tsbEnableDisableAINetwork_Click");
+            Assert.NotNull(Network);
+            App.Click("tsbEnableDisableAINetwork_Click");
+            Assert.Null(Network);
+            File.WriteAllText(NetworkPath, "2\n2 1\n0.5 1");
+            App.Click("tsbEnableDisableAINetwork_Click");
+            Assert.Null(Network);
+        }
+
+        [Fact]
+        public void GuardianFilesTellTheSessionIsAliveAndWhatToRestart()
+        {
+            _ = App.Form;
+            Directory.CreateDirectory(FASTMyDocumentsPath1);
+            FASTSession.SessionPath = "/tmp/k10"; FASTSession.SessionName = "night";
+            Assert.True((bool)App.Call("writeAliveFile"));
+            Assert.True((bool)App.Call("writeSessionRunningFile"));
+            Assert.Equal("/tmp/k10\\night.fastsession", File.ReadAllText($"{FASTMyDocumentsPath1}\\{FASTGuardian.FASTMustBeRestartedFilename}"));
+            Assert.True(File.Exists($"{FASTMyDocumentsPath1}\\{FASTGuardian.FASTAliveFilename}") && File.Exists($"{FASTMyDocumentsPath1}\\{FASTGuardian.SessionIsActiveFilename}"));
+            App.Call("variableReset", false);
+            Assert.False(File.Exists($"{FASTMyDocumentsPath1}\\{FASTGuardian.FASTAliveFilename}"));
+        }
+
+        [Fact]
+        public void DroppedFilesStopTrackingAndAddActionRows()
+        {
+            Assert.True(Mount());
+            var dgv = App.Field<DataGridView>("dgvSession");
+            // The rows take the first filter of the session grid, filled from the filter mapping.
+            int rows = OnUI(() => { var c = (DataGridViewComboBoxColumn)dgv.Columns[5]; if (c.Items.Count == 0) c.Items.Add("L"); return dgv.Rows.Count; });
+            Automation.Telescope.Tracking = true;
+            string dir = Directory.CreateDirectory($"{FASTMyDocumentsPath}\\FAST").FullName + "\\";
+            File.WriteAllText(dir + "stoptracking.fast", "");
+            File.WriteAllLines(dir + "actions.fast", new[] { "park", "dance", "WARM UP" });
+            File.WriteAllText(dir + "restartRDA.fast", "");
+            RDA.RDAProcessName = "k10-no-such-process"; RDA.RDAPath = "/bin/true";
+            FASTSession.EnableRemoteActions = FASTSession.SessionRunning = RDA.CheckIfRDARestartIsRequired = true;
+            try
+            {
+                Assert.True(App.WaitFor(() => new[] { "actions.fast", "stoptracking.fast", "restartRDA.fast" }.All(n => !File.Exists(dir + n)), 30));
+                Assert.False(Automation.Telescope.Tracking);
+                Assert.Equal(new[] { "Park", "Warm up" }, OnUI(() => dgv.Rows.Cast<DataGridViewRow>().Skip(rows).Select(r => r.Cells[1].Value.ToString()).ToArray()));
+            }
+            finally
+            {
+                FASTSession.SessionRunning = RDA.CheckIfRDARestartIsRequired = false;
+                Automation.Telescope.Tracking = true;
+                OnUI(() => { while (dgv.Rows.Count > rows) dgv.Rows.RemoveAt(rows); return 0; });
+            }
+        }
+    }
+}
