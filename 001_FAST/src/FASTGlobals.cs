@@ -265,7 +265,7 @@ namespace FAST
         // FITS header values handed to ImageHandler.WriteFIT.
         public static class FASTFITHeader
         {
-            public static double Exposure, CCDTemperature, Altitude, FocalLength, PixelSizeX, PixelSizeY, SiteLongitude, SiteLatitude;
+            public static double Exposure = double.NaN, CCDTemperature, Altitude, FocalLength, PixelSizeX, PixelSizeY, SiteLongitude, SiteLatitude;
             public static int NumX, NumY;
             public static short BinX = 1, BinY = 1, Gain;
             public static string SideOfPier = "", CameraDescription = "";

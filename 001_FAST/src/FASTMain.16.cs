@@ -35,8 +35,11 @@ namespace FAST
             // Messages are cleared on every call, but the forcing flags below are only ever set
             // here, never reset, except ConditionIsForcingFocus, which can be set to false.
             FASTGlobals.FASTSession.ConditionedActions.Messages.Clear();
+            FASTGlobals.FASTSession.ConditionedActions.IdleConditions.Clear();
             foreach (var condition in conditions)
             {
+                // An IDLE condition is waited on by checkForActionIsIdle, its value the threshold.
+                if (condition.Action == FASTGlobals.ActionType.IDLE) FASTGlobals.FASTSession.ConditionedActions.IdleConditions.Add((condition.Condition, condition.Operator, condition.Value is double d ? d : condition.Value is string s ? Convert.ToDouble(s.FASTReplaceDecSep()) : 0));
                 bool conditionMet = false;
                 List<string> messages = new List<string>();
                 if (condition.Condition == FASTGlobals.ConditionType.FWHM)

@@ -2343,7 +2343,7 @@ namespace FAST
                                         }
                                         #endregion
                                     });
-                                FASTGlobals.FASTThreads.Capturing.Start();
+                                // Not started: CameraExposeAndSave below takes and writes the frame; a second exposure would write the same file at once.
                                 // The duration is kept in a field so code elsewhere can see the
                                 // length of the running exposure.
                                 _currentduration = duration;

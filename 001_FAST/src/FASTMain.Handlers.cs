@@ -25,6 +25,10 @@ namespace FAST
         public FASTMain()
         {
             InitializeComponent();
+            drawguidinglabels();
+            // FAST's own folders, which the logs, the settings and the sessions write into.
+            Directory.CreateDirectory(FASTMyDocumentsPath1 + "\\tmp");
+            Directory.CreateDirectory(FASTMyDocumentsPath1 + "\\logs");
 
             // The objects the program reads through FASTGlobals.
             MainFormCompact = this;

@@ -37,7 +37,7 @@ namespace FAST.Tests
         {
             if (!buttons.Append("tsbConnectPHD2").Any(On)) return;
             App.Click("tsbConnect_Click");
-            Assert.True(App.WaitFor(() => !buttons.Any(On), 30));
+            Assert.True(App.WaitFor(() => !buttons.Any(On) && !G.Automation.TelescopeConnected && !G.Automation.CameraConnected, 30));
         }
 
         static string Log() => string.Join("\n", (object[])App.Form.Invoke(new Func<object[]>(() => App.Field<ListBox>("lsbLog").Items.Cast<object>().Reverse().Take(15).ToArray())));
@@ -63,9 +63,7 @@ namespace FAST.Tests
             Assert.True(On("tsbConnectDome"), a.ErrorMessage);
             App.Click("tsbConnectDome_Click");
             Assert.False(On("tsbConnectDome"), "dome");
-            App.Click("tsbConnect_Click");
-            Assert.True(App.WaitFor(() => !buttons.Any(On), 30));
-            Assert.True(App.WaitFor(() => !a.TelescopeConnected && !a.CameraConnected, 10), Log());
+            Dispose();
         }
 
         [Fact]

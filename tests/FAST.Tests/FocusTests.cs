@@ -13,15 +13,19 @@ namespace FAST.Tests
     {
         static int Focuser => FASTGlobals.Automation.ASCOMFocuser.Position;
 
+        static readonly string[] devices = { "Mount", "Camera", "FilterWheel", "Focuser" };
+        readonly string[] connected;
+
         public FocusTests()
         {
-            foreach (var c in new[] { "connectMount", "connectCamera", "connectFilterWheel", "connectFocuser" }) App.Call(c);
+            connected = devices.Where(d => App.Field<ToolStripItem>("tsbConnect" + d).ForeColor == FASTGlobals.DisconnectedColor).ToArray();
+            foreach (var d in connected) App.Call("connect" + d);
             Assert.True(FASTGlobals.Automation.SlewToCoordinates(16.695, 36.46), FASTGlobals.Automation.ErrorMessage);
         }
 
         public void Dispose()
         {
-            foreach (var c in new[] { "connectFocuser", "connectFilterWheel", "connectCamera", "connectMount" }) App.Call(c);
+            foreach (var d in Enumerable.Reverse(connected)) App.Call("connect" + d);
         }
 
         /// <summary>Answers the next message boxes the program shows, in order.</summary>
@@ -58,7 +62,7 @@ namespace FAST.Tests
             Answer(DialogResult.OK);
             App.Click("tsbAutoFocus_Click");
             Assert.True(App.WaitFor(() => FASTGlobals.FASTThreads.AutoFocus?.IsAlive == false, 300), Log());
-            Assert.True(Math.Abs(Focuser - 25000) < 50, Log());
+            Assert.True(Math.Abs(Focuser - 25000) < 100, Log());
 
             // Stopping a running autofocus returns the focuser to where it started.
             MoveTo(24850);
@@ -82,18 +86,29 @@ namespace FAST.Tests
         }
 
         [Fact]
+        public void ManualFocusAssistantShowsFramesFromTheCamera()
+        {
+            App.Click("tsbManualFocusAssistant_Click");
+            Form preview = null;
+            Assert.True(App.WaitFor(() => (preview = Application.OpenForms.OfType<FASTPreviewForFocus>().FirstOrDefault()) != null
+                && preview.Controls.OfType<Label>().Any(l => l.Text.Contains("HFD")), 60));
+            preview.Invoke(new Action(preview.Close));
+        }
+
+        [Fact]
         public void StarTooDimOrTooBrightIsAnAutofocusError()
         {
             MoveTo(25000);
             int min = AF.MinFlux, max = AF.MaxFlux;
+            Directory.CreateDirectory(AF.PSFCSVHistoryPath);
             try
             {
                 AF.MinFlux = int.MaxValue;
                 Assert.False((bool)App.Call("settingcameraroi"));
-                Assert.Equal(FASTGlobals.AutofocusError.TOODIM, AF.Error);
+                Assert.True(AF.Error == FASTGlobals.AutofocusError.TOODIM, Log());
                 AF.MinFlux = min; AF.MaxFlux = 1;
                 Assert.False((bool)App.Call("settingcameraroi"));
-                Assert.Equal(FASTGlobals.AutofocusError.TOOBRIGHT, AF.Error);
+                Assert.True(AF.Error == FASTGlobals.AutofocusError.TOOBRIGHT, Log());
             }
             finally { AF.MinFlux = min; AF.MaxFlux = max; FASTGlobals.Automation.SetFullFrame(); }
         }

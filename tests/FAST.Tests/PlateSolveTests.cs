@@ -76,8 +76,9 @@ namespace FAST.Tests
             PS.PlateSolveOnSlew = true;
             // on its own thread, as PcbSlewToTarget_Click runs it
             var slew = new Thread(() => typeof(FASTMain).GetMethod("slewing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(App.Form, new object[] { RA, DEC, true }));
-            try { slew.Start(); Assert.True(slew.Join(120000)); }
-            finally { PS.PlateSolveOnSlew = false; }
+            try { slew.Start(); Assert.True(slew.Join(120000), lastLog(20)); }
+            // a closing message ends the solve-message watchers the slew left waiting (foreground threads)
+            finally { PS.PlateSolveOnSlew = false; PS.Messages.Add(new FASTTools.Tools.PlateSolve.MessageStruct { Message = "", SolveStep = -1 }); }
             Assert.Contains("Slewing succeeded", lastLog(3));
             Assert.InRange(FASTGlobals.FASTSession.Astrometry.PlateCenter.RA / 15, RA - 0.002, RA + 0.002);
             Assert.InRange(a.Telescope.RightAscension, RA - 0.002, RA + 0.002);

@@ -14,13 +14,20 @@ namespace FAST.Tests
 {
     public class RemoteTests
     {
-        static readonly Lazy<bool> web = new Lazy<bool>(() => { try { WebServer.Start(); } catch { } File.AppendAllText(WebServer.TelegramLog, ""); return true; });
+        // The web stand-in, started here when no one else serves 8080 and stopped after the test, for other classes to start it.
+        static void WithWeb(Action test)
+        {
+            bool mine = false;
+            try { WebServer.Start(); mine = true; } catch { }
+            File.AppendAllText(WebServer.TelegramLog, "");
+            try { test(); } finally { if (mine) WebServer.Stop(); }
+        }
 
         static bool Mount()
         {
             _ = App.Form;
             TelescopeID = "FAST.Simulator.Telescope";
-            if (!Automation.TelescopeConnected) Assert.True(Automation.ConnectTelescope(true), Automation.ErrorMessage);
+            if (Automation.Telescope?.Connected != true) Assert.True(Automation.ConnectTelescope(true), Automation.ErrorMessage);
             return true;
         }
 
@@ -29,7 +36,8 @@ namespace FAST.Tests
         [Fact]
         public void TelegramSendsOnlyMessagesOfTheChosenPriority()
         {
-            Assert.True(web.Value);
+            WithWeb(() =>
+            {
             TG.CanSendMessages = true; TG.TelegramChatID = "42"; TG.MessagePriority = TelegramMessagePriority.CRITICAL;
             Assert.True(TG.FASTTelegramObj.Connect(), TG.FASTTelegramObj.OutputMessage);
             try
@@ -42,12 +50,14 @@ namespace FAST.Tests
                 Assert.DoesNotContain("sendMessage 42 k10 guider", File.ReadAllText(WebServer.TelegramLog));
             }
             finally { TG.FASTTelegramObj.Disconnect(); TG.CanSendMessages = false; }
+            });
         }
 
         [Fact]
         public void ForecastIsParsedFromTheWeatherService()
         {
-            Assert.True(web.Value);
+            WithWeb(() =>
+            {
             FASTGlobals.OpenWeatherMapClass.OpenWeatherMapURL = "http://127.0.0.1:8080/data/2.5/onecall?lat={0}&lon={1}&exclude=daily&appid={2}";
             var owm = new FASTOpenWeather.OpenWeatherMapClass(9, 45);
             var r = owm.ParseJson(owm.QueryServer());
@@ -56,6 +66,7 @@ namespace FAST.Tests
             Assert.Equal(61, r.minutely.Count);
             Assert.True(r.hourly[1].LocalTime > r.hourly[0].LocalTime);
             Assert.Null(owm.ParseJson(""));
+            });
         }
 
         [Fact]
@@ -102,11 +113,13 @@ namespace FAST.Tests
         [Fact]
         public void UpdateSetupIsDownloadedFromTheUpdateSite()
         {
-            Assert.True(web.Value);
+            WithWeb(() =>
+            {
             var file = Path.Combine(Path.GetTempPath(), "k10setup.rar");
             Assert.True(FASTTools.Tools.GetUpdates(file, FASTVersion));
             Assert.Equal("FAST setup " + FASTVersion, File.ReadAllText(file));
             Assert.False(FASTTools.Tools.GetUpdates(file, "9.9.9.9"));
+            });
         }
 
         [Fact]

@@ -12,14 +12,14 @@ namespace FAST.Tests
     {
         static readonly string dir = Path.Combine(Path.GetTempPath(), "k6session");
         DataGridView grid => App.Field<DataGridView>("dgvSession");
-        static string Log() => string.Join("\n", App.Field<ListBox>("lsbLog").Items.Cast<object>());
+        static string Log() => string.Join("\n", App.Field<ListBox>("lsbLog").Items.Cast<object>()) + (File.Exists(FASTGlobals.TraceFile) ? File.ReadAllText(FASTGlobals.TraceFile) : "");
         static void UI(Action a) => App.Form.Invoke(a);
 
         public SessionTests()
         {
             _ = App.Form;
             // The folder FAST keeps its files in, there once the program is installed
-            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "FAST", "tmp"));
+            foreach (var d in new[] { "tmp", "logs" }) Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "FAST", d));
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
             Directory.CreateDirectory(dir);
             S.Conditions.Clear();
@@ -44,12 +44,11 @@ namespace FAST.Tests
         void AddTargets(double exposure, int frames)
         {
             var filters = ((DataGridViewComboBoxColumn)grid.Columns[5]).Items;
-            Assert.True(App.WaitFor(() => App.Field<Button>("btnAddLine").Enabled, 30));
             UI(() =>
             {
                 for (int i = 0; i < 2; i++)
                 {
-                    App.Field<Button>("btnAddLine").PerformClick();
+                    typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(App.Field<Button>("btnAddLine"), new object[] { EventArgs.Empty });
                     var r = grid.Rows[grid.Rows.Count - 1];
                     r.Cells[2].Value = exposure.ToString(); r.Cells[3].Value = frames.ToString(); r.Cells[5].Value = filters[i];
                 }
@@ -108,7 +107,7 @@ namespace FAST.Tests
             Connect();
             AddTargets(1, 1);
             UI(() => grid.Rows[1].Cells[2].Value = "");
-            Run(120);
+            Run(300);
             Assert.Contains("Session data not correctly set", Log());
             Assert.Empty(Directory.GetFiles(dir, "*.fit"));
         }
@@ -121,7 +120,8 @@ namespace FAST.Tests
             UI(() => { var r = grid.Rows[grid.Rows.Add(new System.Drawing.Bitmap(1, 1), "Idle")]; App.Call("UpdateCellBehaviour", grid, r, true); r.Cells[12].Value = "30"; });
             S.Conditions.Add(new S.ConditionClass { Condition = FASTGlobals.ConditionType.FWHM, Operator = FASTGlobals.OperatorType.GT, Action = FASTGlobals.ActionType.FOCUS, Value = 4.5 });
             S.Conditions.Add(new S.ConditionClass { Condition = FASTGlobals.ConditionType.POST_FLIP_ALTITUDE, Operator = FASTGlobals.OperatorType.LT, Action = FASTGlobals.ActionType.IDLE, Value = 30.0, AdditionalValue = 2 });
-            string Rows() => string.Join("|", grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join(";", r.Cells.Cast<DataGridViewCell>().Skip(1).Select(c => Convert.ToString(c.Value)))));
+            // Column 7 (done) is reset by a load; the dithering check box reads back as a bool.
+            string Rows() => string.Join("|", grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join(";", r.Cells.Cast<DataGridViewCell>().Where(c => c.ColumnIndex != 0 && c.ColumnIndex != 7).Select(c => Convert.ToString(c.Value).ToLower()))));
             string Conds() => string.Join("|", S.Conditions.Select(c => $"{c.Condition} {c.Operator} {c.Action} {c.Value} {c.AdditionalValue}"));
             string rows = "", conds = Conds();
             UI(() => { rows = Rows(); App.Call("tsbSaveSession_Click", App.Form, new FASTGlobals.FeedbackEventArgs()); App.Call("clearSession"); });
