@@ -183,6 +183,7 @@ namespace FAST.Tests
             App.Call("DgvFilterMapping_CellClick", App.Form, new DataGridViewCellEventArgs(2, 3));
             Assert.Equal(3, G.FASTAutofocus.Mainfilter);
             Assert.Equal(true, G.DgvFilterMapping.Rows[3].Cells[2].Value);
+            App.Call("DgvFilterMapping_CellClick", App.Form, new DataGridViewCellEventArgs(2, 0));   // L stays the main filter for the other tests
         }
 
         [Fact]
