@@ -46,7 +46,7 @@ namespace FAST.Tests
         static FASTTools.Tools.PlateSolve.AstrometricResults solve(string file)
         {
             PS.PlateSolve = new FASTTools.Tools.PlateSolve(FASTGlobals.Network, PS.SavePeaks, FASTGlobals.FASTSession.SessionTmpImageFile, PS.HiRes, PS.G18CataloguePath);
-            var log = new Thread(App.Form.CheckPlateSolveMessages);
+            var log = new Thread(App.Form.CheckPlateSolveMessages) { IsBackground = true };
             log.Start();
             App.Form.PlateSolveThread(file);
             Assert.True(log.Join(5000));
@@ -75,7 +75,7 @@ namespace FAST.Tests
             Assert.True(a.Sync(RA + 0.01, DEC - 0.05), a.ErrorMessage); // a mount off by 9' and 3'
             PS.PlateSolveOnSlew = true;
             // on its own thread, as PcbSlewToTarget_Click runs it
-            var slew = new Thread(() => typeof(FASTMain).GetMethod("slewing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(App.Form, new object[] { RA, DEC, true }));
+            var slew = new Thread(() => typeof(FASTMain).GetMethod("slewing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(App.Form, new object[] { RA, DEC, true })) { IsBackground = true };
             try { slew.Start(); Assert.True(slew.Join(120000), lastLog(20)); }
             // a closing message ends the solve-message watchers the slew left waiting (foreground threads)
             finally { PS.PlateSolveOnSlew = false; PS.Messages.Add(new FASTTools.Tools.PlateSolve.MessageStruct { Message = "", SolveStep = -1 }); }

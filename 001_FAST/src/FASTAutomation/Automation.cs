@@ -524,7 +524,7 @@ namespace FAST.FASTAutomation
                 // The message pump thread shows solver progress from Messages. It is restarted for
                 // each solve, and the old one is stopped first. Messages are cleared before each
                 // restart so stale steps are not shown again.
-                var t = new Thread(FASTGlobals.MainFormCompact.CheckPlateSolveMessages);
+                var t = new Thread(FASTGlobals.MainFormCompact.CheckPlateSolveMessages) { IsBackground = true };
                 t.Start();
                 logfile.WriteLine(FASTGlobals.FASTPlateSolve.ExposureCorrectionFactor.ToString());
                 // ExposureCorrectionFactor is 1 on the first try and becomes 2 only after a
@@ -568,7 +568,7 @@ namespace FAST.FASTAutomation
 
                     FASTGlobals.FASTPlateSolve.Messages.Clear();
                     FASTGlobals.FASTPlateSolve.Messages.Add(new PlateSolve.MessageStruct { Message = $"> Plate solve exposure {ExpTime.FASTToString()}s. Corrector factor is {FASTGlobals.FASTPlateSolve.ExposureCorrectionFactor}", UpdateType = false, SolveStep = -1 });
-                    t = new Thread(FASTGlobals.MainFormCompact.CheckPlateSolveMessages);
+                    t = new Thread(FASTGlobals.MainFormCompact.CheckPlateSolveMessages) { IsBackground = true };
                     t.Start();
                     expimage = FASTPSCameraExpose(FASTGlobals.FASTPlateSolve.ExposureCorrectionFactor * ExpTime, FrameType,
                         Filter, Binning);
@@ -598,7 +598,7 @@ namespace FAST.FASTAutomation
                     }
 
                     FASTGlobals.FASTPlateSolve.Messages.Clear();
-                    t = new Thread(FASTGlobals.MainFormCompact.CheckPlateSolveMessages);
+                    t = new Thread(FASTGlobals.MainFormCompact.CheckPlateSolveMessages) { IsBackground = true };
                     t.Start();
                     Thread.Sleep(500);
                     FASTGlobals.FASTSession.Astrometry = PlateSolve(expimage, RA * 15, DEC,
@@ -724,7 +724,7 @@ namespace FAST.FASTAutomation
 
                     FASTGlobals.FASTPlateSolve.Messages.Clear();
                     FASTGlobals.FASTPlateSolve.Messages.Add(new PlateSolve.MessageStruct { Message = $"> Plate solve exposure {ExpTime.FASTToString()}s. Corrector factor is {FASTGlobals.FASTPlateSolve.ExposureCorrectionFactor}", UpdateType = false, SolveStep = -1 });
-                    t = new Thread(FASTGlobals.MainFormCompact.CheckPlateSolveMessages);
+                    t = new Thread(FASTGlobals.MainFormCompact.CheckPlateSolveMessages) { IsBackground = true };
                     t.Start();
                     expimage = FASTPSCameraExpose(FASTGlobals.FASTPlateSolve.ExposureCorrectionFactor * ExpTime, FrameType,
                         Filter, Binning);
@@ -1106,7 +1106,7 @@ namespace FAST.FASTAutomation
                         FASTPSCameraExpose(ExpTime, FrameType, Filter, Binning); //short[][] frame rectangular matrix
                     if (lastimage == null) return result;
 
-                    var t = new Thread(FASTGlobals.MainFormCompact.CheckPlateSolveMessages);
+                    var t = new Thread(FASTGlobals.MainFormCompact.CheckPlateSolveMessages) { IsBackground = true };
                     t.Start();
                     Thread.Sleep(250);
                     FASTGlobals.FASTPlateSolve.PlateSolve = new PlateSolve(FASTGlobals.Network,
