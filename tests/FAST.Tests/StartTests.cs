@@ -55,8 +55,8 @@ namespace FAST.Tests
             var focal = FASTGlobals.FASTOptics.FocalLength;
             var dialog = FASTGlobals.FASTSettingsForm;
             App.Form.BeginInvoke(new Action(() => App.Click("PcbOpenSettings_Click")));
-            Assert.True(App.WaitFor(() => dialog.Visible, 20));
-            dialog.Invoke(new Action(() =>
+            Assert.True(App.WaitFor(() => dialog.Visible && dialog.IsHandleCreated, 20));
+            App.Form.Invoke(new Action(() =>
             {
                 Assert.Same(dialog.Settings, dialog.SettingsPropertyGrid.SelectedObject);
                 Assert.Equal(focal, dialog.Settings.OPFocalLength);
