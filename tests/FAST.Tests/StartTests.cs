@@ -46,6 +46,7 @@ namespace FAST.Tests
             {
                 (FASTGlobals.FASTOptics.FocalLength, FASTGlobals.FASTOptics.OAG, FASTGlobals.FASTTelegram.TelegramChatID, FASTGlobals.FASTTelegram.MessagePriority) = (focal, oag, chat, prio);
                 App.Click("tsbSaveSettings_Click");
+                App.Click("tsbUploadSettings_Click");   // the plate scale (FASTOptics.Resolution) follows the focal length back
             }
         }
 
@@ -64,7 +65,8 @@ namespace FAST.Tests
                 dialog.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
             }));
             Assert.True(App.WaitFor(() => FASTGlobals.FASTOptics.FocalLength == focal + 100, 20));
-            FASTGlobals.FASTOptics.FocalLength = focal;
+            dialog.Settings.OPFocalLength = focal;
+            App.Call("GetSettings");   // the plate scale (FASTOptics.Resolution) follows the focal length back
         }
 
         [Fact]
