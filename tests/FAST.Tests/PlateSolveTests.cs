@@ -130,6 +130,28 @@ namespace FAST.Tests
             finally { FASTGlobals.FASTScripting.ScriptActionRunning = false; }
         }
 
+        static string Target() => (string)App.Form.Invoke(new Func<string>(() => string.Concat(new[] { "txtRATargetHH", "txtRATargetMM", "txtRATargetSS", "txtDECTargetDD", "txtDECTargetMM", "txtDECTargetSS", "txtDECTargetSign" }.Select(t => App.Field<Control>(t).Text))));
+
+        [Fact]
+        public void CatalogueChoiceAndADraggedMosaicFrameFillTheTarget()
+        {
+            App.Form.Invoke(new Action(() => App.Field<RadioButton>("rdbMessier").Checked = true));
+            App.Form.BeginInvoke(new Action(() => App.Call("BtnTargetGetFromPS_Click", App.Form, EventArgs.Empty)));
+            Form f = null;
+            Assert.True(App.WaitFor(() => (f = (Form)App.Form.Invoke(new Func<Form>(() => Application.OpenForms.OfType<FASTDSOCatalogue>().FirstOrDefault(x => x.Visible)))) != null, 10));
+            f.Invoke(new Action(() =>
+            {
+                var grid = f.Controls.OfType<DataGridView>().Single();
+                grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == "M8").Cells[0];
+                f.Controls.OfType<Button>().Single().PerformClick();
+            }));
+            Assert.True(App.WaitFor(() => Target() == "180337242312S", 10), Target());
+            // a frame dragged from the mosaic builder
+            var fov = new FASTMosaicBuilder.FOV { RA = new FASTTools.Tools.RightAscensionHHMMSS(5, 34, 31.9), DEC = new FASTTools.Tools.DeclinationDDMMSS(22, 0, 52, 1) };
+            App.Call("FASTMain_DragEnter", App.Form, new DragEventArgs(new DataObject(fov), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None));
+            Assert.Equal("053431220052N", Target());
+        }
+
         [Fact]
         public void MosaicBuilderShowsTheSurveyImageOfAnObject()
         {
