@@ -623,7 +623,7 @@ namespace FAST
         {
             string file = chooseFITSFile();
             if (file == null) return;
-            FASTPlateSolve.PlateSolve = new Tools.PlateSolve(Network, FASTPlateSolve.SavePeaks, FASTSession.SessionTmpImageFile, FASTPlateSolve.HiRes, FASTPlateSolve.G18CataloguePath);
+            FASTPlateSolve.PlateSolve = new Tools.PlateSolve(Network, FASTPlateSolve.SavePeaks, $"{FASTMyDocumentsPath1}\\tmp\\tempsolve.tif", FASTPlateSolve.HiRes, FASTPlateSolve.G18CataloguePath);
             startThread(CheckPlateSolveMessages);
             FASTThreads.PlateSolve = startThread(() => PlateSolveThread(file));
         }

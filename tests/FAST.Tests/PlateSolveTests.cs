@@ -45,7 +45,7 @@ namespace FAST.Tests
         // As tsbAstrometry_Click, past the file dialog.
         static FASTTools.Tools.PlateSolve.AstrometricResults solve(string file)
         {
-            PS.PlateSolve = new FASTTools.Tools.PlateSolve(FASTGlobals.Network, PS.SavePeaks, FASTGlobals.FASTSession.SessionTmpImageFile, PS.HiRes, PS.G18CataloguePath);
+            PS.PlateSolve = new FASTTools.Tools.PlateSolve(FASTGlobals.Network, PS.SavePeaks, FASTGlobals.FASTMyDocumentsPath1 + "\\tmp\\tempsolve.tif", PS.HiRes, PS.G18CataloguePath);
             var log = new Thread(App.Form.CheckPlateSolveMessages) { IsBackground = true };
             log.Start();
             App.Form.PlateSolveThread(file);
@@ -59,10 +59,15 @@ namespace FAST.Tests
         public void CapturedFrameSolvesToTheMountPointingAndSyncAcceptsIt()
         {
             var before = mount.Value.Telescope.RightAscension;
+            PS.SavePeaks = true;   // the solved-image view shows the peaks the solver drew
             var c = solve(capture("Light"));
+            PS.SavePeaks = false;
             Assert.True(c.Solved, lastLog(30));
             Assert.Contains("Astrometry solved", lastLog(10));
             Assert.InRange(c.PlateCenter.RA / 15, before - 0.01, before + 0.01);
+            App.Form.BeginInvoke(new Action(() => App.Click("PcbShowSolvedImage_Click")));   // the solved-image view
+            Assert.True(App.WaitFor(() => (bool)App.Form.Invoke(new Func<bool>(() => Application.OpenForms.OfType<FASTSolvedImage>().Any(f => f.Visible && f.Controls.OfType<PictureBox>().Single().Image != null))), 10));
+            App.Form.Invoke(new Action(() => Application.OpenForms.OfType<FASTSolvedImage>().ToList().ForEach(f => f.Close())));
             App.Click("PcbSync_Click");
             Assert.Equal(Math.Round(c.PlateCenter.RA / 15, 3), Math.Round(mount.Value.Telescope.RightAscension, 3));
             Assert.Equal(Math.Round(c.PlateCenter.DEC, 3), Math.Round(mount.Value.Telescope.Declination, 3));
