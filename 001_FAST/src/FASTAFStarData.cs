@@ -171,6 +171,8 @@ namespace FAST
         /// </summary>
         private void DgvFilterData_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
+            // The ID cell is set below; Mono raises this event again for an equal boxed value, which would recurse.
+            if (e.ColumnIndex == 0) return;
             try
             {
                 if (returnFilterID(dgvFilterData.Rows[e.RowIndex].Cells[1].Value.ToString()) > -1)

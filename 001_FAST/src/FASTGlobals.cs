@@ -313,7 +313,7 @@ namespace FAST
         // Settings of the OneCall request made by FASTOpenWeather.OpenWeatherMapClass ({0} latitude, {1} longitude, {2} key).
         public static class OpenWeatherMapClass
         {
-            public static string OpenWeatherMapURL = "https://api.openweathermap.org/data/2.5/onecall?lat={0}&lon={1}&exclude=daily&appid={2}", OpenWeatherMapAPIKey = "";
+            public static string OpenWeatherMapURL = System.Configuration.ConfigurationManager.AppSettings["OpenWeatherMapUrl"] ?? "https://api.openweathermap.org/data/2.5/onecall?lat={0}&lon={1}&exclude=daily&appid={2}", OpenWeatherMapAPIKey = "";
             public static FASTOpenWeather.OpenWeatherMapClass OpenWeatherMapObject;
             public static FASTOpenWeather.OpenWeatherMapClass.OWMResponse UpdatedWeatherInfo;
         }

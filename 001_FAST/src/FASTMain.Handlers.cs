@@ -67,8 +67,10 @@ namespace FAST
             chkHardAbort.CheckedChanged += (s, e) => FASTSession.HardAbort = chkHardAbort.Checked;
             txtSessionName.Validated += TxtSessionName_Validated;
             txtSessionPath.Validated += TxtSessionPath_Validated;
-            btnAddLine.Click += (s, e) => UpdateCellBehaviour(dgvSession, dgvSession.Rows[dgvSession.Rows.Add(new Bitmap(1, 1), "Target")], true);
+            btnAddLine.Click += (s, e) => { var r = dgvSession.Rows[dgvSession.Rows.Add(new Bitmap(1, 1), "Target")]; r.Cells["clnDone"].Value = false; UpdateCellBehaviour(dgvSession, r, true); };   // not done yet: the grid rebuilt after a flip shows the rows not done
             btnRemoveLine.Click += (s, e) => { if (dgvSession.CurrentRow != null) dgvSession.Rows.Remove(dgvSession.CurrentRow); };
+            // The session's exit conditions: FASTConditionsGrid is the expanded grid of the shield button beside the action grid.
+            pcbExpandActionGrid.Click += (s, e) => new FASTConditionsGrid().ShowDialog(this);
             dgvSession.CellEndEdit += (s, e) => { if (e.ColumnIndex == 1) UpdateCellBehaviour(dgvSession, dgvSession.Rows[e.RowIndex], true); };
             MouseMove += lblTitle_MouseMove;
             fastpsPictureBox2.MouseMove += lblTitle_MouseMove;
@@ -208,6 +210,10 @@ namespace FAST
                     tsbLoadSession_Click(tsbLoadSession, null);
                 }
                 if (Message == "AC,EXECUTESESSION") tsbExecuteSession_Click(tsbExecuteSession, null);
+                if (ac[0] == "AC" && ac[1] == "ABORT") { FASTSession.HardAbort = ac[2] == "HARD"; btnAbort_Click(btnAbort, null); }
+                if (ac[0] == "AC" && ac[1] == "COOLING") { nudTemperature.Value = Convert.ToDecimal(ac[2].FASTReplaceDecSep()); tsbCooling_Click(tsbCooling, new FeedbackEventArgs { SourceCall = "SkipMessage" }); }
+                if (Message == "AC,FASTAGSTART") TsbFASTAutoGuidingStart_Click(tsbFASTAutoGuidingStart, null);
+                if (Message == "AC,FASTAGCALIBRATION") TsbFASTAutoGuidingCalibration_Click(tsbFASTAutoGuidingCalibration, null);
                 if (code == "TRANSMISSIONSTART") { lsbRemoteLog.Items.Clear(); lsbRemoteAutoguidingLog.Items.Clear(); }
                 if (code == "MAINLOG") writeremotelog(value, false, true);
                 if (code == "GUIDINGLOG") writeremoteautoguidinglog(value, false, true);

@@ -75,7 +75,7 @@ namespace FAST
             public bool GSParkingOnClosing { get; set; }
             public bool GSDisconnectOnAbort { get; set; }
             public double GSWaitTimeForMeridianFlip { get; set; }
-            public double GSHIPSearchRadius { get; set; }
+            public double GSHIPSearchRadius { get; set; } = 10;
             public short GSSlewingAttempts { get; set; } = 3;
             public short GSTargetProximityTolerance { get; set; } = 50;
             public string GSVCurvePath { get; set; } = "";
@@ -164,7 +164,7 @@ namespace FAST
             public double AFManualNearFocus { get; set; }
             public double AFManualOutOfFocus { get; set; }
             public bool AFOnErrorTriggerAutoFocusStarFindProcedure { get; set; }
-            public double AFMaxFocusStarDistance { get; set; }
+            public double AFMaxFocusStarDistance { get; set; } = 10;
             public bool AFUseAutoFindStar { get; set; }
             public bool AFOnAutofindStarErrorSessionCanGoOn { get; set; }
             public bool AFBackToLastDitheredPosition { get; set; }
@@ -240,7 +240,7 @@ namespace FAST
             public bool CSAllowSendLogToClient { get; set; } = true;
             public bool CSAllowSendActionsToClient { get; set; } = true;
             public int PFCheckforimageanalysis { get; set; } = 1000;
-            public int PFCheckforpierside { get; set; } = 5000;
+            public int PFCheckforpierside { get; set; } = 1000;
             public int PFCheckformeridianflip { get; set; } = 5000;
             public int PFCheckforsessionrunning { get; set; } = 500;
             public int PFChecktemperature { get; set; } = 2000;

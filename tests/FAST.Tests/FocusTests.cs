@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using AF = FAST.FASTGlobals.FASTAutofocus;
+using T = FAST.FASTGlobals.FASTThreads;
 
 namespace FAST.Tests
 {
@@ -18,7 +19,10 @@ namespace FAST.Tests
 
         public FocusTests()
         {
+            // A connect/disconnect another class started runs on its own thread: let it end before reading the buttons.
+            App.WaitFor(() => new[] { T.ConnectMount, T.ConnectCamera, T.ConnectFocuser, T.ConnectFilterWheel }.All(t => t?.IsAlive != true), 120);
             connected = devices.Where(d => App.Field<ToolStripItem>("tsbConnect" + d).ForeColor == FASTGlobals.DisconnectedColor).ToArray();
+            App.Call("clearSession"); // rows left in the session grid make connecting the filter wheel ask before deleting them
             foreach (var d in connected) App.Call("connect" + d);
             Assert.True(FASTGlobals.Automation.SlewToCoordinates(16.695, 36.46), FASTGlobals.Automation.ErrorMessage);
         }
@@ -111,6 +115,65 @@ namespace FAST.Tests
                 Assert.True(AF.Error == FASTGlobals.AutofocusError.TOOBRIGHT, Log());
             }
             finally { AF.MinFlux = min; AF.MaxFlux = max; FASTGlobals.Automation.SetFullFrame(); }
+        }
+
+        [Fact]
+        public void FocusStarIsChosenByMagnitudeAndPierSideAndTheBlacklistedIsSkipped()
+        {
+            var (data, black, dist) = (AF.FilterMagData.ToList(), AF.BlackListedHIPs.ToList(), AF.MaxFocusStarDistance);
+            try
+            {
+                AF.FilterMagData.Clear(); AF.BlackListedHIPs.Clear(); AF.MaxFocusStarDistance = 180;
+                AF.FilterMagData.Add(new AF.FilterMagDataClass { FilterName = "L", MagFrom = 2, MagTo = 3 });
+                Assert.True((bool)App.Call("findFocusStarBasedOnFilterData", "L"), FASTGlobals.FASTException?.Message);
+                string first = AF.CurrentHIPCode;
+                AF.BlackListedHIPs.Add(first);
+                Assert.True((bool)App.Call("findFocusStarBasedOnFilterData", "L"), FASTGlobals.FASTException?.Message);
+                var star = FASTGlobals.FASTCatalogues.HIPCatalogue.Single(h => h.DSOname == AF.CurrentHIPCode);
+                Assert.NotEqual(first, star.DSOname);
+                Assert.InRange(star.Magnitude, 2, 3);
+                double lst = FASTGlobals.Automation.Telescope.SiderealTime * 15;
+                Assert.Equal(FASTGlobals.Tools.CheckIfFlipped(lst, FASTGlobals.FASTOptics.RATarget), FASTGlobals.Tools.CheckIfFlipped(lst, new FASTTools.Tools.RightAscensionHHMMSS(star.RAHH, star.RAMM, star.RASS).ToDouble()));
+                Assert.Equal($"{star.RAHH:00}{star.DECDD:00}{(star.Sign == "+" ? "N" : "S")}", string.Concat(new[] { "txtRAFocusHH", "txtDECFocusDD", "txtDECFocusSign" }.Select(c => App.Field<Control>(c).Text)));
+                AF.FilterMagData[0].MagFrom = 8; AF.FilterMagData[0].MagTo = 9;
+                Assert.False((bool)App.Call("findFocusStarBasedOnFilterData", "L"));
+                Assert.Contains("no HIPs found inside the mag. range", FASTGlobals.FASTException.Message);
+            }
+            finally { AF.FilterMagData.Clear(); AF.FilterMagData.AddRange(data); AF.BlackListedHIPs.Clear(); AF.BlackListedHIPs.AddRange(black); AF.MaxFocusStarDistance = dist; }
+        }
+
+        [Fact]
+        public void AFStarDataIsSavedAndReadBack()
+        {
+            var files = new[] { AF.FILTERDATAFILENAME, AF.BLACKLISTFILENAME }.Select(f => (f, File.Exists(f) ? File.ReadAllText(f) : null)).ToArray();
+            var (data, black) = (AF.FilterMagData.ToList(), AF.BlackListedHIPs.ToList());
+            AF.FilterMagData.Clear();
+            FASTAFStarData form = null;
+            void On(string m) => form.Invoke(new Action(() => typeof(FASTAFStarData).GetMethod(m, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { form, EventArgs.Empty })));
+            try
+            {
+                File.WriteAllText(AF.BLACKLISTFILENAME, "HIP 677;HIP 746;" + Environment.NewLine);
+                App.Call("loadBlackListedHIP");
+                Assert.Equal(new[] { "HIP 677", "HIP 746" }, AF.BlackListedHIPs);
+                App.Form.Invoke(new Action(() => { form = new FASTAFStarData(); form.Show(); }));
+                On("BtnAddLine_Click");
+                form.Invoke(new Action(() => { var r = form.ActionGrid.Rows[0]; for (int c = 2; c < 7; c++) r.Cells[c].Value = new[] { "2.5", "4", "3", "0.2", "6.5" }[c - 2]; }));
+                On("PcbCommitAndClose_Click");
+                var d = AF.FilterMagData.Single();
+                var map = FASTGlobals.DgvFilterMapping.Rows[0].Cells;
+                Assert.Equal((Convert.ToInt16(map[0].Value).ToString(), map[1].Value.ToString(), 2.5, 4.0, 3.0, 0.2, 6.5), (d.FilterID, d.FilterName, d.MagFrom, d.MagTo, d.TargetExposure, d.TargetExposureTolerance, d.HFDForAFReRun));
+                App.Form.Invoke(new Action(() => { form = new FASTAFStarData(); form.Show(); }));
+                Answer(DialogResult.Yes);
+                On("btnClearBacklist_Click");
+                Assert.Empty(AF.BlackListedHIPs);
+                Assert.False(File.Exists(AF.BLACKLISTFILENAME));
+                form.Invoke(new Action(form.Close));
+            }
+            finally
+            {
+                foreach (var (f, text) in files) if (text == null) File.Delete(f); else File.WriteAllText(f, text);
+                AF.FilterMagData.Clear(); AF.FilterMagData.AddRange(data); AF.BlackListedHIPs.Clear(); AF.BlackListedHIPs.AddRange(black);
+            }
         }
 
         [Fact]

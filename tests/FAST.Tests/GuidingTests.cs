@@ -2,6 +2,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 using AG = FAST.FASTGlobals.FASTAutoGuiding;
 using Tools = FASTTools.Tools;
@@ -29,6 +31,8 @@ namespace FAST.Tests
             var a = FASTGlobals.Automation;
             FASTGlobals.TelescopeID = "FAST.Simulator.Telescope";
             FASTGlobals.GuidingCameraID = "FAST.Simulator.Camera";
+            // a pier-side check stopped by an error stays stopped: reconnect, as a user does, to start it again
+            if (a.TelescopeConnected && FASTGlobals.FASTThreads.CheckPierSide?.IsAlive != true) { App.Click("tsbConnectMount_Click"); App.WaitFor(() => !a.TelescopeConnected, 30); }
             if (clicked = !a.TelescopeConnected) App.Click("tsbConnectMount_Click");   // as a user connects it: starts the pier-side check
             Assert.True(App.WaitFor(() => a.TelescopeConnected && a.Telescope != null, 30), a.ErrorMessage);
             Assert.True(a.FASTGuidingCameraConnect(), a.ErrorMessage);
@@ -40,7 +44,9 @@ namespace FAST.Tests
             return true;
         });
 
-        static string Log() => string.Join("\n", App.Field<System.Windows.Forms.ListBox>("lsbFASTAutoGuidingLog").Items.Cast<object>());
+        static bool PHD2On() => App.Field<ToolStripButton>("tsbConnectPHD2").ForeColor == FASTGlobals.ConnectedColor;
+
+        static string Log() => string.Join("\n", App.Field<ListBox>("lsbFASTAutoGuidingLog").Items.Cast<object>());
 
         static readonly Lazy<bool> calibrated = new Lazy<bool>(() => mount.Value && App.Call("autoGuidingCalibrationNewConcept") == null && !AG.CalibrationFailed);
 
@@ -48,12 +54,13 @@ namespace FAST.Tests
         public void CalibrationYieldsTheMountAxisAnglesAndWritesItsFile()
         {
             Assert.True(calibrated.Value, Log());
-            // stand-in: north up, east left; RA pulses at 0.5x sidereal * cos(dec), 0.77"/px
-            Assert.InRange(AG.PolarAngleRAAxis, 175, 185);
+            // stand-in: RA pulses at 0.5x sidereal * cos(dec), 0.77"/px; the frame turns 180° when the mount is west of the pier
+            double Off(double angle) => Math.Abs(Math.IEEERemainder(angle - (FASTGlobals.Automation.Telescope.SideOfPier == ASCOM.DeviceInterface.PierSide.pierEast ? 180 : 0), 360));
+            Assert.InRange(Off(AG.PolarAngleRAAxis), 0, 5);
             Assert.InRange(AG.PolarAngleDECAxis, 265, 275);
             Assert.InRange(AG.ImpulsePerPixelRAMS, 115, 145);
             Assert.InRange(AG.ImpulsePerPixelDECMS, 95, 115);
-            Assert.InRange(double.Parse(File.ReadLines(AG.CalibrationFilePath).First(), System.Globalization.CultureInfo.InvariantCulture), 175, 185);
+            Assert.InRange(Off(double.Parse(File.ReadLines(AG.CalibrationFilePath).First(), System.Globalization.CultureInfo.InvariantCulture)), 0, 5);
         }
 
         [Fact]
@@ -64,6 +71,12 @@ namespace FAST.Tests
             try
             {
                 Assert.True(App.WaitFor(() => AG.AutoGuidingIsRunning && AG.DistanceHistory.Count >= 2, 40), Log());
+                string Scale() => App.Form.Controls["lblScale1"].Text;   // the guide graph's top scale
+                string scale = Scale();
+                App.Click("PcbGGYScaleZoomOut_Click");
+                Assert.NotEqual(scale, Scale());
+                App.Click("PcbGGYScaleZoomIn_Click");
+                Assert.Equal(scale, Scale());
                 FASTGlobals.Automation.FASTGuidingPulse(1000, ASCOM.DeviceInterface.GuideDirections.guideWest);
                 int n = AG.DistanceHistory.Count;
                 Assert.True(App.WaitFor(() => AG.DistanceHistory.Count >= n + 4, 40), Log());
@@ -73,13 +86,16 @@ namespace FAST.Tests
             finally { App.Click("TsbFASTAutoGuidingStart_Click"); App.WaitFor(() => !FASTGlobals.FASTThreads.FASTAutoGuiding.IsAlive, 30); }
         }
 
-        [Fact(Skip = "open: takes PHD2's calibration when the PHD2 test ran first and failed; passes alone")]
+        [Fact]
         public void DitherByPulsesMovesTheMountByTheRequestedArcseconds()
         {
             Assert.True(calibrated.Value, Log());
             var t = FASTGlobals.Automation.Telescope;
             double ra = t.RightAscension;
-            Assert.True(FASTGlobals.Automation.Dither(FASTGlobals.Axis.RA, 8, 1), FASTGlobals.Automation.ErrorMessage);
+            bool orchestrated = FASTGlobals.PHD2.FASTIsOrchestrated;
+            FASTGlobals.PHD2.FASTIsOrchestrated = false;   // FAST's calibration, not PHD2's
+            try { Assert.True(FASTGlobals.Automation.Dither(FASTGlobals.Axis.RA, 8, 1), FASTGlobals.Automation.ErrorMessage); }
+            finally { FASTGlobals.PHD2.FASTIsOrchestrated = orchestrated; }
             Assert.InRange((ra - t.RightAscension) * 54000 * Math.Cos(t.Declination * Math.PI / 180), 6.5, 9.5);   // west, 8" on the sky
         }
 
@@ -99,7 +115,7 @@ namespace FAST.Tests
             finally { AG.MaxFlux = maxflux; AG.Exposure = exposure; }
         }
 
-        [Fact(Skip = "open: passes alone, fails after the other classes in one run (shared simulator state); see the closing note")]
+        [Fact]
         public void PierSideCheckSeesTheMountCrossTheMeridian()
         {
             Assert.True(mount.Value);
@@ -110,35 +126,46 @@ namespace FAST.Tests
                 bool Side(double ha)
                 {
                     Assert.True(a.SlewToCoordinates((a.Telescope.SiderealTime - ha + 24) % 24, 36.46), a.ErrorMessage);
-                    System.Threading.Thread.Sleep(FASTGlobals.FASTPollingFrequencies.Checkforpierside + 500);
-                    Assert.Equal("PIER: " + (FASTGlobals.FASTSession.Flipped ? "POINTING WEST" : "POINTING EAST"), App.Field<System.Windows.Forms.Label>("lblPierSideNew").Text);
+                    Thread.Sleep(FASTGlobals.FASTPollingFrequencies.Checkforpierside + 500);
+                    Assert.Equal("PIER: " + (FASTGlobals.FASTSession.Flipped ? "POINTING WEST" : "POINTING EAST"), App.Field<Label>("lblPierSideNew").Text);
                     return FASTGlobals.FASTSession.Flipped;
                 }
                 Assert.False(Side(-1));   // east of the meridian
                 Assert.True(Side(1));     // west of it: flipped
             }
-            finally { FASTGlobals.FASTOptics.ForcePierSideCheck = false; a.SlewToCoordinates(16.695, 36.46); }
+            finally
+            {   // back to the guide field, its side read as the calibration read it
+                a.SlewToCoordinates(16.695, 36.46);
+                Thread.Sleep(FASTGlobals.FASTPollingFrequencies.Checkforpierside + 500);
+                FASTGlobals.FASTOptics.ForcePierSideCheck = false;
+            }
         }
 
-        [Fact(Skip = "open: fails in one run with the other classes (order-dependent PHD2 state); passes alone")]
+        [Fact]
         public void PHD2ConnectsGuidesSettlesDithersAndReportsWhenNotReachable()
         {
             _ = App.Form;
             string folder = FASTGlobals.PHD2.PHD2Folder;
             bool orchestrated = FASTGlobals.PHD2.FASTIsOrchestrated;
+            short lost = FASTGlobals.PHD2.MaxStarLostEvents;
+            // a connect-all without guiding leaves the button on, and a click then disconnects
+            if (PHD2On()) App.Call("btnLaunchPHD2_Click", null, null);
             FASTStubs.Servers.PHD2Server.Start(4400);
             try
             {
                 FASTGlobals.PHD2.PHD2Folder = typeof(FASTStubs.Servers.PHD2Server).Assembly.Location;
                 FASTGlobals.PHD2.FASTIsOrchestrated = true;
+                FASTGlobals.PHD2.MaxStarLostEvents = 0;
                 App.Call("btnLaunchPHD2_Click", null, null);
                 var p = FASTGlobals.PHD2.PHD2Object;
                 Assert.True(p.Running && p.Connected, p.ErrorMessage);
                 Assert.True((bool)App.Call("startautoguiding"), FASTGlobals.FASTException?.Message);
                 Assert.Equal("Guiding", p.GetAppState());
-                // the session's star-lost watch reads the guide steps (the graph's data) and aborts when the star is lost
-                FASTGlobals.IsExposing = FASTGlobals.FASTSession.SessionRunning = true;
-                var watch = new System.Threading.Thread(() => typeof(FASTMain).GetMethod("checkForStarLost", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(App.Form, null)) { IsBackground = true };
+                // the session's star-lost watch reads the guide steps (the graph's data) and aborts when the star is lost;
+                // past its flip, so the meridian-flip check lets it be
+                bool flipped = FASTGlobals.FASTSession.Flipped;
+                FASTGlobals.IsExposing = FASTGlobals.FASTSession.SessionRunning = FASTGlobals.FASTSession.Flipped = true;
+                var watch = new Thread(() => typeof(FASTMain).GetMethod("checkForStarLost", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(App.Form, null)) { IsBackground = true };
                 watch.Start();
                 try
                 {
@@ -148,7 +175,7 @@ namespace FAST.Tests
                     Assert.True(FASTGlobals.FASTSession.HardAbortReceived);
                     Assert.Equal(FASTGlobals.SessionExitCodes.PHDFINDSTARFAILURE, FASTGlobals.FASTSession.SessionExitStatus);
                 }
-                finally { FASTGlobals.IsExposing = FASTGlobals.FASTSession.SessionRunning = FASTGlobals.FASTSession.HardAbortReceived = false; FASTStubs.Servers.PHD2Server.Clouds = 0; }
+                finally { FASTGlobals.IsExposing = FASTGlobals.FASTSession.SessionRunning = FASTGlobals.FASTSession.HardAbortReceived = false; FASTGlobals.FASTSession.Flipped = flipped; FASTStubs.Servers.PHD2Server.Clouds = 0; }
                 int exposure = p.GetExposure();
                 App.Click("btnPHD2IncExp_Click");
                 Assert.True(p.GetExposure() > exposure);
@@ -156,14 +183,20 @@ namespace FAST.Tests
                 Assert.True((bool)App.Call("stopautoguiding"), FASTGlobals.FASTException?.Message);
                 Assert.Equal("Stopped", p.GetAppState());
                 App.Call("btnLaunchPHD2_Click", null, null);
+                FASTStubs.Servers.PHD2Server.Stop();
+                FASTGlobals.PHD2.PHD2Folder = "true";
+                App.Call("btnLaunchPHD2_Click", null, null);
+                Assert.False(FASTGlobals.PHD2.PHD2Object.Running);
+                Assert.NotEmpty(FASTGlobals.PHD2.PHD2Object.ErrorMessage);
             }
-            finally { FASTStubs.Servers.PHD2Server.Stop(); }
-            FASTGlobals.PHD2.PHD2Folder = "true";
-            App.Call("btnLaunchPHD2_Click", null, null);
-            Assert.False(FASTGlobals.PHD2.PHD2Object.Running);
-            Assert.NotEmpty(FASTGlobals.PHD2.PHD2Object.ErrorMessage);
-            FASTGlobals.PHD2.FASTIsOrchestrated = orchestrated;
-            FASTGlobals.PHD2.PHD2Folder = folder;
+            finally
+            {
+                FASTStubs.Servers.PHD2Server.Stop();
+                if (PHD2On()) App.Call("btnLaunchPHD2_Click", null, null);
+                FASTGlobals.PHD2.FASTIsOrchestrated = orchestrated;
+                FASTGlobals.PHD2.PHD2Folder = folder;
+                FASTGlobals.PHD2.MaxStarLostEvents = lost;
+            }
         }
     }
 }

@@ -9,12 +9,13 @@ using Xunit;
 using static FAST.FASTGlobals;
 using TG = FAST.FASTGlobals.FASTTelegram;
 using SC = FAST.FASTGlobals.FASTScripting;
+using OW = FAST.FASTGlobals.OpenWeatherMapClass;
 
 namespace FAST.Tests
 {
     public class RemoteTests
     {
-        // The web stand-in, started here when no one else serves 8080 and stopped after the test, for other classes to start it.
+        // The web stand-in, started here when no one serves 8080 and stopped after the test.
         static void WithWeb(Action test)
         {
             bool mine = false;
@@ -29,6 +30,20 @@ namespace FAST.Tests
             TelescopeID = "FAST.Simulator.Telescope";
             if (Automation.Telescope?.Connected != true) Assert.True(Automation.ConnectTelescope(true), Automation.ErrorMessage);
             return true;
+        }
+
+        // In a running session a device off line starts a recovery that rebuilds the grid: connects those off line, put back by the action returned.
+        static Action Devices()
+        {
+            Assert.True(Mount());
+            var a = Automation; var before = (a.ASCOMCamera, a.ASCOMFocuser, a.ASCOMFilterWheel);
+            (CameraID, FocuserID, FilterWheelID) = ("FAST.Simulator.Camera", "FAST.Simulator.Focuser", "FAST.Simulator.FilterWheel");
+            bool cam = a.ASCOMCamera?.Connected != true && a.ConnectCamera(true), foc = a.ASCOMFocuser?.Connected != true && a.ConnectASCOMFocuser(), fw = a.ASCOMFilterWheel?.Connected != true && a.ConnectASCOMFilterWheel();
+            return () =>
+            {
+                if (cam) a.DisconnectCamera(true); if (foc) a.DisconnectASCOMFocuser(); if (fw) a.DisconnectASCOMFilterWheel();
+                (a.ASCOMCamera, a.ASCOMFocuser, a.ASCOMFilterWheel) = before;
+            };
         }
 
         static T OnUI<T>(Func<T> f) => (T)App.Form.Invoke(f);
@@ -54,18 +69,39 @@ namespace FAST.Tests
         }
 
         [Fact]
-        public void ForecastIsParsedFromTheWeatherService()
+        public void ForecastRowSendsTheForecastAndWritesTheWeatherLog()
         {
+            var putBack = Devices();
+            FASTSession.ResumedFromFlip = false;
+            string log = Directory.CreateDirectory($"{FASTMyDocumentsPath}\\FAST\\logs").FullName + "\\" + WeatherForecastsLogFileName;
+            File.Delete(log);
+            var dgv = App.Field<DataGridView>("dgvSession");
+            TG.CanSendMessages = true; TG.TelegramChatID = "43";
+            OnUI(() =>
+            {
+                App.Field<Control>("txtSessionPath").Text = FASTSession.SessionPath = Path.GetTempPath();
+                App.Field<Control>("txtSessionName").Text = FASTSession.SessionName = "k10";
+                App.Field<Control>("txtDECTargetSign").Text = "N"; App.Field<Control>("txtDECTargetDD").Text = "89"; // always above the horizon
+                App.Call("updateTargetFocusRADEC"); App.Call("clearSession");
+                return App.Call("UpdateCellBehaviour", dgv, dgv.Rows[dgv.Rows.Add(new System.Drawing.Bitmap(1, 1), "Get Forecasts")], true);
+            });
             WithWeb(() =>
             {
-            FASTGlobals.OpenWeatherMapClass.OpenWeatherMapURL = "http://127.0.0.1:8080/data/2.5/onecall?lat={0}&lon={1}&exclude=daily&appid={2}";
-            var owm = new FASTOpenWeather.OpenWeatherMapClass(9, 45);
-            var r = owm.ParseJson(owm.QueryServer());
-            Assert.Equal(45, r.lat);
-            Assert.Equal(48, r.hourly.Count);
-            Assert.Equal(61, r.minutely.Count);
-            Assert.True(r.hourly[1].LocalTime > r.hourly[0].LocalTime);
-            Assert.Null(owm.ParseJson(""));
+                try
+                {
+                    App.Click("tsbExecuteSession_Click");
+                    Assert.True(App.WaitFor(() => File.Exists(log) && !FASTThreads.Session.IsAlive, 120), string.Join("\n", App.Field<ListBox>("lsbLog").Items.Cast<object>()));
+                    Assert.Contains("*** HOURLY FORECAST UPDATED AT", File.ReadAllText(log));
+                    var r = OW.UpdatedWeatherInfo;
+                    Assert.True(r.hourly.Count == 48 && r.minutely.Count == 61 && r.hourly[1].LocalTime > r.hourly[0].LocalTime);
+                    Assert.Null(OW.OpenWeatherMapObject.ParseJson(""));
+                    Assert.Contains("sendMessage 43 *** CLOUDS FORECASTED IN THE NEXT HOURS ***", File.ReadAllText(WebServer.TelegramLog));
+                }
+                finally
+                {
+                    TG.FASTTelegramObj.Disconnect(); TG.CanSendMessages = false; OnUI(() => App.Call("clearSession"));
+                    putBack();
+                }
             });
         }
 
@@ -85,8 +121,14 @@ namespace FAST.Tests
                 Assert.True(App.WaitFor(() => OnUI(() => status.Text == FASTSession.SessionStatus.ToString() && App.Field<ListBox>("lsbRemoteLog").Items.Count > 0), 30));
                 Assert.True(client.SendMessage("AC,PARK"));
                 Assert.True(App.WaitFor(() => Automation.Telescope.AtPark, 60));
+                Assert.True(client.SendMessage("AC,ABORT,HARD"));
+                Assert.True(App.WaitFor(() => FASTSession.Abort && FASTSession.HardAbortReceived, 10));
             }
-            finally { client.DisconnectFromServer(); Automation.Telescope.Unpark(); Automation.Telescope.Tracking = true; }
+            finally
+            {
+                client.DisconnectFromServer(); Automation.Telescope.Unpark(); Automation.Telescope.Tracking = true;
+                FASTSession.Abort = FASTSession.HardAbort = FASTSession.HardAbortReceived = false;
+            }
         }
 
         [Fact]

@@ -1,7 +1,8 @@
-// The session grid: rows made in the grid run on the stand-in devices, save/load, abort, exit conditions, row checks.
+// The session grid: rows made in the grid run on the stand-in devices, save/load, abort, scheduling, exit conditions, row checks.
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using S = FAST.FASTGlobals.FASTSession;
@@ -10,7 +11,12 @@ namespace FAST.Tests
 {
     public class SessionTests : IDisposable
     {
-        static readonly string dir = Path.Combine(Path.GetTempPath(), "k6session");
+        // Under the run's own HOME, so parallel test runs do not share it
+        static readonly string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "k6session");
+        static readonly (double ra, double dec)[] fields = { (0.712, 41.27), (2.4, 42.5), (3.8, 24.2), (5.62, -4), (7.75, 28), (9.9, 69.5), (12.6, 26), (13.7, 28.5), (16.695, 36.46), (18.89, 33.03), (20.0, 23), (21.0, 44.8), (23.45, 42.7) };
+        static readonly string[] devices = { "tsbConnectMount", "tsbConnectCamera", "tsbConnectFocuser", "tsbConnectFilterWheel" };
+        readonly bool debug = FASTGlobals.DebugMode, solve = FASTGlobals.FASTPlateSolve.PlateSolveOnSlew;
+        static void OnClick(Control c) => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty });
         DataGridView grid => App.Field<DataGridView>("dgvSession");
         static string Log() => string.Join("\n", App.Field<ListBox>("lsbLog").Items.Cast<object>()) + (File.Exists(FASTGlobals.TraceFile) ? File.ReadAllText(FASTGlobals.TraceFile) : "");
         static void UI(Action a) => App.Form.Invoke(a);
@@ -25,9 +31,6 @@ namespace FAST.Tests
             S.Conditions.Clear();
             UI(() =>
             {
-                // M31, near the meridian in the evening at the stand-in site
-                foreach (var (n, v) in new[] { ("txtRATargetHH", "00"), ("txtRATargetMM", "42"), ("txtRATargetSS", "44"), ("txtDECTargetDD", "41"), ("txtDECTargetMM", "16"), ("txtDECTargetSS", "09"), ("txtDECTargetSign", "N") })
-                    App.Field<Control>(n).Text = v;
                 App.Field<Control>("txtSessionPath").Text = S.SessionPath = dir;
                 App.Field<Control>("txtSessionName").Text = S.SessionName = "k6";
                 App.Call("clearSession");
@@ -36,8 +39,14 @@ namespace FAST.Tests
 
         public void Dispose()
         {
-            FASTGlobals.DebugMode = false;
-            if (App.Field<ToolStripButton>("tsbConnectMount").ForeColor == FASTGlobals.ConnectedColor) App.Click("tsbConnect_Click");
+            // a session without debug mode turns plate solving on for the slews
+            (FASTGlobals.DebugMode, FASTGlobals.FASTPlateSolve.PlateSolveOnSlew) = (debug, solve);
+            S.Conditions.Clear();
+            if (App.Field<ToolStripButton>("tsbConnectMount").ForeColor != FASTGlobals.ConnectedColor) return;
+            App.Click("tsbConnect_Click");
+            // A click while the disconnections still run would disconnect again instead of connecting
+            var t = new[] { FASTGlobals.FASTThreads.ConnectMount, FASTGlobals.FASTThreads.ConnectCamera, FASTGlobals.FASTThreads.ConnectFocuser, FASTGlobals.FASTThreads.ConnectFilterWheel };
+            App.WaitFor(() => devices.All(b => App.Field<ToolStripButton>(b).ForeColor == FASTGlobals.DisconnectedColor) && !t.Any(x => x.IsAlive), 60);
         }
 
         // Two rows through the add-line button as a user edits them: Target, exposure, frames, filter.
@@ -48,26 +57,34 @@ namespace FAST.Tests
             {
                 for (int i = 0; i < 2; i++)
                 {
-                    typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(App.Field<Button>("btnAddLine"), new object[] { EventArgs.Empty });
+                    OnClick(App.Field<Button>("btnAddLine"));
                     var r = grid.Rows[grid.Rows.Count - 1];
                     r.Cells[2].Value = exposure.ToString(); r.Cells[3].Value = frames.ToString(); r.Cells[5].Value = filters[i];
                 }
             });
         }
 
-        // Plate solving of the stand-in sky is not this class's job: debug mode lets the session slew without it.
+        // As by default: the slew to the first target is plate solved
         static void Start()
         {
-            FASTGlobals.DebugMode = true;
-            FASTGlobals.FASTPlateSolve.PlateSolveOnSlew = false;
+            FASTGlobals.DebugMode = false;
             App.Click("tsbExecuteSession_Click");
         }
 
         static void Connect()
         {
             App.Click("tsbConnect_Click");
-            Assert.True(App.WaitFor(() => new[] { "tsbConnectMount", "tsbConnectCamera", "tsbConnectFocuser", "tsbConnectFilterWheel" }
-                .All(b => App.Field<ToolStripButton>(b).ForeColor == FASTGlobals.ConnectedColor), 120), Log());
+            Assert.True(App.WaitFor(() => devices.All(b => App.Field<ToolStripButton>(b).ForeColor == FASTGlobals.ConnectedColor), 120), Log());
+            Assert.True(FASTGlobals.Automation.MoveFocuserAbsolute(25000), FASTGlobals.Automation.ErrorMessage);
+            // a field of the stand-in catalogue some 1.5 h east of the meridian: no flip during the test
+            double lst = FASTGlobals.Automation.Telescope.SiderealTime;
+            var (ra, dec) = fields.OrderBy(f => Math.Abs((lst - f.ra + 36) % 24 - 12 + 1.5)).First();
+            UI(() =>
+            {
+                foreach (var (n, v) in new[] { ("txtRATargetHH", (int)ra), ("txtRATargetMM", (int)(ra * 60 % 60)), ("txtRATargetSS", 0), ("txtDECTargetDD", (int)Math.Abs(dec)), ("txtDECTargetMM", (int)(Math.Abs(dec) * 60 % 60)), ("txtDECTargetSS", 0) })
+                    App.Field<Control>(n).Text = v.ToString("00");
+                App.Field<Control>("txtDECTargetSign").Text = dec < 0 ? "S" : "N";
+            });
         }
 
         void Run(int seconds)
@@ -77,7 +94,7 @@ namespace FAST.Tests
             Assert.True(App.WaitFor(() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, seconds), Log());
         }
 
-        [Fact(Skip = "open: in a session the slew's plate solve finds no matches on the stand-in sky, so the session ends with PLATESOLVEFAILURE")]
+        [Fact]
         public void TwoTargetRowsRunToTheEndAndLeaveFourFrames()
         {
             Connect();
@@ -101,7 +118,7 @@ namespace FAST.Tests
             Assert.True(Directory.GetFiles(dir, "*.fit").Length < 10);
         }
 
-        [Fact(Skip = "open: the row check comes after the slew's plate solve, which fails on the stand-in sky (see above)")]
+        [Fact]
         public void AnIncompleteTargetRowIsRefused()
         {
             Connect();
@@ -112,7 +129,7 @@ namespace FAST.Tests
             Assert.Empty(Directory.GetFiles(dir, "*.fit"));
         }
 
-        [Fact(Skip = "open: passes alone; after the abort test in one run, the mount reconnect fails (state left by the abort)")]
+        [Fact]
         public void SavedSessionLoadsBackWithEveryRowAndCondition()
         {
             Connect();
@@ -130,6 +147,43 @@ namespace FAST.Tests
             Assert.Equal(3, grid.Rows.Count);
             Assert.Equal(rows, Rows());
             Assert.Equal(conds, Conds());
+        }
+
+        [Fact]
+        public void ScheduledSessionIsLoadedRunAndAbortedAtTheEndOfItsWindow()
+        {
+            Connect();
+            AddTargets(1, 20);
+            UI(() => { App.Call("tsbSaveSession_Click", App.Form, new FASTGlobals.FeedbackEventArgs()); App.Call("clearSession"); });
+            FASTGlobals.FASTScheduling.MultiSession.Add(new FASTGlobals.SchedulingClass { ProjectPath = Path.Combine(dir, "k6.fastsession"), Start = DateTime.Now, End = DateTime.Now.AddSeconds(60) });
+            try
+            {
+                FASTGlobals.DebugMode = false;
+                App.Click("tsbExecuteScheduling_Click");
+                Assert.True(App.WaitFor(() => S.SessionRunning, 30), Log());
+                Assert.Equal(2, grid.Rows.Count);
+                Assert.True(App.WaitFor(() => !S.MultiSession && !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, 240), Log());
+                Assert.Contains("Session window has ended", Log());
+            }
+            finally { FASTGlobals.FASTScheduling.MultiSession.Clear(); }
+        }
+
+        [Fact]
+        public void ConditionsGridCommitsItsRowsToTheSession()
+        {
+            App.Form.BeginInvoke((Action)(() => OnClick(App.Field<Control>("pcbExpandActionGrid"))));
+            Form f = null;
+            Assert.True(App.WaitFor(() => (f = Application.OpenForms.OfType<FASTConditionsGrid>().FirstOrDefault()) != null, 20));
+            T Of<T>(string n) => (T)typeof(FASTConditionsGrid).GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+            UI(() =>
+            {
+                OnClick(Of<Control>("btnAddLine"));
+                var r = Of<DataGridView>("dgvConditions").Rows[0];
+                r.Cells[0].Value = "FWHM"; r.Cells[1].Value = "GT"; r.Cells[2].Value = "4.5";
+                OnClick(Of<Control>("pcbCommitAndClose"));
+            });
+            var c = Assert.Single(S.Conditions);
+            Assert.Equal((FASTGlobals.ConditionType.FWHM, FASTGlobals.OperatorType.GT, FASTGlobals.ActionType.FOCUS, 4.5), (c.Condition, c.Operator, c.Action, (double)c.Value));
         }
 
         [Fact]
