@@ -206,7 +206,8 @@ namespace FAST.Tests
             File.WriteAllLines(dir + "actions.fast", new[] { "park", "dance", "WARM UP" });
             File.WriteAllText(dir + "restartRDA.fast", "");
             RDA.RDAProcessName = "k10-no-such-process"; RDA.RDAPath = "/bin/true";
-            FASTSession.EnableRemoteActions = FASTSession.SessionRunning = RDA.CheckIfRDARestartIsRequired = true;
+            bool flipped = FASTSession.Flipped;   // so the meridian-flip watch leaves this session, which runs no rows, alone
+            FASTSession.EnableRemoteActions = FASTSession.SessionRunning = RDA.CheckIfRDARestartIsRequired = FASTSession.Flipped = true;
             try
             {
                 Assert.True(App.WaitFor(() => new[] { "actions.fast", "stoptracking.fast", "restartRDA.fast" }.All(n => !File.Exists(dir + n)), 30));
@@ -216,6 +217,7 @@ namespace FAST.Tests
             finally
             {
                 FASTSession.SessionRunning = RDA.CheckIfRDARestartIsRequired = false;
+                FASTSession.Flipped = flipped;
                 Automation.Telescope.Tracking = true;
                 OnUI(() => { while (dgv.Rows.Count > rows) dgv.Rows.RemoveAt(rows); return 0; });
             }
