@@ -441,8 +441,9 @@ namespace FASTTools
         public class MosaicBuilder
         {
             const int BUFFER_SIZE = 10000;
-            static readonly string URLCOORD = (System.Configuration.ConfigurationManager.AppSettings["Hips2FitsUrl"] ?? @"https://alasky.u-strasbg.fr/hips-image-services/hips2fits") + "?hips={0}&ra={1}&dec={2}&fov={3}&width={4}&height={5}";
-            static readonly string URLOBJ = (System.Configuration.ConfigurationManager.AppSettings["Hips2FitsUrl"] ?? @"https://alasky.u-strasbg.fr/hips-image-services/hips2fits") + "?hips={0}&object={1}&fov={2}&width={3}&height={4}";
+            static readonly string HIPS2FITS = System.Configuration.ConfigurationManager.AppSettings["Hips2FitsUrl"] ?? @"https://alasky.u-strasbg.fr/hips-image-services/hips2fits";
+            static readonly string URLCOORD = HIPS2FITS + "?hips={0}&ra={1}&dec={2}&fov={3}&width={4}&height={5}";
+            static readonly string URLOBJ = HIPS2FITS + "?hips={0}&object={1}&fov={2}&width={3}&height={4}";
 
             public double CD11;
             public double CD12;

@@ -43,6 +43,9 @@ namespace FAST.Tests
         /// <summary>Clicks through a designer-wired handler, as a user's click does.</summary>
         public static void Click(string handler) => Call(handler, Form, EventArgs.Empty);
 
+        /// <summary>The newest lines of the main log, newest first.</summary>
+        public static string Log(int lines) => (string)Form.Invoke(new Func<string>(() => string.Join("\n", Field<System.Windows.Forms.ListBox>("lsbLog").Items.Cast<object>().Reverse().Take(lines))));
+
         public static bool WaitFor(Func<bool> done, int seconds = 60)
         {
             for (int i = 0; i < seconds * 10; i++) { if (done()) return true; Thread.Sleep(100); }

@@ -40,8 +40,6 @@ namespace FAST.Tests
             Assert.True(App.WaitFor(() => !buttons.Any(On) && !G.Automation.TelescopeConnected && !G.Automation.CameraConnected, 30));
         }
 
-        static string Log() => string.Join("\n", (object[])App.Form.Invoke(new Func<object[]>(() => App.Field<ListBox>("lsbLog").Items.Cast<object>().Reverse().Take(15).ToArray())));
-
         /// <summary>Clicks a handler that asks first, and answers its message box with the given button.</summary>
         static void Answer(string handler, string button)
         {
@@ -87,7 +85,7 @@ namespace FAST.Tests
             G.FASTOptics.RATarget = ra * 15; G.FASTOptics.DECTarget = dec; G.RAAltitudeLimit = 10;
             Script("PcbSlewToTarget_Click");
             WaitThread(G.FASTThreads.Slewing, 60);
-            Assert.True(Math.Abs(t.RightAscension - ra) < 0.02, Log());
+            Assert.True(Math.Abs(t.RightAscension - ra) < 0.02, App.Log(15));
             Assert.InRange(Math.Abs(t.Declination - dec), 0, 0.1);
             App.Click("btnTargetGetFromASCOM_Click");
             Assert.InRange(Math.Abs(G.FASTOptics.RATarget - t.RightAscension * 15), 0, 0.1);
@@ -109,7 +107,7 @@ namespace FAST.Tests
             t.Unpark();
             Assert.True(G.Automation.SlewToCoordinates((t.SiderealTime + 3) % 24, 20));
             Answer("TsbSetNewParkPosition_Click", "Yes");
-            Assert.True(App.WaitFor(() => Log().StartsWith("> New park position set"), 10), Log());
+            Assert.True(App.WaitFor(() => App.Log(15).StartsWith("> New park position set"), 10), App.Log(15));
             Script("tsbParkMount_Click");
             Assert.True(t.AtPark);
             Assert.InRange(Math.Abs(t.Declination - 20), 0, 0.1);
@@ -142,7 +140,7 @@ namespace FAST.Tests
             var fwhm = typeof(FASTMain).GetMethod("computefwhm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, Type.EmptyTypes, null);
             fwhm.Invoke(App.Form, null);
             var m = App.Field<System.Collections.Generic.List<G.FASTSession.FWHMMeasuresClass>>("_fwhm").LastOrDefault();
-            Assert.True(m != null, Log());
+            Assert.True(m != null, App.Log(15));
             Assert.Equal(file, m.Imagename);
             Assert.InRange(m.FWHM, 1, 10);
         }
@@ -161,7 +159,7 @@ namespace FAST.Tests
             G.FASTOptics.WarmUpTempStep = 5; G.FASTOptics.CoolerUsageForWarmUpEndCheck = true;
             Script("tsbWarmingUp_Click");
             WaitThread(G.FASTThreads.Warming, 40);
-            Assert.True(Log().StartsWith("> Warming up done"), Log());
+            Assert.True(App.Log(15).StartsWith("> Warming up done"), App.Log(15));
             Assert.Equal(0, cam.CoolerPower);
         }
 
@@ -194,7 +192,7 @@ namespace FAST.Tests
             double dec = t.Declination;
             App.Click("pcbRetrieveRatesInformation_Click");
             Assert.InRange(Math.Abs(t.Declination - dec), 0.015, 0.035);
-            Assert.StartsWith("> Testing RA moveaxis", Log());
+            Assert.StartsWith("> Testing RA moveaxis", App.Log(15));
         }
     }
 }

@@ -53,8 +53,6 @@ namespace FAST.Tests
             return PS.PlateSolve.Astrometry;
         }
 
-        static string lastLog(int n) => (string)App.Form.Invoke(new Func<string>(() => string.Join("\n", App.Field<ListBox>("lsbLog").Items.Cast<object>().Reverse().Take(n))));
-
         [Fact]
         public void CapturedFrameSolvesToTheMountPointingAndSyncAcceptsIt()
         {
@@ -62,8 +60,8 @@ namespace FAST.Tests
             PS.SavePeaks = true;   // the solved-image view shows the peaks the solver drew
             var c = solve(capture("Light"));
             PS.SavePeaks = false;
-            Assert.True(c.Solved, lastLog(30));
-            Assert.Contains("Astrometry solved", lastLog(10));
+            Assert.True(c.Solved, App.Log(30));
+            Assert.Contains("Astrometry solved", App.Log(10));
             Assert.InRange(c.PlateCenter.RA / 15, before - 0.01, before + 0.01);
             App.Form.BeginInvoke(new Action(() => App.Click("PcbShowSolvedImage_Click")));   // the solved-image view
             Assert.True(App.WaitFor(() => (bool)App.Form.Invoke(new Func<bool>(() => Application.OpenForms.OfType<FASTSolvedImage>().Any(f => f.Visible && f.Controls.OfType<PictureBox>().Single().Image != null))), 10));
@@ -81,10 +79,10 @@ namespace FAST.Tests
             PS.PlateSolveOnSlew = true;
             // on its own thread, as PcbSlewToTarget_Click runs it
             var slew = new Thread(() => typeof(FASTMain).GetMethod("slewing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(App.Form, new object[] { RA, DEC, true })) { IsBackground = true };
-            try { slew.Start(); Assert.True(slew.Join(120000), lastLog(20)); }
+            try { slew.Start(); Assert.True(slew.Join(120000), App.Log(20)); }
             // a closing message ends the solve-message watchers the slew left waiting (foreground threads)
             finally { PS.PlateSolveOnSlew = false; PS.Messages.Add(new FASTTools.Tools.PlateSolve.MessageStruct { Message = "", SolveStep = -1 }); }
-            Assert.Contains("Slewing succeeded", lastLog(3));
+            Assert.Contains("Slewing succeeded", App.Log(3));
             Assert.InRange(FASTGlobals.FASTSession.Astrometry.PlateCenter.RA / 15, RA - 0.002, RA + 0.002);
             Assert.InRange(a.Telescope.RightAscension, RA - 0.002, RA + 0.002);
         }
@@ -99,7 +97,7 @@ namespace FAST.Tests
             for (int i = 2880; i < b.Length; i += 2) { b[i] = 0x82; b[i + 1] = (byte)r.Next(64); }
             File.WriteAllBytes(file, b);
             Assert.NotEqual(true, solve(file)?.Solved);
-            Assert.Contains("too few stars", lastLog(5));
+            Assert.Contains("too few stars", App.Log(5));
         }
 
         [Fact]
