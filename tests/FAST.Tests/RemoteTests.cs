@@ -196,7 +196,7 @@ namespace FAST.Tests
         [Fact]
         public void DroppedFilesStopTrackingAndAddActionRows()
         {
-            Assert.True(Mount());
+            var putBack = Devices();   // an offline device in a running session starts the recovery, which rebuilds the grid
             var dgv = App.Field<DataGridView>("dgvSession");
             // The rows take the first filter of the session grid, filled from the filter mapping.
             int rows = OnUI(() => { var c = (DataGridViewComboBoxColumn)dgv.Columns[5]; if (c.Items.Count == 0) c.Items.Add("L"); return dgv.Rows.Count; });
@@ -220,6 +220,7 @@ namespace FAST.Tests
                 FASTSession.Flipped = flipped;
                 Automation.Telescope.Tracking = true;
                 OnUI(() => { while (dgv.Rows.Count > rows) dgv.Rows.RemoveAt(rows); return 0; });
+                putBack();
             }
         }
     }
