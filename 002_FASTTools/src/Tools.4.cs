@@ -196,11 +196,13 @@ namespace FASTTools
             readonly int _order;
             readonly double[] _x;
             readonly double[] _y;
+            readonly double _x0;
             public double[] Parameters;
 
             public NthOrderPolyRegression(double[] X, double[] Y, int Order)
             {
                 _x = X;
+                _x0 = X.Average();
                 _y = Y;
                 _order = Order;
                 Parameters = new double[_order + 1];
@@ -235,7 +237,7 @@ namespace FASTTools
             {
                 var retVal = 0.0;
                 for (var i = 0; i < Parameters.Length; i++)
-                    retVal += Parameters[i] * Math.Pow(Input, i);
+                    retVal += Parameters[i] * Math.Pow(Input - _x0, i);
 
                 return retVal;
             }
@@ -256,8 +258,9 @@ namespace FASTTools
 
             void computeRegression()
             {
-                // These are the normal equations: M[k,l] = Σx^(k+l) and b[k] = Σy·x^k.
-                // Parameters[i] is then the coefficient of x^i. You need at least Order+1 distinct
+                // These are the normal equations: M[k,l] = Σx^(k+l) and b[k] = Σy·x^k, with x taken
+                // from the mean X (raw focuser positions make M singular in doubles).
+                // Parameters[i] is then the coefficient of (X - mean)^i. You need at least Order+1 distinct
                 // X values, or M is singular.
                 Matrix<double> M = Matrix<double>.Build.Dense(_order + 1, _order + 1);
                 Vector<double> b = Vector<double>.Build.Dense(_order + 1);
@@ -268,7 +271,7 @@ namespace FASTTools
                 for (var i = 0; i < _order + 1; i++)
                 {
                     for (var j = 0; j < _y.Length; j++)
-                        rhs[i] += _y[j] * Math.Pow(_x[j], i);
+                        rhs[i] += _y[j] * Math.Pow(_x[j] - _x0, i);
                 }
 
                 b.SetValues(rhs);
@@ -279,7 +282,7 @@ namespace FASTTools
                     {
                         var sum = 0.0;
                         for (var m = 0; m < _y.Length; m++)
-                            sum += Math.Pow(_x[m], k + l);
+                            sum += Math.Pow(_x[m] - _x0, k + l);
 
                         M[k, l] = sum;
                     }
@@ -298,7 +301,7 @@ namespace FASTTools
                     var count = 0.0;
                     var val = 0.0;
                     foreach (var p in Parameters)
-                        val += p * Math.Pow(X[i], count++);
+                        val += p * Math.Pow(X[i] - _x0, count++);
 
                     retVal += (val - Y[i]) * (val - Y[i]);
                 }

@@ -125,6 +125,11 @@ namespace FAST.Tests
             // the autofocus keeps the polynomial order (3..8) of least residuals
             var poly = Enumerable.Range(3, 6).Select(o => new Tools.NthOrderPolyRegression(pos, q, o)).OrderBy(r => r.Residuals(pos, q)).First();
             Assert.InRange(poly.BestFocus, 4729, 4731);
+
+            // the V-curve's 8th-order fit on focuser positions near 25000 (a curve the stand-in gave, best focus 25000)
+            double[] far = Enumerable.Range(0, 18).Select(i => 24660.0 + 40 * i).ToArray();
+            double[] hfd = { 17.808, 16.374, 15.126, 13.571, 12.004, 9.734, 7.682, 5.132, 3.383, 3.39, 5.116, 7.566, 10.129, 12.026, 13.684, 15.086, 16.442, 17.839 };
+            Assert.InRange(new Tools.NthOrderPolyRegression(far, hfd, 8).BestFocus, 24990, 25010);
         }
 
         [Fact]
