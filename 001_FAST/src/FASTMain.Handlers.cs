@@ -26,9 +26,10 @@ namespace FAST
         {
             InitializeComponent();
             drawguidinglabels();
-            // FAST's own folders, which the logs, the settings and the sessions write into.
+            // FAST's own folders, which the logs, the settings, the sessions and the autofocus frames write into.
             Directory.CreateDirectory(FASTMyDocumentsPath1 + "\\tmp");
             Directory.CreateDirectory(FASTMyDocumentsPath1 + "\\logs");
+            Directory.CreateDirectory(FASTMyDocumentsPath1 + "\\tmpautofocus");
 
             // The objects the program reads through FASTGlobals.
             MainFormCompact = this;

@@ -20,6 +20,9 @@ namespace FAST.Tests
         {
             Environment.CurrentDirectory = Path.GetDirectoryName(new Uri(typeof(FASTMain).Assembly.CodeBase).LocalPath);
             Environment.SetEnvironmentVariable("FAST_STUB_CATALOGUE", Path.Combine(Environment.CurrentDirectory, "astap"));
+            // The stand-in site's longitude puts M13, where most tests point, two hours east of the meridian at any hour of the day
+            double gmst = 18.697374558 + 24.06570982441908 * (DateTime.UtcNow - new DateTime(2000, 1, 1, 12, 0, 0, DateTimeKind.Utc)).TotalDays;
+            Environment.SetEnvironmentVariable("FAST_STUB_SITE", "45," + Math.IEEERemainder((16.695 - 2 - gmst) * 15, 360).ToString(System.Globalization.CultureInfo.InvariantCulture));
             var main = typeof(FASTMain).Assembly.GetType("FAST.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
             var ui = new Thread(() => main.Invoke(null, null)) { IsBackground = true };
             ui.SetApartmentState(ApartmentState.STA);

@@ -103,13 +103,13 @@ namespace FAST.Tests
             ConnectAll();
             Script("tsbParkMount_Click");
             var t = G.Automation.Telescope;
-            Assert.True(t.AtPark);
+            Assert.True(t.AtPark, App.Log(15));
             t.Unpark();
-            Assert.True(G.Automation.SlewToCoordinates((t.SiderealTime + 3) % 24, 20));
+            Assert.True(G.Automation.SlewToCoordinates((t.SiderealTime + 3) % 24, 20), $"{G.Automation.TelescopeConnected} {G.Automation.ErrorMessage} {App.Log(15)}");
             Answer("TsbSetNewParkPosition_Click", "Yes");
             Assert.True(App.WaitFor(() => App.Log(15).StartsWith("> New park position set"), 10), App.Log(15));
             Script("tsbParkMount_Click");
-            Assert.True(t.AtPark);
+            Assert.True(t.AtPark, App.Log(15));
             Assert.InRange(Math.Abs(t.Declination - 20), 0, 0.1);
             t.Unpark();
         }

@@ -46,7 +46,7 @@ namespace FAST.Tests
 
         static bool PHD2On() => App.Field<ToolStripButton>("tsbConnectPHD2").ForeColor == FASTGlobals.ConnectedColor;
 
-        static string Log() => string.Join("\n", App.Field<ListBox>("lsbFASTAutoGuidingLog").Items.Cast<object>());
+        static string Log() => (string)App.Form.Invoke(new Func<string>(() => string.Join("\n", App.Field<ListBox>("lsbFASTAutoGuidingLog").Items.Cast<object>())));
 
         static readonly Lazy<bool> calibrated = new Lazy<bool>(() => mount.Value && App.Call("autoGuidingCalibrationNewConcept") == null && !AG.CalibrationFailed);
 

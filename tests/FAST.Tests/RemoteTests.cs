@@ -82,6 +82,7 @@ namespace FAST.Tests
                 App.Field<Control>("txtSessionPath").Text = FASTSession.SessionPath = Path.GetTempPath();
                 App.Field<Control>("txtSessionName").Text = FASTSession.SessionName = "k10";
                 App.Field<Control>("txtDECTargetSign").Text = "N"; App.Field<Control>("txtDECTargetDD").Text = "89"; // always above the horizon
+                App.Field<Control>("txtRATargetHH").Text = ((int)Automation.Telescope.SiderealTime + 3) % 24 + ""; // well east of the meridian: no flip, clear of the altitude limit
                 App.Call("updateTargetFocusRADEC"); App.Call("clearSession");
                 return App.Call("UpdateCellBehaviour", dgv, dgv.Rows[dgv.Rows.Add(new System.Drawing.Bitmap(1, 1), "Get Forecasts")], true);
             });
@@ -90,7 +91,7 @@ namespace FAST.Tests
                 try
                 {
                     App.Click("tsbExecuteSession_Click");
-                    Assert.True(App.WaitFor(() => File.Exists(log) && !FASTThreads.Session.IsAlive, 120), string.Join("\n", App.Field<ListBox>("lsbLog").Items.Cast<object>()));
+                    Assert.True(App.WaitFor(() => File.Exists(log) && !FASTThreads.Session.IsAlive, 120), App.Log(int.MaxValue));
                     Assert.Contains("*** HOURLY FORECAST UPDATED AT", File.ReadAllText(log));
                     var r = OW.UpdatedWeatherInfo;
                     Assert.True(r.hourly.Count == 48 && r.minutely.Count == 61 && r.hourly[1].LocalTime > r.hourly[0].LocalTime);

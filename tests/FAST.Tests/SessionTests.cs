@@ -13,12 +13,13 @@ namespace FAST.Tests
     {
         // Under the run's own HOME, so parallel test runs do not share it
         static readonly string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "k6session");
-        static readonly (double ra, double dec)[] fields = { (0.712, 41.27), (2.4, 42.5), (3.8, 24.2), (5.62, -4), (7.75, 28), (9.9, 69.5), (12.6, 26), (13.7, 28.5), (16.695, 36.46), (18.89, 33.03), (20.0, 23), (21.0, 44.8), (23.45, 42.7) };
+        // Catalogue fields with no star brighter than 9th magnitude near the frame: a saturated Alcyone or Pollux leaves the slew's solve too few stars
+        static readonly (double ra, double dec)[] fields = { (0.7, 42.4), (2.4, 42.5), (3.9, 23), (5.62, -4), (7.65, 31.8), (9.9, 69.5), (12.6, 26), (13.7, 28.5), (16.695, 36.46), (18.89, 33.03), (20.0, 23), (21.0, 44.8), (23.45, 42.7) };
         static readonly string[] devices = { "tsbConnectMount", "tsbConnectCamera", "tsbConnectFocuser", "tsbConnectFilterWheel" };
         readonly bool debug = FASTGlobals.DebugMode, solve = FASTGlobals.FASTPlateSolve.PlateSolveOnSlew;
         static void OnClick(Control c) => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty });
         DataGridView grid => App.Field<DataGridView>("dgvSession");
-        static string Log() => string.Join("\n", App.Field<ListBox>("lsbLog").Items.Cast<object>()) + (File.Exists(FASTGlobals.TraceFile) ? File.ReadAllText(FASTGlobals.TraceFile) : "");
+        static string Log() => App.Log(int.MaxValue) + (File.Exists(FASTGlobals.TraceFile) ? File.ReadAllText(FASTGlobals.TraceFile) : "");
         static void UI(Action a) => App.Form.Invoke(a);
 
         public SessionTests()
@@ -166,6 +167,39 @@ namespace FAST.Tests
                 Assert.Contains("Session window has ended", Log());
             }
             finally { FASTGlobals.FASTScheduling.MultiSession.Clear(); }
+        }
+
+        // Recovery: a slew whose frame shows no star, with no ASTAP for the backup solve, ends the session with PLATESOLVEFAILURE; the exit-code watch allows a rescheduling, which
+        // reloads the saved session and runs it again, writing the Guardian's restart file (the session to restart) while it runs.
+        [Fact]
+        public void APlateSolveFailureIsRescheduledAndTheRerunCompletes()
+        {
+            Connect();
+            AddTargets(1, 1);
+            UI(() => App.Call("tsbSaveSession_Click", App.Form, new FASTGlobals.FeedbackEventArgs()));
+            string restart = $@"{FASTGlobals.FASTMyDocumentsPath1}\{FASTGlobals.FASTGuardian.FASTMustBeRestartedFilename}", seen = null;
+            int Count(string s) => Log().Split('\n').Count(l => l.Contains(s));
+            int failures = Count("Session exit status is: PLATESOLVEFAILURE"), last = Count("Last rescheduling attempt");
+            var (exposure, astap, wait, max) = (FASTGlobals.FASTPlateSolve.Exposure, FASTGlobals.FASTPlateSolve.G18CataloguePath, S.OnAbortWaitTimeForNewScheduling, S.MaxReschedulingAttempts);
+            (S.EnableSessionReschedulingOnAbort, S.OnAbortDisconnect, S.MaxReschedulingAttempts, S.CurrentReschedulingAttempt, S.OnAbortWaitTimeForNewScheduling) = (true, false, 1, 0, 1);
+            (FASTGlobals.FASTPlateSolve.Exposure, FASTGlobals.FASTPlateSolve.G18CataloguePath) = (0.001, Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName);
+            try
+            {
+                Start();
+                Assert.True(App.WaitFor(() => Count("Session exit status is: PLATESOLVEFAILURE") > failures, 240), Log());
+                (FASTGlobals.FASTPlateSolve.Exposure, FASTGlobals.FASTPlateSolve.G18CataloguePath) = (exposure, astap);
+                Assert.True(App.WaitFor(() => Count("Last rescheduling attempt") > last, 60), Log());
+                Assert.True(App.WaitFor(() => (seen = File.Exists(restart) ? File.ReadAllText(restart) : null) != null, 60), Log());
+                Assert.True(App.WaitFor(() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, 300), Log());
+            }
+            finally
+            {
+                (S.EnableSessionReschedulingOnAbort, S.CanPerformSessionRescheduling, S.MaxReschedulingAttempts, S.CurrentReschedulingAttempt, S.OnAbortWaitTimeForNewScheduling) = (false, false, max, 0, wait);
+                (FASTGlobals.FASTPlateSolve.Exposure, FASTGlobals.FASTPlateSolve.G18CataloguePath) = (exposure, astap);
+            }
+            Assert.Equal($@"{dir}\k6.fastsession", seen);
+            Assert.False(File.Exists(restart));   // a session that ended needs no restart
+            Assert.Equal(2, Directory.GetFiles(dir, "*.fit").Length);
         }
 
         [Fact]

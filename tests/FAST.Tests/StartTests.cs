@@ -26,25 +26,25 @@ namespace FAST.Tests
             Assert.All(threads.Controls.Cast<Control>().Where(c => c.Name.StartsWith("pcb") && c.Name != "pcbFASTAutoGuiding"), c => Assert.True(threads.ClientRectangle.Contains(c.Bounds), c.Name));
         }
 
-        // Save, change, load: the saved values come back; a Telegram priority loaded from config.fast is the one TelegramClass filters on.
+        // Save, change, load: the saved values come back (the autofocus measures too, with focus on field off); a Telegram priority loaded from config.fast is the one TelegramClass filters on.
         [Theory]
         [InlineData(FASTGlobals.TelegramMessagePriority.CRITICAL)]
         [InlineData(FASTGlobals.TelegramMessagePriority.GUIDERMESSAGES)]
         [InlineData(FASTGlobals.TelegramMessagePriority.ALL)]
         public void SettingsSavedToFileLoadBack(FASTGlobals.TelegramMessagePriority priority)
         {
-            var (focal, oag, chat, prio) = (FASTGlobals.FASTOptics.FocalLength, FASTGlobals.FASTOptics.OAG, FASTGlobals.FASTTelegram.TelegramChatID, FASTGlobals.FASTTelegram.MessagePriority);
+            var (focal, oag, chat, prio, measures) = (FASTGlobals.FASTOptics.FocalLength, FASTGlobals.FASTOptics.OAG, FASTGlobals.FASTTelegram.TelegramChatID, FASTGlobals.FASTTelegram.MessagePriority, FASTGlobals.FASTAutofocus.MetricComputationAttempts);
             try
             {
-                (FASTGlobals.FASTOptics.FocalLength, FASTGlobals.FASTOptics.OAG, FASTGlobals.FASTTelegram.TelegramChatID, FASTGlobals.FASTTelegram.MessagePriority) = (812.5, !oag, "4242", priority);
+                (FASTGlobals.FASTOptics.FocalLength, FASTGlobals.FASTOptics.OAG, FASTGlobals.FASTTelegram.TelegramChatID, FASTGlobals.FASTTelegram.MessagePriority, FASTGlobals.FASTAutofocus.MetricComputationAttempts) = (812.5, !oag, "4242", priority, (short)3);
                 App.Click("tsbSaveSettings_Click");
-                (FASTGlobals.FASTOptics.FocalLength, FASTGlobals.FASTOptics.OAG, FASTGlobals.FASTTelegram.TelegramChatID, FASTGlobals.FASTTelegram.MessagePriority) = (1, oag, "1", FASTGlobals.TelegramMessagePriority.WEATHER);
+                (FASTGlobals.FASTOptics.FocalLength, FASTGlobals.FASTOptics.OAG, FASTGlobals.FASTTelegram.TelegramChatID, FASTGlobals.FASTTelegram.MessagePriority, FASTGlobals.FASTAutofocus.MetricComputationAttempts) = (1, oag, "1", FASTGlobals.TelegramMessagePriority.WEATHER, (short)1);
                 App.Click("tsbUploadSettings_Click");
-                Assert.Equal((812.5, !oag, "4242", priority), (FASTGlobals.FASTOptics.FocalLength, FASTGlobals.FASTOptics.OAG, FASTGlobals.FASTTelegram.TelegramChatID, FASTGlobals.FASTTelegram.MessagePriority));
+                Assert.Equal((812.5, !oag, "4242", priority, (short)3), (FASTGlobals.FASTOptics.FocalLength, FASTGlobals.FASTOptics.OAG, FASTGlobals.FASTTelegram.TelegramChatID, FASTGlobals.FASTTelegram.MessagePriority, FASTGlobals.FASTAutofocus.MetricComputationAttempts));
             }
             finally
             {
-                (FASTGlobals.FASTOptics.FocalLength, FASTGlobals.FASTOptics.OAG, FASTGlobals.FASTTelegram.TelegramChatID, FASTGlobals.FASTTelegram.MessagePriority) = (focal, oag, chat, prio);
+                (FASTGlobals.FASTOptics.FocalLength, FASTGlobals.FASTOptics.OAG, FASTGlobals.FASTTelegram.TelegramChatID, FASTGlobals.FASTTelegram.MessagePriority, FASTGlobals.FASTAutofocus.MetricComputationAttempts) = (focal, oag, chat, prio, measures);
                 App.Click("tsbSaveSettings_Click");
                 App.Click("tsbUploadSettings_Click");   // the plate scale (FASTOptics.Resolution) follows the focal length back
             }
