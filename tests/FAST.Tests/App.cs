@@ -49,6 +49,9 @@ namespace FAST.Tests
         /// <summary>The newest lines of the main log, newest first.</summary>
         public static string Log(int lines) => (string)Form.Invoke(new Func<string>(() => string.Join("\n", Field<System.Windows.Forms.ListBox>("lsbLog").Items.Cast<object>().Reverse().Take(lines))));
 
+        /// <summary>No connect or disconnect of the mount, camera, focuser or filter wheel is still running on its thread.</summary>
+        public static bool DeviceThreadsIdle() => new[] { FASTGlobals.FASTThreads.ConnectMount, FASTGlobals.FASTThreads.ConnectCamera, FASTGlobals.FASTThreads.ConnectFocuser, FASTGlobals.FASTThreads.ConnectFilterWheel }.All(t => t?.IsAlive != true);
+
         public static bool WaitFor(Func<bool> done, int seconds = 60)
         {
             for (int i = 0; i < seconds * 10; i++) { if (done()) return true; Thread.Sleep(100); }

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using AF = FAST.FASTGlobals.FASTAutofocus;
-using T = FAST.FASTGlobals.FASTThreads;
 
 namespace FAST.Tests
 {
@@ -20,7 +19,7 @@ namespace FAST.Tests
         public FocusTests()
         {
             // A connect/disconnect another class started runs on its own thread: let it end before reading the buttons.
-            App.WaitFor(() => new[] { T.ConnectMount, T.ConnectCamera, T.ConnectFocuser, T.ConnectFilterWheel }.All(t => t?.IsAlive != true), 120);
+            App.WaitFor(App.DeviceThreadsIdle, 120);
             connected = devices.Where(d => App.Field<ToolStripItem>("tsbConnect" + d).ForeColor == FASTGlobals.DisconnectedColor).ToArray();
             App.Call("clearSession"); // rows left in the session grid make connecting the filter wheel ask before deleting them
             foreach (var d in connected) App.Call("connect" + d);
@@ -44,7 +43,7 @@ namespace FAST.Tests
                 }
         }) { IsBackground = true }.Start();
 
-        static string Log() => string.Join("\n", (App.Form.Invoke(new Func<object>(() => App.Field<ListBox>("lsbLog").Items.Cast<object>().ToArray())) as object[]).Select(o => o.ToString()));
+        static string Log() => App.Log(int.MaxValue);
 
         static void MoveTo(int position) { FASTGlobals.Automation.MoveFocuserAbsolute(position); }
 

@@ -46,8 +46,7 @@ namespace FAST.Tests
             if (App.Field<ToolStripButton>("tsbConnectMount").ForeColor != FASTGlobals.ConnectedColor) return;
             App.Click("tsbConnect_Click");
             // A click while the disconnections still run would disconnect again instead of connecting
-            var t = new[] { FASTGlobals.FASTThreads.ConnectMount, FASTGlobals.FASTThreads.ConnectCamera, FASTGlobals.FASTThreads.ConnectFocuser, FASTGlobals.FASTThreads.ConnectFilterWheel };
-            App.WaitFor(() => devices.All(b => App.Field<ToolStripButton>(b).ForeColor == FASTGlobals.DisconnectedColor) && !t.Any(x => x.IsAlive), 60);
+            App.WaitFor(() => devices.All(b => App.Field<ToolStripButton>(b).ForeColor == FASTGlobals.DisconnectedColor) && App.DeviceThreadsIdle(), 60);
         }
 
         // Two rows through the add-line button as a user edits them: Target, exposure, frames, filter.
