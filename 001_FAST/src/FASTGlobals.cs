@@ -187,8 +187,11 @@ namespace FAST
             public static double Resolution, WarmUpTempStep, RATarget, DECTarget, FocalLength, PixelSize, PositionAngle, GuiderPixelSize, GuideScopeFocalLength, RAFocus, RAFocusBackup, DECFocusBackup, DECFocus;
             public static short WarmUpWaitTimeBetweenSteps, CoolerTimeout, Gain;
             public static int Width, Height, ManualExposureBinning = 1;
-            public static FASTTools.Tools.RightAscensionHHMMSS RATargetHHMMSS = new FASTTools.Tools.RightAscensionHHMMSS(), RAFocusHHMMSS = new FASTTools.Tools.RightAscensionHHMMSS();
-            public static FASTTools.Tools.DeclinationDDMMSS DECTargetDDMMSS = new FASTTools.Tools.DeclinationDDMMSS(), DECFocusDDMMSS = new FASTTools.Tools.DeclinationDDMMSS();
+            // The target and focus point in hours/degrees, minutes and seconds, as the slew messages print them.
+            public static FASTTools.Tools.RightAscensionHHMMSS RATargetHHMMSS => RATarget.FASTConvertRAToHHMMSS();
+            public static FASTTools.Tools.RightAscensionHHMMSS RAFocusHHMMSS => RAFocus.FASTConvertRAToHHMMSS();
+            public static FASTTools.Tools.DeclinationDDMMSS DECTargetDDMMSS => DECTarget.FASTConvertDECToDDMMSS();
+            public static FASTTools.Tools.DeclinationDDMMSS DECFocusDDMMSS => DECFocus.FASTConvertDECToDDMMSS();
         }
 
         public static class FASTPlateSolve

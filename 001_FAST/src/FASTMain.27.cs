@@ -166,6 +166,7 @@ namespace FAST
                         pcbAltitude.Invalidate();
                         return 0;
                     };
+                    Invoke(Invokefunc);
                 }
                 catch { }
             }

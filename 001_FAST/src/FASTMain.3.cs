@@ -741,7 +741,7 @@ namespace FAST
         private void btnManualFocus_Click(object sender, EventArgs e)
         {
             FASTGlobals.FASTSession.ManualFocus = true;
-            ((Button)sender).BackColor = Color.Red;
+            ((Control)sender).BackColor = Color.Red;
 
             while (!_canopenfocusassistant) Thread.Sleep(500);
 
@@ -752,7 +752,7 @@ namespace FAST
                 // Show does not block, so ManualFocus is cleared, and the button colour reset, as
                 // soon as the preview window opens.
                 FASTGlobals.FASTSession.ManualFocus = false;
-                ((Button)sender).BackColor = Color.FromArgb(255, 240, 240, 240);
+                ((Control)sender).BackColor = Color.FromArgb(255, 240, 240, 240);
             }
             catch (Exception excp)
             {

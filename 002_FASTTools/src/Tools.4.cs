@@ -422,15 +422,14 @@ namespace FASTTools
                     // prints '.', so it is swapped to the local separator before parsing.
                     var ras = Convert.ToInt16(Convert.ToDouble(radecstring[2].Replace(_notdecsep, _decsep)));
 
-                    // A declination like "-00" parses to 0 and loses its minus sign. The
-                    // three-argument constructor then treats it as negative anyway, because DD is
-                    // not greater than 0.
+                    // A declination like "-00" or "+00" parses to 0 and loses its sign, so the
+                    // sign is taken from the text.
                     var decd = Convert.ToInt16(radecstring[3]);
                     var decm = Convert.ToInt16(radecstring[4]);
                     var decs = Convert.ToInt16(Convert.ToDouble(radecstring[5].Replace(_notdecsep, _decsep)));
 
                     RATarget = new RightAscensionHHMMSS(rah, ram, ras);
-                    DECTarget = new DeclinationDDMMSS(decd, decm, decs);
+                    DECTarget = new DeclinationDDMMSS(Math.Abs(decd), decm, decs, radecstring[3].StartsWith("-") ? -1 : 1);
 
                     return true;
                 }

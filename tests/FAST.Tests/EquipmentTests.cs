@@ -87,6 +87,8 @@ namespace FAST.Tests
             WaitThread(G.FASTThreads.Slewing, 60);
             Assert.True(Math.Abs(t.RightAscension - ra) < 0.02, App.Log(15));
             Assert.InRange(Math.Abs(t.Declination - dec), 0, 0.1);
+            Assert.Contains($"> Slewing to target: RA {(int)ra}h", App.Log(30));
+            Assert.Contains("DEC 50° 0' 0\"", App.Log(30));
             App.Click("btnTargetGetFromASCOM_Click");
             Assert.InRange(Math.Abs(G.FASTOptics.RATarget - t.RightAscension * 15), 0, 0.1);
             Assert.True(App.WaitFor(() => App.Form.Invoke(new Func<string>(() => App.Field<Owf.Controls.DigitalDisplayControl>("ddcCurrentDEC").DigitText)).ToString().StartsWith("50:"), 10));

@@ -122,7 +122,7 @@ namespace FAST.Tests
             FASTGlobals.FASTScripting.ScriptActionRunning = true; // no message boxes, as in scripts
             try
             {
-                foreach (var (name, ra, dec) in new[] { ("M31", "004244", "411608N"), ("Sirius", "064509", "164258S"), ("NoSuchThing", "064509", "164258S") })
+                foreach (var (name, ra, dec) in new[] { ("M31", "004244", "411608N"), ("NGC 1055", "024145", "002635N"), ("Sirius", "064509", "164258S"), ("NoSuchThing", "064509", "164258S") })
                 {
                     App.Form.Invoke(new Action(() => App.Field<TextBox>("txtSIMBADObjectName").Text = name));
                     App.Click("PcbSIMBADSearch_Click");
