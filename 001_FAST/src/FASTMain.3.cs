@@ -1331,5 +1331,10 @@ namespace FAST
                 }
             }
         }
+
+        private void CmbOSFilter_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            FASTGlobals.FASTAutofocus.Mainfilter = ((ComboBox)sender).SelectedIndex;
+        }
     }
 }

@@ -75,6 +75,12 @@ namespace FAST
             dgvSession.CellEndEdit += (s, e) => { if (e.ColumnIndex == 1) UpdateCellBehaviour(dgvSession, dgvSession.Rows[e.RowIndex], true); };
             MouseMove += lblTitle_MouseMove;
             fastpsPictureBox2.MouseMove += lblTitle_MouseMove;
+            pcbRunActions.Click += PcbRunActions_Click;
+            pcbShowCurrentSessionProgress.Click += pcbShowCurrentSessionProgress_Click;
+            pcbFindInSimbaAndComputeTransitTime.Click += PcbFindInSimbaAndComputeTransitTime_Click;
+            pcbFASTExpandedTargetData.Click += PcbFASTExpandedTargetData_Click;
+            cmbOSFilter.SelectedIndexChanged += CmbOSFilter_SelectedIndexChanged;
+            txtSessionPath.DoubleClick += txtSessionPath_DoubleClick;
 
             // The background loops update the window through Invoke, so they start once it is shown.
             Shown += (s, e) =>
@@ -426,6 +432,12 @@ namespace FAST
 
         private void TxtSessionPath_Validated(object sender, EventArgs e) => FASTSession.SessionPath = txtSessionPath.Text;
 
+        private void txtSessionPath_DoubleClick(object sender, EventArgs e)
+        {
+            FolderBrowserDialog fbd = new FolderBrowserDialog { SelectedPath = txtSessionPath.Text };
+            if (fbd.ShowDialog() == DialogResult.OK) txtSessionPath.Text = FASTSession.SessionPath = fbd.SelectedPath;
+        }
+
         private void tsbExecuteSession_Click(object sender, EventArgs e)
         {
             FASTThreads.Session = new Thread(executesession);
@@ -503,6 +515,38 @@ namespace FAST
         }
 
         private void tsbExecuteScheduling_Click(object sender, EventArgs e) => startThread(executescheduling);
+
+        // The action rows alone: while RunActions is set, executesession skips the session's setup, target rows and bookkeeping; its end clears it.
+        private void PcbRunActions_Click(object sender, EventArgs e)
+        {
+            FASTActions.RunActions = true;
+            tsbExecuteSession_Click(sender, e);
+        }
+
+        // The frames taken so far by filter and duration, as updateSessionProgress counts them.
+        private void pcbShowCurrentSessionProgress_Click(object sender, EventArgs e)
+        {
+            Form form = new Form { Text = "Session progress", Size = new Size(400, 200) };
+            form.Controls.Add(new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, DataSource = FASTSession.SessionProgress.Copy() });
+            form.ShowDialog(this);
+        }
+
+        /// <summary>
+        /// The SIMBAD search of the object name, then the target's time to transit from the mount's sidereal time, as
+        /// updateFocusTransitTime computes it (N/A without the mount).
+        /// </summary>
+        private void PcbFindInSimbaAndComputeTransitTime_Click(object sender, EventArgs e)
+        {
+            PcbSIMBADSearch_Click(sender, e);
+            if (!FASTGlobals.FASTScripting.SimbadObjectFound) return;
+            string ttt = "N/A";
+            try { ttt = TimeSpan.FromHours(FASTGlobals.Tools.TimeToTransit(Automation.Telescope.SiderealTime * 15, FASTOptics.RATarget)).ToString(@"hh\:mm\:ss"); }
+            catch { }
+            writelog($"> Time to transit of {txtSIMBADObjectName.Text}: {ttt}", false);
+        }
+
+        // The same expansion as the remote data's own button, whose tooltip it shares.
+        private void PcbFASTExpandedTargetData_Click(object sender, EventArgs e) => BtnShowOnlyRemoteData_Click(sender, e);
 
         // The real-time field of view is fetched again at the new zoom.
         private void PcbSessionRealTimeFOVZoomIn_Click(object sender, EventArgs e) => zoomRealTimeFOV(2);

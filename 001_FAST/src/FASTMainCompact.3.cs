@@ -488,11 +488,5 @@ namespace FAST
         }
 
 
-        private void CmbOSFilter_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            FASTGlobals.FASTAutofocus.Mainfilter = ((ComboBox)sender).SelectedIndex;
-        }
-
-
     }
 }

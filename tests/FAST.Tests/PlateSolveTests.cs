@@ -133,6 +133,20 @@ namespace FAST.Tests
             finally { FASTGlobals.FASTScripting.ScriptActionRunning = false; }
         }
 
+        [Fact]
+        public void SimbadSearchWithTransitTimeLogsTheTargetsTimeToTransit()
+        {
+            _ = mount.Value;   // the time to transit reads the mount's sidereal time
+            FASTGlobals.FASTScripting.ScriptActionRunning = true;
+            try
+            {
+                App.Form.Invoke(new Action(() => App.Field<TextBox>("txtSIMBADObjectName").Text = "M13"));
+                App.Click("PcbFindInSimbaAndComputeTransitTime_Click");
+            }
+            finally { FASTGlobals.FASTScripting.ScriptActionRunning = false; }
+            Assert.Contains("> Time to transit of M13: 01:", App.Log(1));   // two hours east at the start of the run
+        }
+
         static string Target() => (string)App.Form.Invoke(new Func<string>(() => string.Concat(new[] { "txtRATargetHH", "txtRATargetMM", "txtRATargetSS", "txtDECTargetDD", "txtDECTargetMM", "txtDECTargetSS", "txtDECTargetSign" }.Select(t => App.Field<Control>(t).Text))));
 
         [Fact]

@@ -107,6 +107,15 @@ namespace FAST.Tests
         }
 
         [Fact]
+        public void ExpandTargetDataLeavesOnlyTheRemoteDataUntilItsOwnButtonBringsTheRestBack()
+        {
+            App.Click("PcbFASTExpandedTargetData_Click");
+            Assert.True(OnUI(() => App.Field<Control>("grbRemoteData").Visible && !App.Field<Control>("grbSession").Visible));
+            App.Click("BtnShowOnlyRemoteData_Click");
+            Assert.True(OnUI(() => App.Field<Control>("grbSession").Visible));
+        }
+
+        [Fact]
         public void ServerPushesStatusToClientAndCarriesOutRemotePark()
         {
             Assert.True(Mount());

@@ -201,6 +201,31 @@ namespace FAST.Tests
             Assert.Equal(2, Directory.GetFiles(dir, "*.fit").Length);
         }
 
+        // The run-actions button runs the action rows alone, as an action run, not a session.
+        [Fact]
+        public void RunActionsButtonRunsTheActionRowsAlone()
+        {
+            Connect();
+            UI(() => { var r = grid.Rows[grid.Rows.Add(new System.Drawing.Bitmap(1, 1), "Idle")]; App.Call("UpdateCellBehaviour", grid, r, true); });
+            App.Click("PcbRunActions_Click");
+            Assert.True(App.WaitFor(() => !FASTGlobals.FASTThreads.Session.IsAlive, 60), Log());
+            Assert.Contains("> FAST is going to wait", App.Log(5));
+            Assert.Contains("> Action run completed", App.Log(1));
+            Assert.False(FASTGlobals.FASTActions.RunActions);
+        }
+
+        [Fact]
+        public void ProgressButtonShowsTheFramesTakenPerFilterAndDuration()
+        {
+            UI(() => { App.Call("initializeSessionProgress"); App.Call("updateSessionProgress", 2.0, "L"); App.Call("updateSessionProgress", 2.0, "L"); });
+            App.Form.BeginInvoke((Action)(() => App.Click("pcbShowCurrentSessionProgress_Click")));
+            Form f = null;
+            Assert.True(App.WaitFor(() => (f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Text == "Session progress")) != null, 20));
+            string rows = (string)f.Invoke(new Func<string>(() => string.Join("|", f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Select(r => string.Join(";", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))))));
+            f.Invoke(new Action(f.Close));
+            Assert.Equal("L;2;2", rows);
+        }
+
         [Fact]
         public void ConditionsGridCommitsItsRowsToTheSession()
         {
