@@ -321,6 +321,9 @@ namespace FAST
                 // Convert.ToInt16 for display only. The camera still receives the exact double.
                 FASTThreads.Capturing = new Thread(() => exposure(Convert.ToInt16(Duration)));
                 FASTThreads.Capturing.Start();
+                // The exposure status blinks as long as the countdown runs.
+                FASTThreads.BlinkControl = new Thread(() => { while (FASTThreads.Capturing.IsAlive) { updateblinkcontrol(lblOSExposureStatus); Thread.Sleep(500); } }) { IsBackground = true };
+                FASTThreads.BlinkControl.Start();
                 if (!FASTSession.SessionRunning)
                     writelog($"> Exposing: {Path.GetFileName(fullfilename)}", log: false);
                 // Blocks until the frame is exposed and saved. The ASCOM path is used whenever the

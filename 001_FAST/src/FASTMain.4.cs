@@ -894,6 +894,29 @@ namespace FAST
 			}
 		}
 
+		private void updateblinkcontrol(object Ctrl)
+		{
+			try
+			{
+				if(InvokeRequired)
+				{
+					Invoke(new Action<object>(this.updateblinkcontrol), Ctrl);
+					return;
+				}
+				// Visible is read and set through reflection, so any object with a boolean Visible
+				// property can blink. Each call flips it once.
+				if((bool)Ctrl.GetType().GetProperty("Visible").GetValue(Ctrl, null))
+				{
+					Ctrl.GetType().GetProperty("Visible").SetValue(Ctrl, false, null);
+				}
+				else Ctrl.GetType().GetProperty("Visible").SetValue(Ctrl, true, null);
+			}
+			catch(Exception ex)
+			{
+				Tools.WriteTrace(ex, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+			}
+		}
+
 		private void updatedatagridviewafteresume()
 		{
 			try

@@ -65,6 +65,9 @@ namespace FAST
             btnAbort.Click += btnAbort_Click;
             btnManualFocus.Click += btnManualFocus_Click;
             pcbSIMBADSearch.Click += PcbSIMBADSearch_Click;
+            nudGain.ValueChanged += NudGain_ValueChanged;
+            nudBinning.ValueChanged += NudBinning_ValueChanged;
+            pcbStopManualExposure.Click += PcbStopManualExposure_Click;
             chkHardAbort.CheckedChanged += (s, e) => FASTSession.HardAbort = chkHardAbort.Checked;
             txtSessionName.Validated += TxtSessionName_Validated;
             txtSessionPath.Validated += TxtSessionPath_Validated;
@@ -564,6 +567,22 @@ namespace FAST
             writelog("> Connection to dome succeeded", false);
             // The shutter watch outlives disconnections, so it starts once.
             if (_domeshutter == null) _domeshutter = startThread(checkDomeShutterStatusChange);
+        }
+
+        // The gain and the binning the manual exposures take (CameraExposeAndSave reads them).
+        private void NudGain_ValueChanged(object sender, EventArgs e) => FASTOptics.Gain = (short)nudGain.Value;
+
+        private void NudBinning_ValueChanged(object sender, EventArgs e) => FASTOptics.ManualExposureBinning = (int)nudBinning.Value;
+
+        /// <summary>
+        /// manualexposure ends on the flag once CameraExposeAndSave returns: an ASCOM camera stops and reads the frame out now,
+        /// MaxIm DL's camera (whose abort would leave the wait for the frame waiting) exposes to the end.
+        /// </summary>
+        private void PcbStopManualExposure_Click(object sender, EventArgs e)
+        {
+            FASTSession.ManualExposureAbort = true;
+            try { if (!FASTOptics.InterfaceMaximDL) Automation.ASCOMCamera.StopExposure(); }
+            catch (Exception ex) { Tools.WriteTrace(ex, TraceFile, FASTTrace.WriteTraceFile); }
         }
 
         private void chkReadConnectionsFromFile_Validated(object sender, EventArgs e) => ReadConnectionsFromFile = chkReadConnectionsFromFile.Checked;

@@ -99,29 +99,6 @@ namespace FAST
 		private void writeremoterequestslog(String log, bool update)
 		{
 		}
-
-		private void updateblinkcontrol(object Ctrl)
-		{
-			try
-			{
-				if(InvokeRequired)
-				{
-					Invoke(new Action<object>(this.updateblinkcontrol), Ctrl);
-					return;
-				}
-				// Visible is read and set through reflection, so any object with a boolean Visible
-				// property can blink. Each call flips it once.
-				if((bool)Ctrl.GetType().GetProperty("Visible").GetValue(Ctrl, null))
-				{
-					Ctrl.GetType().GetProperty("Visible").SetValue(Ctrl, false, null);
-				}
-				else Ctrl.GetType().GetProperty("Visible").SetValue(Ctrl, true, null);
-			}
-			catch(Exception ex)
-			{
-				Tools.WriteTrace(ex, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
-			}
-		}
     #endregion
 
     //---------------------------------------------------------------------

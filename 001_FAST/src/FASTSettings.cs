@@ -47,7 +47,7 @@ namespace FAST
             public double OPAltitudeLimitForRAAxis { get; set; }
             public bool OPOAG { get; set; }
             public bool OPCoolerUsageForWarmUpEndCheck { get; set; }
-            public double OPWarmUpTempStep { get; set; }
+            public double OPWarmUpTempStep { get; set; } = 2;
             public short OPWarmUpWaitTimeBetweenSteps { get; set; }
             public double OPGuiderPixelSize { get; set; }
             public double OPGuideScopeFocalLength { get; set; }

@@ -132,6 +132,8 @@ namespace ASCOM.DriverAccess
         public object ImageArray => Do(() => _image ?? (_image = StarField.Render(NumX, NumY, StartX, StartY, BinX, _duration, _light, (Gain + 100) / 200.0, _rnd)));
         public void StartExposure(double Duration, bool Light) => Do(() => { _start = O.Now; _duration = Duration; _light = Light; _image = null; });
         public void AbortExposure() => Do(() => _start = -1);
+        /// <summary>Ends a running exposure now; its frame is read out (ImageReady), exposed for the time it ran.</summary>
+        public void StopExposure() => Do(() => _duration = Math.Min(_duration, O.Now - _start));
         public void PulseGuide(GuideDirections Direction, int Duration) => Do(() => O.Pulse(Direction, Duration));
 
         /// <summary>

@@ -36,6 +36,7 @@ namespace MaxIm
         public short NumY { get => (short)_camera.NumY; set => _camera.NumY = value; }
         public short CameraXSize => (short)_camera.CameraXSize;
         public short CameraYSize => (short)_camera.CameraYSize;
+        public string CameraName => _camera.Description;
         public bool CoolerOn { get => _camera.CoolerOn; set => _camera.CoolerOn = value; }
         public double CoolerPower => _camera.CoolerPower;
         public double Temperature => _camera.CCDTemperature;

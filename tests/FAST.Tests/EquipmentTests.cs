@@ -146,6 +146,36 @@ namespace FAST.Tests
         }
 
         [Fact]
+        public void CaptureTakesTheGainAndBinningOfTheBoxes()
+        {
+            ConnectAll();
+            void Boxes(int gain, int binning) => App.Form.Invoke(new Action(() => { App.Field<NumericUpDown>("nudGain").Value = gain; App.Field<NumericUpDown>("nudBinning").Value = binning;
+                App.Field<NumericUpDown>("nudOSExposure").Value = 1; App.Field<NumericUpDown>("nudOSFrameNumber").Value = 1; App.Field<ComboBox>("cmbOSFrameType").SelectedIndex = 0; }));
+            Boxes(150, 2);
+            Script("tsbCapture_Click");
+            WaitThread(G.FASTThreads.ManualExposure, 60);
+            Boxes(100, 1);   // the camera's own gain, unbinned, for the other tests
+            var header = File.ReadAllText(Directory.GetFiles($@"{G.FASTMyDocumentsPath}\FAST\tmpimages", "*.fit").OrderBy(File.GetLastWriteTime).Last()).Substring(0, 2880);
+            Assert.Matches(@"GAIN    =\s+150 ", header);
+            Assert.Matches(@"XBINNING=\s+2 ", header);
+            Assert.Matches(@"NAXIS1  =\s+640 ", header);
+            Assert.Matches(@"XPIXSZ  =\s+7\.5 ", header);
+        }
+
+        [Fact]
+        public void StopEndsARunningCaptureAndLogsIt()
+        {
+            ConnectAll();
+            App.Form.Invoke(new Action(() => { App.Field<NumericUpDown>("nudOSExposure").Value = 60; App.Field<NumericUpDown>("nudOSFrameNumber").Value = 1; App.Field<ComboBox>("cmbOSFrameType").SelectedIndex = 0; }));
+            Script("tsbCapture_Click");
+            Assert.True(App.WaitFor(() => G.Automation.ASCOMCamera.CameraState == ASCOM.DeviceInterface.CameraStates.cameraExposing, 30), App.Log(5));
+            App.Click("PcbStopManualExposure_Click");
+            WaitThread(G.FASTThreads.ManualExposure, 15);
+            Assert.EndsWith("Manual capturing failed -> Manual session manually aborted", App.Log(1));
+            Assert.True((bool)App.Form.Invoke(new Func<bool>(() => App.Field<ToolStripItem>("tsbCapture").Enabled)));
+        }
+
+        [Fact]
         public void CoolingReachesTheSetPointAndWarmUpRaisesIt()
         {
             ConnectAll();

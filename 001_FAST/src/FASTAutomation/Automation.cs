@@ -1650,6 +1650,7 @@ namespace FAST.FASTAutomation
                         FASTGlobals.Min = ADU[2];
                     }
 
+                    FillFITHeader(false);
                     // The header exposure overrides the requested one unless it is NaN, so a
                     // header value set elsewhere takes priority.
                     ImageHandler.WriteFIT((int[,])Camera.ImageArray, ImageName, FASTGlobals.FASTFITHeader.RightAscensionHHMMSS,
@@ -1828,18 +1829,18 @@ namespace FAST.FASTAutomation
         /// <param name="SetFullFrame">Set full frame</param>
         /// <param name="FilterName">Filter name</param>
         /// <returns></returns>
-        /// <summary>The FITS header takes what the ASCOM mount and camera report when the frame is read.</summary>
-        private void FillFITHeader()
+        /// <summary>The FITS header takes what the ASCOM mount and the camera (ASCOM, or MaxIm DL's) report when the frame is read.</summary>
+        private void FillFITHeader(bool IsAscom = true)
         {
-            FASTGlobals.FASTFITHeader.CCDTemperature = ASCOMCamera.CCDTemperature;
-            FASTGlobals.FASTFITHeader.BinX = ASCOMCamera.BinX;
-            FASTGlobals.FASTFITHeader.BinY = ASCOMCamera.BinY;
-            FASTGlobals.FASTFITHeader.NumX = ASCOMCamera.NumX;
-            FASTGlobals.FASTFITHeader.NumY = ASCOMCamera.NumY;
+            FASTGlobals.FASTFITHeader.CCDTemperature = IsAscom ? ASCOMCamera.CCDTemperature : Camera.Temperature;
+            FASTGlobals.FASTFITHeader.BinX = IsAscom ? ASCOMCamera.BinX : Camera.BinX;
+            FASTGlobals.FASTFITHeader.BinY = IsAscom ? ASCOMCamera.BinY : Camera.BinY;
+            FASTGlobals.FASTFITHeader.NumX = IsAscom ? ASCOMCamera.NumX : Camera.NumX;
+            FASTGlobals.FASTFITHeader.NumY = IsAscom ? ASCOMCamera.NumY : Camera.NumY;
             FASTGlobals.FASTFITHeader.Gain = FASTGlobals.FASTOptics.Gain;
-            FASTGlobals.FASTFITHeader.CameraDescription = ASCOMCamera.Description;
+            FASTGlobals.FASTFITHeader.CameraDescription = IsAscom ? ASCOMCamera.Description : Camera.CameraName;
             FASTGlobals.FASTFITHeader.FocalLength = FASTGlobals.FASTOptics.FocalLength;
-            FASTGlobals.FASTFITHeader.PixelSizeX = FASTGlobals.FASTFITHeader.PixelSizeY = FASTGlobals.FASTOptics.PixelSize * ASCOMCamera.BinX;
+            FASTGlobals.FASTFITHeader.PixelSizeX = FASTGlobals.FASTFITHeader.PixelSizeY = FASTGlobals.FASTOptics.PixelSize;   // WriteFIT writes it binned
             if (!TelescopeConnected) return;
             FASTGlobals.FASTFITHeader.RightAscensionHHMMSS = DoubleExtensions.FASTConvertRAToHHMMSS(Telescope.RightAscension * 15);
             FASTGlobals.FASTFITHeader.DeclinationDDMMSS = DoubleExtensions.FASTConvertDECToDDMMSS(Telescope.Declination);
@@ -1888,6 +1889,7 @@ namespace FAST.FASTAutomation
                     }
 
                     while (!Camera.ImageReady) Thread.Sleep(1000);
+                    FillFITHeader(false);
                     ImageHandler.WriteFIT((int[,])Camera.ImageArray, ImageName, FASTGlobals.FASTFITHeader.RightAscensionHHMMSS,
                         FASTGlobals.FASTFITHeader.DeclinationDDMMSS,
                         double.IsNaN(FASTGlobals.FASTFITHeader.Exposure) ? Exp : FASTGlobals.FASTFITHeader.Exposure,
