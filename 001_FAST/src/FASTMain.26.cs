@@ -453,8 +453,10 @@ namespace FAST
                 tsbConnect_Click(tsbConnect, e2);
                 writelog("> Checking if everything is ready", false, false);
                 // Waits ten activation-poll periods so the connections started by tsbConnect_Click
-                // have time to finish before the button colours are checked.
-                Thread.Sleep(10 * FASTGlobals.FASTPollingFrequencies.CheckForFeatureActivation);
+                // have time to finish before the button colours are checked. This runs on the UI
+                // thread (FASTMain_Load), where the connect threads set the buttons through Invoke,
+                // so the wait keeps handling messages.
+                for (DateTime until = DateTime.Now.AddMilliseconds(10 * FASTGlobals.FASTPollingFrequencies.CheckForFeatureActivation); DateTime.Now < until; Thread.Sleep(50)) Application.DoEvents();
                 // A connect button's fore colour is used as its connected flag. If any device,
                 // PHD2 included, is not connected, the resume is dropped.
                 if (tsbConnectCamera.ForeColor != FASTGlobals.ConnectedColor ||

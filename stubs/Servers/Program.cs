@@ -1,5 +1,6 @@
 // Stand-ins for the outside programs FAST talks to: `FASTStubs.Servers.exe phd2 [port]` (PHD2, 4400), `http [port]` (the web
-// services, 8080) and `astap <ASTAP's arguments>` (ASTAP; the build also writes this program as astap.exe, which acts as ASTAP).
+// services, 8080) and `astap <ASTAP's arguments>` (ASTAP; the build also writes this program as astap.exe, which acts as ASTAP,
+// and as FASTGuardian.exe beside FAST.exe, which acts as the FAST Guardian).
 using System;
 using System.Globalization;
 using System.IO;
@@ -19,6 +20,7 @@ public static class Program
         var dir = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location.Replace('\\', '/'));
         AppDomain.CurrentDomain.AssemblyResolve += (s, e) => new[] { dir, Path.GetDirectoryName(dir) }.Select(d => Path.Combine(d, new AssemblyName(e.Name).Name + ".dll")).Where(File.Exists).Select(Assembly.LoadFrom).FirstOrDefault();
         if (Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location).ToLower().EndsWith("astap")) return Astap.Run(a);
+        if (Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location) == "FASTGuardian") return Guardian.Run(a);
         var which = a.Length > 0 ? a[0] : "phd2";
         if (which == "astap") return Astap.Run(a.Skip(1).ToArray());
         var port = a.Length > 1 ? int.Parse(a[1]) : which == "phd2" ? 4400 : 8080;

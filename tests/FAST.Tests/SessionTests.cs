@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using S = FAST.FASTGlobals.FASTSession;
+using G = FAST.FASTGlobals.FASTGuardian;
 
 namespace FAST.Tests
 {
@@ -198,6 +199,44 @@ namespace FAST.Tests
             }
             Assert.Equal($@"{dir}\k6.fastsession", seen);
             Assert.False(File.Exists(restart));   // a session that ended needs no restart
+            Assert.Equal(2, Directory.GetFiles(dir, "*.fit").Length);
+        }
+
+        // With the Guardian enabled the session starts FASTGuardian.exe beside FAST.exe, which watches the flag files the session writes
+        [Fact]
+        public void ASessionWithTheGuardianStartsItAndWritesItsFlagFiles()
+        {
+            Connect();
+            AddTargets(1, 1);
+            var logs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "FAST", "logs");
+            var (on, folder) = (G.EnableGuardian, FASTGlobals.FASTCurrentFolder);
+            // Under the test runner the program's folder is the tests' own, where FAST.exe and FASTGuardian.exe are
+            (G.EnableGuardian, FASTGlobals.FASTCurrentFolder) = (true, Environment.CurrentDirectory);
+            try
+            {
+                Start();
+                Assert.True(App.WaitFor(() => new[] { G.SessionIsActiveFilename, G.FASTAliveFilename, G.FASTMustBeRestartedFilename }.All(f => File.Exists($@"{FASTGlobals.FASTMyDocumentsPath1}\{f}")), 60), Log());
+                Assert.True(App.WaitFor(() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, 300), Log());
+            }
+            finally { (G.EnableGuardian, FASTGlobals.FASTCurrentFolder) = (on, folder); }
+            var log = Assert.Single(Directory.GetFiles(logs, "GuardianLog_*"));
+            Assert.True(App.WaitFor(() => File.ReadAllText(log).Contains("The session has ended"), 30), File.ReadAllText(log));
+        }
+
+        // FAST started again (by the Guardian) finds at load the restart file naming the session, connects the devices and runs it
+        [Fact]
+        public void AtLoadTheSessionTheRestartFileNamesIsResumedWithTheDevicesConnected()
+        {
+            Connect();
+            AddTargets(1, 1);
+            UI(() => { App.Call("tsbSaveSession_Click", App.Form, new FASTGlobals.FeedbackEventArgs()); App.Call("clearSession"); });
+            App.Click("tsbConnect_Click");
+            Assert.True(App.WaitFor(() => devices.All(b => App.Field<ToolStripButton>(b).ForeColor == FASTGlobals.DisconnectedColor) && App.DeviceThreadsIdle(), 60));
+            File.WriteAllText($@"{FASTGlobals.FASTMyDocumentsPath1}\{G.FASTMustBeRestartedFilename}", $@"{dir}\k6.fastsession");
+            FASTGlobals.DebugMode = false;
+            App.Click("FASTMain_Load");
+            Assert.True(App.WaitFor(() => S.SessionRunning, 20), Log());
+            Assert.True(App.WaitFor(() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, 300), Log());
             Assert.Equal(2, Directory.GetFiles(dir, "*.fit").Length);
         }
 
