@@ -141,6 +141,18 @@ namespace FAST.Tests
             finally { AF.FilterMagData.Clear(); AF.FilterMagData.AddRange(data); AF.BlackListedHIPs.Clear(); AF.BlackListedHIPs.AddRange(black); AF.MaxFocusStarDistance = dist; }
         }
 
+        // Sought before an autofocus, with the focuser off best focus: M27 leads to HIP 95947, the slew there is plate solved
+        [Fact]
+        public void AutofindFocusStarSolvesAtTheHIPStarAndFindsOne()
+        {
+            MoveTo(24900);
+            App.Form.Invoke(new Action(() => { foreach (var (c, v) in new[] { ("txtRATargetHH", "19"), ("txtRATargetMM", "59"), ("txtRATargetSS", "36"), ("txtDECTargetDD", "22"), ("txtDECTargetMM", "43"), ("txtDECTargetSS", "16"), ("txtDECTargetSign", "N") }) App.Field<Control>(c).Text = v; }));
+            Answer(DialogResult.OK);
+            App.Click("PcbAutoFindFocusStar_Click");
+            Assert.True(App.WaitFor(() => FASTGlobals.FASTThreads.AutoFindFocusStar?.IsAlive == false, 300), Log());
+            Assert.True(Log().Contains("Suitable nearby star found: HIP"), Log());
+        }
+
         [Fact]
         public void AFStarDataIsSavedAndReadBack()
         {
