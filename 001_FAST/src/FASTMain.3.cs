@@ -313,6 +313,7 @@ namespace FAST
                 else
                 {
                     FASTSession.Pause = true;
+                    FASTSession.PauseReason = @"> Manual pause";
                     btnPause.BackgroundImage = Properties.Resources.Play1;
                 }
 

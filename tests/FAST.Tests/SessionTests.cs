@@ -107,6 +107,23 @@ namespace FAST.Tests
         }
 
         [Fact]
+        public void APausedSessionResumesAndEndsWithAllItsFrames()
+        {
+            Connect();
+            AddTargets(1, 2);
+            Start();
+            Assert.True(App.WaitFor(() => Directory.GetFiles(dir, "*.fit").Length > 0, 240), Log());
+            UI(() => OnClick(App.Field<Control>("btnPause")));
+            Assert.True(App.WaitFor(() => App.Log(5).Contains("> Manual pause"), 60), Log());
+            int frames = Directory.GetFiles(dir, "*.fit").Length;
+            System.Threading.Thread.Sleep(5000);
+            Assert.Equal(frames, Directory.GetFiles(dir, "*.fit").Length);
+            UI(() => OnClick(App.Field<Control>("btnPause")));
+            Assert.True(App.WaitFor(() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, 240), Log());
+            Assert.True(Directory.GetFiles(dir, "*.fit").Length == 4, Log());
+        }
+
+        [Fact]
         public void AbortStopsARunningSession()
         {
             Connect();
