@@ -1767,6 +1767,8 @@ namespace FAST
             "Start Tracking",
             "Wait till",
             "Get Forecasts",
+            "Idle After MF",
+            "Autofind Focus Star",
             "Cooling",
             "Idle"});
             this.clnActionType.MinimumWidth = 6;
