@@ -90,7 +90,8 @@ namespace FAST
                                 // keeps only the integer part: "12.7" becomes 12 and "-3.9"
                                 // becomes -3.
                                 int intVal = (int)Convert.ToDouble(CellDGVR.Value.ToString().Replace(NotDecSep, DecSep));
-                                CellDGVR.Value = intVal;
+                                // Mono raises CellValueChanged again for an equal boxed value, which would recurse.
+                                if (!intVal.Equals(CellDGVR.Value)) CellDGVR.Value = intVal;
                                 CellDGVR.Style.BackColor = CellBackColor;
                             }
                             else
