@@ -844,6 +844,9 @@ namespace FAST
 
         public class CalendarCell : DataGridViewTextBoxCell
         {
+            // A row's cell is a clone of the column's; Mono's clone shares this cell's style, so one row's colour would be every row's.
+            public override object Clone() { var c = (DataGridViewCell)base.Clone(); c.Style = new DataGridViewCellStyle(Style); return c; }
+
             public CalendarCell()
                 : base()
             {
@@ -906,6 +909,9 @@ namespace FAST
 
         public class NumericUpDownCell : DataGridViewTextBoxCell
         {
+            // A row's cell is a clone of the column's; Mono's clone shares this cell's style, so one row's colour would be every row's.
+            public override object Clone() { var c = (DataGridViewCell)base.Clone(); c.Style = new DataGridViewCellStyle(Style); return c; }
+
             public NumericUpDownCell()
                 : base()
             {
