@@ -36,7 +36,8 @@ namespace ASCOM.Utilities.Interfaces
 
         static Observatory()
         {
-            Ra = Sky.LST(Longitude);
+            // Home, the park until another is set, as a real mount reports it: at the pole, counterweight down, 6 h west (pier east)
+            Ra = Sky.Range24(Sky.LST(Longitude) - (ParkHa = 6));
             Dec = ParkDec = Latitude < 0 ? -90 : 90;
         }
 

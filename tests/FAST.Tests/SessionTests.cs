@@ -123,6 +123,19 @@ namespace FAST.Tests
             Assert.True(Directory.GetFiles(dir, "*.fit").Length == 4, Log());
         }
 
+        // The usual start of a night: the mount at its park, tracking once connected, and a Cooling row before the targets
+        [Fact]
+        public void ASessionBeginningWithACoolingRowRunsToItsEnd()
+        {
+            Connect();
+            FASTGlobals.Automation.Telescope.Park();
+            Assert.True(App.WaitFor(() => FASTGlobals.Automation.Telescope.AtPark, 60) && FASTGlobals.Automation.Tracking());
+            UI(() => { OnClick(App.Field<Button>("btnAddLine")); grid.Rows[0].Cells[1].Value = "Cooling"; App.Call("UpdateCellBehaviour", grid, grid.Rows[0], true); grid.Rows[0].Cells[11].Value = -15m; });
+            AddTargets(1, 1);
+            Run(300);
+            Assert.True(Directory.GetFiles(dir, "*.fit").Length == 2, Log());
+        }
+
         [Fact]
         public void AbortStopsARunningSession()
         {
