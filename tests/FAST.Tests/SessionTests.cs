@@ -108,6 +108,36 @@ namespace FAST.Tests
         }
 
         [Fact]
+        public void APausedSessionResumesAndEndsWithAllItsFrames()
+        {
+            Connect();
+            AddTargets(1, 2);
+            Start();
+            Assert.True(App.WaitFor(() => Directory.GetFiles(dir, "*.fit").Length > 0, 240), Log());
+            UI(() => OnClick(App.Field<Control>("btnPause")));
+            Assert.True(App.WaitFor(() => App.Log(5).Contains("> Manual pause"), 60), Log());
+            int frames = Directory.GetFiles(dir, "*.fit").Length;
+            System.Threading.Thread.Sleep(5000);
+            Assert.Equal(frames, Directory.GetFiles(dir, "*.fit").Length);
+            UI(() => OnClick(App.Field<Control>("btnPause")));
+            Assert.True(App.WaitFor(() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, 240), Log());
+            Assert.True(Directory.GetFiles(dir, "*.fit").Length == 4, Log());
+        }
+
+        // The usual start of a night: the mount at its park, tracking once connected, and a Cooling row before the targets
+        [Fact]
+        public void ASessionBeginningWithACoolingRowRunsToItsEnd()
+        {
+            Connect();
+            FASTGlobals.Automation.Telescope.Park();
+            Assert.True(App.WaitFor(() => FASTGlobals.Automation.Telescope.AtPark, 60) && FASTGlobals.Automation.Tracking());
+            UI(() => { OnClick(App.Field<Button>("btnAddLine")); grid.Rows[0].Cells[1].Value = "Cooling"; App.Call("UpdateCellBehaviour", grid, grid.Rows[0], true); grid.Rows[0].Cells[11].Value = -15m; });
+            AddTargets(1, 1);
+            Run(300);
+            Assert.True(Directory.GetFiles(dir, "*.fit").Length == 2, Log());
+        }
+
+        [Fact]
         public void AbortStopsARunningSession()
         {
             Connect();
