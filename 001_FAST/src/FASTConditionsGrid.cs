@@ -20,6 +20,8 @@ namespace FAST
         public FASTConditionsGrid()
         {
             InitializeComponent();
+            // Mono creates the form's BindingContext on first use, the first combo edit, and its grid then rebinds, committing that edit with the combo's first item.
+            BindingContext = new BindingContext();
 
 
             // Populate the combobox
@@ -146,6 +148,8 @@ namespace FAST
 
         private void PcbCommitAndClose_Click(object sender, EventArgs e)
         {
+            // Mono's grid raises no CurrentCellDirtyStateChanged, so an entry still in edit is committed here, as that handler commits it on .NET.
+            if (dgvConditions.IsCurrentCellInEditMode) dgvConditions.CommitEdit(DataGridViewDataErrorContexts.Commit);
             // The session list is rebuilt before the uniqueness checks, so a refused commit still
             // leaves it holding the grid rows; only the window stays open.
             FASTSession.Conditions.Clear();
@@ -364,6 +368,8 @@ namespace FAST
                     //Change cell type to textbox
                     dgvConditions.Rows[e.RowIndex].Cells[2] = new DataGridViewTextBoxCell();
                 }
+                // Mono's Cells indexer inserts instead of replacing, which leaves the old Value cell at 3.
+                if (dgvConditions.Rows[e.RowIndex].Cells.Count > dgvConditions.Columns.Count) dgvConditions.Rows[e.RowIndex].Cells.RemoveAt(3);
             }
             updateCellBehaviour();
         }

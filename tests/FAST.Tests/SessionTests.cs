@@ -305,12 +305,16 @@ namespace FAST.Tests
             UI(() =>
             {
                 OnClick(Of<Control>("btnAddLine"));
-                var r = Of<DataGridView>("dgvConditions").Rows[0];
-                r.Cells[0].Value = "FWHM"; r.Cells[1].Value = "GT"; r.Cells[2].Value = "4.5";
+                var g = Of<DataGridView>("dgvConditions"); var r = g.Rows[0];
+                // The condition picked in its combo, committed as leaving the cell commits it
+                g.CurrentCell = r.Cells[0]; g.BeginEdit(false); g.EditingControl.Text = "INTERVAL_BETWEEN_FOCUS"; g.EndEdit();
+                r.Cells[1].Value = "GT"; r.Cells[2].Value = "5400";
+                // and the action picked last, still in its combo at the commit
+                g.CurrentCell = r.Cells[3]; g.BeginEdit(false); g.EditingControl.Text = "SLEEP";
                 OnClick(Of<Control>("pcbCommitAndClose"));
             });
             var c = Assert.Single(S.Conditions);
-            Assert.Equal((FASTGlobals.ConditionType.FWHM, FASTGlobals.OperatorType.GT, FASTGlobals.ActionType.FOCUS, 4.5), (c.Condition, c.Operator, c.Action, (double)c.Value));
+            Assert.Equal((FASTGlobals.ConditionType.INTERVAL_BETWEEN_FOCUS, FASTGlobals.OperatorType.GT, FASTGlobals.ActionType.SLEEP, 5400.0), (c.Condition, c.Operator, c.Action, (double)c.Value));
         }
 
         [Fact]
