@@ -862,9 +862,11 @@ namespace FAST
                 base.InitializeEditingControl(rowIndex, initialFormattedValue,
                     dataGridViewCellStyle);
                 // EditingControl is an instance of EditType, so the cast only gives null if
-                // EditType is overridden.
+                // EditType is overridden, or under Mono (below).
                 CalendarEditingControl ctl =
                     DataGridView.EditingControl as CalendarEditingControl;
+                // Mono's text box cell puts its own text box in for the picker: the value is edited there as text, in the form it parses back from.
+                if (ctl == null) { DataGridView.EditingControl.Text = ((DateTime)(Value ?? DefaultNewRowValue)).ToString(); return; }
               
                 // Use the default row value when Value property is null.
                 if (this.Value == null)
@@ -939,6 +941,8 @@ namespace FAST
                 base.InitializeEditingControl(rowIndex, initialFormattedValue,
                     dataGridViewCellStyle);
                 var ctl = DataGridView.EditingControl as NumericUpDownEditingControl;
+                // Mono's text box cell puts its own text box in for the up-down control: the value is typed there as text.
+                if (ctl == null) return;
 
                 // Minimum has to be set before Maximum, and both before Value, because
                 // NumericUpDown rejects a Value outside the range. If the cell was built with the

@@ -131,7 +131,7 @@ namespace FAST.Tests
             Connect();
             FASTGlobals.Automation.Telescope.Park();
             Assert.True(App.WaitFor(() => FASTGlobals.Automation.Telescope.AtPark, 60) && FASTGlobals.Automation.Tracking());
-            UI(() => { OnClick(App.Field<Button>("btnAddLine")); grid.Rows[0].Cells[1].Value = "Cooling"; App.Call("UpdateCellBehaviour", grid, grid.Rows[0], true); grid.Rows[0].Cells[11].Value = -15m; });
+            UI(() => { OnClick(App.Field<Button>("btnAddLine")); grid.Rows[0].Cells[1].Value = "Cooling"; App.Call("UpdateCellBehaviour", grid, grid.Rows[0], true); grid.CurrentCell = grid.Rows[0].Cells[11]; grid.BeginEdit(true); grid.EditingControl.Text = "-15"; grid.EndEdit(); });
             AddTargets(1, 1);
             Run(300);
             Assert.True(Directory.GetFiles(dir, "*.fit").Length == 2, Log());
