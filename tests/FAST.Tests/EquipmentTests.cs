@@ -49,6 +49,13 @@ namespace FAST.Tests
             App.Form.Invoke(new Action(() => box.Controls.Cast<Control>().OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick()));
         }
 
+        /// <summary>One light frame of the given seconds through the capture button.</summary>
+        static void Capture(int seconds)
+        {
+            App.Form.Invoke(new Action(() => { App.Field<NumericUpDown>("nudOSExposure").Value = seconds; App.Field<NumericUpDown>("nudOSFrameNumber").Value = 1; App.Field<ComboBox>("cmbOSFrameType").SelectedIndex = 0; }));
+            Script("tsbCapture_Click");
+        }
+
         static void WaitThread(System.Threading.Thread t, int seconds) => Assert.True(t == null || t.Join(seconds * 1000));
 
         [Fact]
@@ -151,10 +158,9 @@ namespace FAST.Tests
         public void CaptureTakesTheGainAndBinningOfTheBoxes()
         {
             ConnectAll();
-            void Boxes(int gain, int binning) => App.Form.Invoke(new Action(() => { App.Field<NumericUpDown>("nudGain").Value = gain; App.Field<NumericUpDown>("nudBinning").Value = binning;
-                App.Field<NumericUpDown>("nudOSExposure").Value = 1; App.Field<NumericUpDown>("nudOSFrameNumber").Value = 1; App.Field<ComboBox>("cmbOSFrameType").SelectedIndex = 0; }));
+            void Boxes(int gain, int binning) => App.Form.Invoke(new Action(() => { App.Field<NumericUpDown>("nudGain").Value = gain; App.Field<NumericUpDown>("nudBinning").Value = binning; }));
             Boxes(150, 2);
-            Script("tsbCapture_Click");
+            Capture(1);
             WaitThread(G.FASTThreads.ManualExposure, 60);
             Boxes(100, 1);   // the camera's own gain, unbinned, for the other tests
             var header = File.ReadAllText(Directory.GetFiles($@"{G.FASTMyDocumentsPath}\FAST\tmpimages", "*.fit").OrderBy(File.GetLastWriteTime).Last()).Substring(0, 2880);
@@ -168,8 +174,7 @@ namespace FAST.Tests
         public void StopEndsARunningCaptureAndLogsIt()
         {
             ConnectAll();
-            App.Form.Invoke(new Action(() => { App.Field<NumericUpDown>("nudOSExposure").Value = 60; App.Field<NumericUpDown>("nudOSFrameNumber").Value = 1; App.Field<ComboBox>("cmbOSFrameType").SelectedIndex = 0; }));
-            Script("tsbCapture_Click");
+            Capture(60);
             Assert.True(App.WaitFor(() => G.Automation.ASCOMCamera.CameraState == ASCOM.DeviceInterface.CameraStates.cameraExposing, 30), App.Log(5));
             App.Click("PcbStopManualExposure_Click");
             WaitThread(G.FASTThreads.ManualExposure, 15);

@@ -45,10 +45,18 @@ namespace FAST.Tests
             (FASTGlobals.DebugMode, FASTGlobals.FASTPlateSolve.PlateSolveOnSlew) = (debug, solve);
             S.Conditions.Clear();
             if (App.Field<ToolStripButton>("tsbConnectMount").ForeColor != FASTGlobals.ConnectedColor) return;
-            App.Click("tsbConnect_Click");
-            // A click while the disconnections still run would disconnect again instead of connecting
-            App.WaitFor(() => devices.All(b => App.Field<ToolStripButton>(b).ForeColor == FASTGlobals.DisconnectedColor) && App.DeviceThreadsIdle(), 60);
+            Disconnect();
         }
+
+        // "Connect all" on connected devices; a click while the disconnections still run would disconnect again instead of connecting
+        static bool Disconnect()
+        {
+            App.Click("tsbConnect_Click");
+            return App.WaitFor(() => devices.All(b => App.Field<ToolStripButton>(b).ForeColor == FASTGlobals.DisconnectedColor) && App.DeviceThreadsIdle(), 60);
+        }
+
+        // The session thread has run to its end
+        static bool Ended() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive;
 
         // Two rows through the add-line button as a user edits them: Target, exposure, frames, filter.
         void AddTargets(double exposure, int frames)
@@ -92,7 +100,7 @@ namespace FAST.Tests
         {
             Start();
             App.WaitFor(() => S.SessionRunning, 20);
-            Assert.True(App.WaitFor(() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, seconds), Log());
+            Assert.True(App.WaitFor(Ended, seconds), Log());
         }
 
         [Fact]
@@ -120,7 +128,7 @@ namespace FAST.Tests
             System.Threading.Thread.Sleep(5000);
             Assert.Equal(frames, Directory.GetFiles(dir, "*.fit").Length);
             UI(() => OnClick(App.Field<Control>("btnPause")));
-            Assert.True(App.WaitFor(() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, 240), Log());
+            Assert.True(App.WaitFor(Ended, 240), Log());
             Assert.True(Directory.GetFiles(dir, "*.fit").Length == 4, Log());
         }
 
@@ -145,7 +153,7 @@ namespace FAST.Tests
             Start();
             Assert.True(App.WaitFor(() => Directory.GetFiles(dir, "*.fit").Length > 0, 240), Log());
             UI(() => App.Call("btnAbort_Click", App.Form, null));
-            Assert.True(App.WaitFor(() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, 120), Log());
+            Assert.True(App.WaitFor(Ended, 120), Log());
             Assert.True(Directory.GetFiles(dir, "*.fit").Length < 10);
         }
 
@@ -193,7 +201,7 @@ namespace FAST.Tests
                 App.Click("tsbExecuteScheduling_Click");
                 Assert.True(App.WaitFor(() => S.SessionRunning, 30), Log());
                 Assert.Equal(2, grid.Rows.Count);
-                Assert.True(App.WaitFor(() => !S.MultiSession && !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, 240), Log());
+                Assert.True(App.WaitFor(() => !S.MultiSession && Ended(), 240), Log());
                 Assert.Contains("Session window has ended", Log());
             }
             finally { FASTGlobals.FASTScheduling.MultiSession.Clear(); }
@@ -220,7 +228,7 @@ namespace FAST.Tests
                 (FASTGlobals.FASTPlateSolve.Exposure, FASTGlobals.FASTPlateSolve.G18CataloguePath) = (exposure, astap);
                 Assert.True(App.WaitFor(() => Count("Last rescheduling attempt") > last, 60), Log());
                 Assert.True(App.WaitFor(() => (seen = File.Exists(restart) ? File.ReadAllText(restart) : null) != null, 60), Log());
-                Assert.True(App.WaitFor(() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, 300), Log());
+                Assert.True(App.WaitFor(Ended, 300), Log());
             }
             finally
             {
@@ -271,7 +279,7 @@ namespace FAST.Tests
             {
                 Start();
                 Assert.True(App.WaitFor(() => new[] { G.SessionIsActiveFilename, G.FASTAliveFilename, G.FASTMustBeRestartedFilename }.All(f => File.Exists($@"{FASTGlobals.FASTMyDocumentsPath1}\{f}")), 60), Log());
-                Assert.True(App.WaitFor(() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, 300), Log());
+                Assert.True(App.WaitFor(Ended, 300), Log());
             }
             finally { (G.EnableGuardian, FASTGlobals.FASTCurrentFolder) = (on, folder); }
             var log = Assert.Single(Directory.GetFiles(logs, "GuardianLog_*"));
@@ -285,13 +293,12 @@ namespace FAST.Tests
             Connect();
             AddTargets(1, 1);
             UI(() => { App.Call("tsbSaveSession_Click", App.Form, new FASTGlobals.FeedbackEventArgs()); App.Call("clearSession"); });
-            App.Click("tsbConnect_Click");
-            Assert.True(App.WaitFor(() => devices.All(b => App.Field<ToolStripButton>(b).ForeColor == FASTGlobals.DisconnectedColor) && App.DeviceThreadsIdle(), 60));
+            Assert.True(Disconnect());
             File.WriteAllText($@"{FASTGlobals.FASTMyDocumentsPath1}\{G.FASTMustBeRestartedFilename}", $@"{dir}\k6.fastsession");
             FASTGlobals.DebugMode = false;
             App.Click("FASTMain_Load");
             Assert.True(App.WaitFor(() => S.SessionRunning, 20), Log());
-            Assert.True(App.WaitFor(() => !S.SessionRunning && !FASTGlobals.FASTThreads.Session.IsAlive, 300), Log());
+            Assert.True(App.WaitFor(Ended, 300), Log());
             Assert.Equal(2, Directory.GetFiles(dir, "*.fit").Length);
         }
 
