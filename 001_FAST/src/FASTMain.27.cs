@@ -640,12 +640,13 @@ namespace FAST
                                     {
                                         // Each accepted action is added as a new last row of the
                                         // session grid, using the first item of column 5. Every
-                                        // row's cell behaviour is then refreshed.
+                                        // row's cell behaviour is then refreshed and the session's table takes the new rows.
                                         dgvSession.Rows.Insert(dgvSession.Rows.Count, new object[] { new System.Drawing.Bitmap(1, 1), action, "", "", "Light", ((DataGridViewComboBoxColumn)dgvSession.Columns[5]).Items[0], "0", "false", "1", "false" });
                                         foreach (DataGridViewRow dgvrow in dgvSession.Rows)
                                         {
                                             UpdateCellBehaviour(dgvSession, dgvrow, false);
                                         }
+                                        filldatatablefromdatagridview(FASTGlobals.FASTSession.SessionDataTable, dgvSession, true);
 
                                         return 0;
                                     }

@@ -253,6 +253,26 @@ namespace FAST.Tests
             Assert.False(FASTGlobals.FASTActions.RunActions);
         }
 
+        // Remote actions: a Park dropped in actions.fast while the session runs becomes a row the session runs
+        [Fact]
+        public void AParkDroppedInTheActionsFileIsRunByTheSession()
+        {
+            Connect();
+            UI(() => { var r = grid.Rows[grid.Rows.Add(new System.Drawing.Bitmap(1, 1), "Idle")]; App.Call("UpdateCellBehaviour", grid, r, true); r.Cells[12].Value = "20"; });
+            bool remote = S.EnableRemoteActions;
+            S.EnableRemoteActions = true;
+            try
+            {
+                Start();
+                Assert.True(App.WaitFor(() => App.Log(3).Contains("> FAST is going to wait"), 60), Log());
+                File.WriteAllText($@"{FASTGlobals.FASTMyDocumentsPath}\FAST\actions.fast", "PARK");
+                Assert.True(App.WaitFor(Ended, 300), Log());
+            }
+            finally { S.EnableRemoteActions = remote; }
+            Assert.True(FASTGlobals.Automation.Telescope.AtPark, Log());
+            Assert.DoesNotContain("There is no row", Log());
+        }
+
         [Fact]
         public void ProgressButtonShowsTheFramesTakenPerFilterAndDuration()
         {
