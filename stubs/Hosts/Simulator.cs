@@ -92,8 +92,8 @@ namespace ASCOM.Utilities.Interfaces
             else Dec += (direction == GuideDirections.guideNorth ? deg : -deg) * DecSign;
         }
 
-        // Focuser: moves at FocuserSpeed steps a second.
-        public static int FocuserTarget = 24700;
+        // Focuser: starts at best focus, as left focused, and moves at FocuserSpeed steps a second.
+        public static int FocuserTarget = BestFocus;
         private static double _focuserfrom = FocuserTarget, _focuserstart;
 
         public static int FocuserPosition()
@@ -168,26 +168,31 @@ namespace ASCOM.Astrometry
         private static List<double[]> _catalogue;
 
         /// <summary>
-        /// A frame of the sky at the mount's true pointing, north up and east left (turned 180° after a flip): Gaussian
-        /// stars whose width grows with the focuser's distance from best focus, sky, bias 500, shot and read noise.
+        /// A frame of the sky at the mount's true pointing, north up and east left (turned 180° after a flip): stars as
+        /// the seeing's Gaussian, out of focus spread into a disc with that edge whose radius grows with the focuser's
+        /// distance from best focus (as a telescope's defocused star, not a wider Gaussian), sky, bias 500, shot and read noise.
         /// </summary>
         public static int[,] Render(int nx, int ny, int sx, int sy, int bin, double exposure, bool light, double gain, Random rnd)
         {
             var signal = new double[nx, ny];
             var scale = 206.265 * O.PixelSize / O.FocalLength * bin;
-            var sigma = Math.Sqrt(1.44 + Math.Pow((O.FocuserPosition() - O.BestFocus) / 40.0, 2)) / bin;
+            var sigma = 1.2 / bin;
+            var disc = Math.Abs(O.FocuserPosition() - O.BestFocus) / 24.0 / bin;
             var turn = O.Side == PierSide.pierEast ? -1 : 1;
             double cx = O.SensorWidth / 2.0 / bin - sx, cy = O.SensorHeight / 2.0 / bin - sy;
             var radius = Math.Sqrt(O.SensorWidth * O.SensorWidth + O.SensorHeight * O.SensorHeight) / 2 * scale / bin / 3600 + 0.05;
             foreach (var s in light ? Stars(O.Ra * 15, O.Dec, radius) : new List<double[]>())
             {
                 if (!Sky.Project(s[0], s[1], O.Ra * 15, O.Dec, out var xi, out var eta)) continue;
-                double x = cx - turn * xi / scale, y = cy - turn * eta / scale, r = Math.Ceiling(4 * sigma) + 1;
-                var peak = 3e5 * Math.Pow(10, -0.4 * (s[2] - 10)) * exposure * gain / (2 * Math.PI * sigma * sigma);
+                double x = cx - turn * xi / scale, y = cy - turn * eta / scale, r = Math.Ceiling(disc + 4 * sigma) + 1;
+                var peak = 3e5 * Math.Pow(10, -0.4 * (s[2] - 10)) * exposure * gain / (Math.PI * disc * disc + 2 * Math.PI * sigma * (disc * Math.Sqrt(Math.PI / 2) + sigma));
                 if (peak < 0.5) continue;
                 for (var i = Math.Max(0, (int)(x - r)); i <= Math.Min(nx - 1, x + r); i++)
                     for (var j = Math.Max(0, (int)(y - r)); j <= Math.Min(ny - 1, y + r); j++)
-                        signal[i, j] += peak * Math.Exp(-((i - x) * (i - x) + (j - y) * (j - y)) / (2 * sigma * sigma));
+                    {
+                        var d = Math.Max(0, Math.Sqrt((i - x) * (i - x) + (j - y) * (j - y)) - disc);
+                        signal[i, j] += peak * Math.Exp(-d * d / (2 * sigma * sigma));
+                    }
             }
 
             var image = new int[nx, ny];

@@ -217,6 +217,7 @@ namespace FAST.Tests
             File.WriteAllText(dir + "restartRDA.fast", "");
             RDA.RDAProcessName = "k10-no-such-process"; RDA.RDAPath = "/bin/true";
             bool flipped = FASTSession.Flipped;   // so the meridian-flip watch leaves this session, which runs no rows, alone
+            var table = FASTSession.SessionDataTable.Copy();   // the rows reach the session's table too: put back for the next session
             FASTSession.EnableRemoteActions = FASTSession.SessionRunning = RDA.CheckIfRDARestartIsRequired = FASTSession.Flipped = true;
             try
             {
@@ -230,6 +231,7 @@ namespace FAST.Tests
                 FASTSession.Flipped = flipped;
                 Automation.Telescope.Tracking = true;
                 OnUI(() => { while (dgv.Rows.Count > rows) dgv.Rows.RemoveAt(rows); return 0; });
+                FASTSession.SessionDataTable.Clear(); FASTSession.SessionDataTable.Merge(table);
                 putBack();
             }
         }
