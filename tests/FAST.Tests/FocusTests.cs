@@ -50,6 +50,9 @@ namespace FAST.Tests
         [Fact]
         public void VCurveIsWrittenAndAutofocusEndsNearBestFocus()
         {
+            // At M57, from 600 steps inside: in M13's field the star the autofocus may pick 150 steps out has a brighter one 60 px off,
+            // whose disc reaches its RoI once defocused
+            Assert.True(FASTGlobals.Automation.SlewToCoordinates(18.893, 33.029), FASTGlobals.Automation.ErrorMessage);
             MoveTo(25100);
             var before = Directory.Exists(AF.VCurveHistoryPath) ? Directory.GetFiles(AF.VCurveHistoryPath).Length : 0;
             Answer(DialogResult.Yes, DialogResult.No);
@@ -61,7 +64,7 @@ namespace FAST.Tests
             Assert.InRange(Focuser, 24950, 25050);
 
             AF.VCurvePath = fvc;
-            MoveTo(24850);
+            MoveTo(24400);
             Answer(DialogResult.OK);
             App.Click("tsbAutoFocus_Click");
             Assert.True(App.WaitFor(() => FASTGlobals.FASTThreads.AutoFocus?.IsAlive == false, 300), Log());
