@@ -73,6 +73,8 @@ namespace FAST.Tests
         {
             var putBack = Devices();
             FASTSession.ResumedFromFlip = false;
+            // The session runs no slew: the mount, parked past the meridian by another test, is moved east so the meridian-flip watch does not restart it.
+            Assert.True(Automation.SlewToCoordinates((Automation.Telescope.SiderealTime + 3) % 24, 89), Automation.ErrorMessage);
             string log = Directory.CreateDirectory($"{FASTMyDocumentsPath}\\FAST\\logs").FullName + "\\" + WeatherForecastsLogFileName;
             File.Delete(log);
             var dgv = App.Field<DataGridView>("dgvSession");
