@@ -204,17 +204,17 @@ namespace FAST
 
             // Each wheel event moves exactly one row, whatever the delta size, clamped to
             // 0..Count-1. ScrollBars is None, so the wheel is the only way to scroll.
-            if (dgvFilterData.FirstDisplayedScrollingRowIndex + Math.Sign(e.Delta) < 0)
+            if (dgvFilterData.FirstDisplayedScrollingRowIndex - Math.Sign(e.Delta) < 0)
             {
                 //If the wheel was scrolled up, we are already at top, so select the top item
                 dgvFilterData.FirstDisplayedScrollingRowIndex = 0;
             }
-            else if (dgvFilterData.FirstDisplayedScrollingRowIndex + Math.Sign(e.Delta) >= dgvFilterData.Rows.Count)
+            else if (dgvFilterData.FirstDisplayedScrollingRowIndex - Math.Sign(e.Delta) >= dgvFilterData.Rows.Count)
             {
                 //If the wheel was scrolled down, we are at the end, so select the last item
                 dgvFilterData.FirstDisplayedScrollingRowIndex = dgvFilterData.Rows.Count - 1;
             }
-            else dgvFilterData.FirstDisplayedScrollingRowIndex = dgvFilterData.FirstDisplayedScrollingRowIndex + Math.Sign(e.Delta);
+            else dgvFilterData.FirstDisplayedScrollingRowIndex = dgvFilterData.FirstDisplayedScrollingRowIndex - Math.Sign(e.Delta);
         }
 
         /// <summary>
