@@ -269,7 +269,7 @@ namespace FAST
             {
                 dgvConditions.FirstDisplayedScrollingRowIndex = 0;
             }
-            else if (dgvConditions.FirstDisplayedScrollingRowIndex + Math.Sign(e.Delta) > dgvConditions.Rows.Count)
+            else if (dgvConditions.FirstDisplayedScrollingRowIndex + Math.Sign(e.Delta) >= dgvConditions.Rows.Count)
             {
                 dgvConditions.FirstDisplayedScrollingRowIndex = dgvConditions.Rows.Count - 1;
 
@@ -356,17 +356,18 @@ namespace FAST
             {
 
                 // The replacement cell starts without a value, so the entry in the Value column is
-                // lost whenever this branch runs.
+                // lost whenever the cell type is changed.
                 if (dgvConditions.Rows[e.RowIndex].Cells[0].Value.ToString() == ConditionType.TIME.ToString())
                 {
                     //Change cell type to Calendar
-                    if (dgvConditions.Rows[e.RowIndex].Cells[2] != null)
+                    if (!(dgvConditions.Rows[e.RowIndex].Cells[2] is FASTCustomControls.CalendarCell))
                         dgvConditions.Rows[e.RowIndex].Cells[2] = new FASTCustomControls.CalendarCell();
                 }
                 else
                 {
                     //Change cell type to textbox
-                    dgvConditions.Rows[e.RowIndex].Cells[2] = new DataGridViewTextBoxCell();
+                    if (dgvConditions.Rows[e.RowIndex].Cells[2].GetType() != typeof(DataGridViewTextBoxCell))
+                        dgvConditions.Rows[e.RowIndex].Cells[2] = new DataGridViewTextBoxCell();
                 }
                 // Mono's Cells indexer inserts instead of replacing, which leaves the old Value cell at 3.
                 if (dgvConditions.Rows[e.RowIndex].Cells.Count > dgvConditions.Columns.Count) dgvConditions.Rows[e.RowIndex].Cells.RemoveAt(3);
