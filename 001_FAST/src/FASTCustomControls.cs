@@ -129,10 +129,9 @@ namespace FAST
             {                
                 if (this.DesignMode == false)
                 {
-                    // The real text is captured once, at the first runtime paint, because Text is
-                    // blanked for custom rendering below. If Text starts out empty, the backup is
-                    // taken again on a later paint.
-                    if (_textBackup == "")
+                    // The real text is captured at each runtime paint where Text is not blank,
+                    // because Text is blanked for custom rendering below.
+                    if (this.Text != "")
                         _textBackup = this.Text;
 
                     if (this.Enabled == false || _customTextRendering == true) //render the text ourselves
@@ -347,10 +346,13 @@ namespace FAST
                 if (e.Index < 0)
                     return;
 
-                // The background is drawn only for items that are focused, selected or hot-lit.
-                // Other items are drawn over whatever is already there.
+                // The highlight background is drawn for items that are focused, selected or hot-lit.
+                // Other items are filled with the plain back colour, which erases a stale highlight.
                 if (!((e.State & DrawItemState.Focus) != DrawItemState.Focus && (e.State & DrawItemState.Selected) != DrawItemState.Selected) || (e.State & DrawItemState.HotLight) == DrawItemState.HotLight)
                     e.DrawBackground();
+                else
+                    using (var backBrush = new SolidBrush(e.BackColor))
+                        e.Graphics.FillRectangle(backBrush, e.Bounds);
                 
                 // The item text is always 7 pt, whatever the control's own font size.
                 Font font = new Font(Font.FontFamily, 7f);
@@ -388,11 +390,13 @@ namespace FAST
                 base.OnEnter(eventargs);
             }
 
+            private ToolTip _hoverTip;
+
             protected override void OnMouseHover(EventArgs eventargs)
             {
                 if (_tooltip != null && _tooltip != "")
                 {
-                    ToolTip tt = new ToolTip();
+                    ToolTip tt = _hoverTip ?? (_hoverTip = new ToolTip());
                     tt.ShowAlways = true;
                     tt.SetToolTip(this, _tooltip);
                 }
@@ -436,13 +440,14 @@ namespace FAST
             {
                 if (_tooltip != null && _tooltip != "")
                 {
-                    ToolTip tt = new ToolTip();
+                    ToolTip tt = _hoverTip ?? (_hoverTip = new ToolTip());
                     tt.ShowAlways = true;
                     tt.SetToolTip(this, _tooltip);
                 }
 
                 base.OnMouseHover(eventargs);
             }
+            private ToolTip _hoverTip;
             protected override void OnPaint(PaintEventArgs e)
             {
                 // Disabled text is drawn by hand in black at the client origin and replaces the
@@ -468,9 +473,9 @@ namespace FAST
                     System.Threading.Thread.Sleep(100);
                     this.Cursor = Cursors.Default;
                 }
-                // A click is passed on through OnDoubleClick, so the DoubleClick event is raised
-                // for it rather than Click.
-                base.OnDoubleClick(e);
+                // A click is passed on through the base OnClick, so the check state toggles and
+                // the Click event is raised.
+                base.OnClick(e);
             }
         }
 
@@ -511,11 +516,12 @@ namespace FAST
             {
                 base.OnEnter(eventargs);
             }
+            private ToolTip _hoverTip;
             protected override void OnMouseHover(EventArgs eventargs)
             {
                 if (_tooltip != null && _tooltip != "")
                 {
-                    ToolTip tt = new ToolTip();
+                    ToolTip tt = _hoverTip ?? (_hoverTip = new ToolTip());
                     tt.ShowAlways = true;
                     tt.SetToolTip(this, _tooltip);
                 }
@@ -917,6 +923,8 @@ namespace FAST
             public NumericUpDownCell()
                 : base()
             {
+                Min = decimal.MinValue;
+                Max = decimal.MaxValue;
                 this.Style.Format = "F0";
             }
 
@@ -946,8 +954,7 @@ namespace FAST
 
                 // Minimum has to be set before Maximum, and both before Value, because
                 // NumericUpDown rejects a Value outside the range. If the cell was built with the
-                // parameterless constructor, Min and Max are both 0, so any value other than 0
-                // throws.
+                // parameterless constructor, Min and Max span the whole decimal range.
                 ctl.Minimum = Min;
                 ctl.Maximum = Max;
                 // A null Value converts to 0. This matters because DefaultNewRowValue returns
