@@ -52,6 +52,7 @@ namespace FAST
                 }
 
                 currentmetric = computemetrics(false);
+                if (currentmetric == -1) throw new Exception("Error in computing metrics");
                 previousmetric = currentmetric;
 
                 int cnt = 0, trials=0;
