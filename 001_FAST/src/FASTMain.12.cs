@@ -41,6 +41,16 @@ namespace FAST
                 // Wraps below 0°. For example, target RA 2° with a 5° span gives rafrom = 357°.
                 double rafrom = FASTGlobals.FASTOptics.RATarget - FASTGlobals.FASTCatalogues.HIPRadiusRestriction * converter < 0 ?
                                 360 + FASTGlobals.FASTOptics.RATarget - FASTGlobals.FASTCatalogues.HIPRadiusRestriction * converter : FASTGlobals.FASTOptics.RATarget - FASTGlobals.FASTCatalogues.HIPRadiusRestriction * converter;
+
+                // When the search reaches a pole or the RA half-width covers the whole circle,
+                // every RA qualifies. The bounds are exclusive, so they sit just outside 0° and 360°.
+                if (FASTGlobals.FASTOptics.DECTarget - FASTGlobals.FASTCatalogues.HIPRadiusRestriction <= -90 ||
+                    FASTGlobals.FASTOptics.DECTarget + FASTGlobals.FASTCatalogues.HIPRadiusRestriction >= 90 ||
+                    FASTGlobals.FASTCatalogues.HIPRadiusRestriction * converter >= 180)
+                {
+                    rafrom = -1;
+                    rato = 361;
+                }
                 writelog(string.Format("> DEC From: {0}° | DEC To: {1}°", Math.Round(decfrom, 3).FASTToString(), Math.Round(decto, 3).FASTToString()),false);
                 writelog(string.Format("> RA From (degrees): {0}° | RA To: {1}°", Math.Round(rafrom, 3).FASTToString(), Math.Round(rato, 3).FASTToString()),false);
                 List<FASTGlobals.FASTCatalogues.DSOObjects> filteredstars;
