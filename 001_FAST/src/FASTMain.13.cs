@@ -53,7 +53,7 @@ namespace FAST
 
         List<FASTTools.Tools.PlateSolve.ImageHandler.HeaderData> Dimensions = FASTTools.Tools.PlateSolve.ImageHandler.ReadImageSize(Filename);
 
-        while (!File.Exists(string.Format("{0}\\FAST\\tmpastap.ini", FASTGlobals.FASTMyDocumentsPath)))
+        while (!File.Exists(string.Format("{0}\\FAST\\tmpastap.ini", FASTGlobals.FASTMyDocumentsPath)) && !p.HasExited)
             Thread.Sleep(1000);
 
         StreamReader sr = new StreamReader(string.Format("{0}\\FAST\\tmpastap.ini", FASTGlobals.FASTMyDocumentsPath));
