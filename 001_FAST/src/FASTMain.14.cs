@@ -36,7 +36,7 @@ namespace FAST
 				{
 					// The filter name is taken from column index 1 of each mapping row, the same
 					// column later read for the main filter, so the two stay consistent.
-					FASTSettings.AvailableFilters.Add( dr.Cells[1].Value.ToString());
+					if (dr.Cells[1].Value != null) FASTSettings.AvailableFilters.Add( dr.Cells[1].Value.ToString());
 				}
                 // A new SettingsClass is created on every call, so values from an earlier call are
                 // not carried over; any value not assigned below keeps the SettingsClass default.
