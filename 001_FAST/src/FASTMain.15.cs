@@ -417,7 +417,7 @@ namespace FAST
         /// <summary>
         /// Copies the embedded font into unmanaged memory, then registers it both with GDI
         /// (AddFontMemResourceEx) and with the PrivateFontCollection in FASTGlobals.PVC. The buffer
-        /// is freed only after both registrations have been called.
+        /// is freed only when the application exits.
         /// </summary>
         private void loadCustomFont()
         {
@@ -437,7 +437,7 @@ namespace FAST
             FASTGlobals.PVC.AddMemoryFont(ptrDS_DIGIB, (int)DS_DIGIB.Length);
             DS_DIGIB.Close();
 
-            Marshal.FreeCoTaskMem(ptrDS_DIGIB);
+            Application.ApplicationExit += (s, e) => Marshal.FreeCoTaskMem(ptrDS_DIGIB);
         }
 
         /// <summary>
@@ -479,13 +479,13 @@ namespace FAST
         {
             int AutofocusAttempts = 0;
 
+            // Sets focus exptime to the orginal overall value
+            if (!FASTGlobals.FASTActions.RunActions) FASTGlobals.FASTAutofocus.TargetExposure = FASTGlobals.FASTAutofocus.TargetExposureBackup;
+
             // The per-filter star-data settings are used when UseAutoFindStar is set, otherwise
             // the general ones. Every later read and write follows the same switch.
             double WorkingTargetExposure = FASTGlobals.FASTAutofocus.UseAutoFindStar ? FASTGlobals.FASTAutofocus.TargetExposureFromStarData : FASTGlobals.FASTAutofocus.TargetExposure;
             double WorkingTargetExposureTolerance = FASTGlobals.FASTAutofocus.UseAutoFindStar ? FASTGlobals.FASTAutofocus.TargetExposureToleranceFromStarData : FASTGlobals.FASTAutofocus.TargetExposureTolerance;
-
-            // Sets focus exptime to the orginal overall value
-            if (!FASTGlobals.FASTActions.RunActions) FASTGlobals.FASTAutofocus.TargetExposure = FASTGlobals.FASTAutofocus.TargetExposureBackup;
             writelog($"> FAST AF: using exposure {(FASTGlobals.FASTAutofocus.UseAutoFindStar ? "ad-hoc settings per filter" : "general settings")}", false, false);
             writelog($"> FAST AF: target exposure is {WorkingTargetExposure.FASTToString()}s", false, false);
             writelog($"> FAST AF: target tolerance exposure is {(100 * WorkingTargetExposureTolerance).FASTToString()}%", false, false);
