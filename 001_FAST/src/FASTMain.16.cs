@@ -114,21 +114,24 @@ namespace FAST
                 }
                 if (condition.Condition == FASTGlobals.ConditionType.RMS)
                 {
-                    // Here the value is cast straight to double, with no string conversion as in
-                    // the other branches. Either axis alone meets the condition.
+                    // The value is read as double or converted from string, as in the other
+                    // branches. Either axis alone meets the condition.
+                    var value = 0.0d;
+                    if (condition.Value is double) value = (double)condition.Value;
+                    else if (condition.Value is string) value = Convert.ToDouble(((string)condition.Value).FASTReplaceDecSep());
                     if (condition.Operator == FASTGlobals.OperatorType.EQ)
                     {
-                        if (FASTGlobals.FASTSession.RMSRA == (double)condition.Value || FASTGlobals.FASTSession.RMSDEC == (double)condition.Value) conditionMet = true;
+                        if (FASTGlobals.FASTSession.RMSRA == value || FASTGlobals.FASTSession.RMSDEC == value) conditionMet = true;
                     }
                     if (condition.Operator == FASTGlobals.OperatorType.GT)
                     {
-                        if (FASTGlobals.FASTSession.RMSRA > (double)condition.Value || FASTGlobals.FASTSession.RMSDEC > (double)condition.Value) conditionMet = true;
+                        if (FASTGlobals.FASTSession.RMSRA > value || FASTGlobals.FASTSession.RMSDEC > value) conditionMet = true;
                     }
                     if (condition.Operator == FASTGlobals.OperatorType.LT)
                     {
-                        if (FASTGlobals.FASTSession.RMSRA < (double)condition.Value || FASTGlobals.FASTSession.RMSDEC < (double)condition.Value) conditionMet = true;
+                        if (FASTGlobals.FASTSession.RMSRA < value || FASTGlobals.FASTSession.RMSDEC < value) conditionMet = true;
                     }
-                    if (conditionMet) messages.Add($"RA RMS = {Math.Round(FASTGlobals.FASTSession.RMSRA, 2).FASTToString()}px | DEC RMS = {Math.Round(FASTGlobals.FASTSession.RMSDEC, 2).FASTToString()}px | Threshold = {Math.Round((double)condition.Value, 2).FASTToString()}px");
+                    if (conditionMet) messages.Add($"RA RMS = {Math.Round(FASTGlobals.FASTSession.RMSRA, 2).FASTToString()}px | DEC RMS = {Math.Round(FASTGlobals.FASTSession.RMSDEC, 2).FASTToString()}px | Threshold = {Math.Round(value, 2).FASTToString()}px");
                 }
                 if (condition.Condition == FASTGlobals.ConditionType.TIME)
                 {

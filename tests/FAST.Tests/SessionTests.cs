@@ -350,11 +350,15 @@ namespace FAST.Tests
             S.InSessionFWHM = 5;
             S.Conditions.Add(new S.ConditionClass { Condition = FASTGlobals.ConditionType.FWHM, Operator = FASTGlobals.OperatorType.GT, Action = FASTGlobals.ActionType.SLEEP, Value = "4" });
             S.Conditions.Add(new S.ConditionClass { Condition = FASTGlobals.ConditionType.TIME, Operator = FASTGlobals.OperatorType.LT, Action = FASTGlobals.ActionType.IDLE, Value = DateTime.Now.AddHours(1) });
+            S.RMSRA = 2;   // a threshold typed in the grid comes as text
+            S.Conditions.Add(new S.ConditionClass { Condition = FASTGlobals.ConditionType.RMS, Operator = FASTGlobals.OperatorType.GT, Action = FASTGlobals.ActionType.SLEEP, Value = "1.5" });
             S.ConditionedActions.ConditionIsSleep = false;
             Assert.True((bool)App.Call("parseConditions", ""));
             Assert.True(S.ConditionedActions.ConditionIsSleep);
             Assert.Contains(S.ConditionedActions.Messages, m => m.EndsWith("Action is: SLEEP"));
             Assert.Contains(S.ConditionedActions.Messages, m => m.EndsWith("Action is: IDLE"));
+            Assert.Contains(S.ConditionedActions.Messages, m => m.StartsWith("RA RMS = 2"));
+            S.RMSRA = 0;
             S.ConditionedActions.ConditionIsSleep = false;
         }
     }
