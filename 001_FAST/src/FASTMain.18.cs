@@ -62,7 +62,7 @@ namespace FAST
                             2,
                             2,
                             imh.Width - 4,
-                            imh.Width - 4,
+                            imh.Height - 4,
                             _sigma_factor,
                             (imh.Width - 4) / 4.0,
                             2,
