@@ -86,10 +86,12 @@ using Tools = FASTTools.Tools;
             if (FASTAutoGuiding.GuidingPaused)
             {
               writeFASTAutoGuidingLog(String.Format("> AutoGuiding manually paused", FASTGlobals.Timestamp1), false, false, false);
-              // While paused, the loop polls once per second. Setting GuidingStopped alone does
-              // not end the pause; GuidingPaused must also be cleared.
-              while (FASTAutoGuiding.GuidingPaused)
+              // While paused, the loop polls once per second. Clearing GuidingPaused or setting
+              // GuidingStopped ends the pause.
+              while (FASTAutoGuiding.GuidingPaused && !FASTAutoGuiding.GuidingStopped)
                 Thread.Sleep(1000);
+              if (FASTAutoGuiding.GuidingStopped)
+                break;
             }
             if (!autoGuidingComputeCentroid(false))
             {
@@ -622,9 +624,9 @@ using Tools = FASTTools.Tools;
               }
               else
               {
-                // Only the newest distance is compared, and the test is a signed greater-than. Any
+                // Only the newest distance is compared, and the test uses its absolute value. Any
                 // exceedance restarts the settling window on the next outer pass.
-                if (FASTAutoGuiding.DistanceHistory[FASTAutoGuiding.DistanceHistory.Count - 1][0] > FASTAutoGuiding.MaxRAForBeingSettled || FASTAutoGuiding.DistanceHistory[FASTAutoGuiding.DistanceHistory.Count - 1][1] > FASTAutoGuiding.MaxDECForBeingSettled)
+                if (Math.Abs(FASTAutoGuiding.DistanceHistory[FASTAutoGuiding.DistanceHistory.Count - 1][0]) > FASTAutoGuiding.MaxRAForBeingSettled || Math.Abs(FASTAutoGuiding.DistanceHistory[FASTAutoGuiding.DistanceHistory.Count - 1][1]) > FASTAutoGuiding.MaxDECForBeingSettled)
                 {
                   swSettlingTimer.Stop();
                   break;
