@@ -66,7 +66,8 @@ namespace FAST
             try
             {
                 writelog($@"> Loading V-Curve: {Path.GetFileNameWithoutExtension(FASTAutofocus.VCurvePath)}",false);
-                StreamReader points = new StreamReader(FASTAutofocus.VCurvePath);
+                using (StreamReader points = new StreamReader(FASTAutofocus.VCurvePath))
+                {
                 List<string[]> lst = new List<string[]>();
                 while (!points.EndOfStream)
                 {
@@ -84,6 +85,7 @@ namespace FAST
                     // Points are added to the existing list without clearing it, so a second load
                     // keeps the earlier points.
                     FASTAutofocus.VCurvePoints.Add(new FASTAutofocus.FPoint(pos, hfd));
+                }
                 }
 
                 FASTAutofocus.VCurvePoints = FASTAutofocus.VCurvePoints.OrderBy(p => p.X).ToList();
