@@ -58,8 +58,9 @@ namespace FAST
 
                 // A difference under 5° means the sky orientation is unchanged. For example, 92.3°
                 // before and 94.1° now gives 1.8°, which counts as no flip. A real flip gives
-                // about 272°, a difference near 180°.
-                if (Math.Abs(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle) < 5)
+                // about 272°, a difference near 180°. The difference is taken around the
+                // circle, so 359° and 1° differ by 2°.
+                if (Math.Abs(Math.IEEERemainder(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 360)) < 5)
                 {
                     writelog("> PA confirmation failed. Mount hasn't flipped", true);
                     FASTGlobals.FASTSession.SessionRunning = false;
@@ -337,6 +338,7 @@ namespace FAST
                                         // Literals need two-digit fields at offsets 0, 3 and 6,
                                         // for example "05:34:31" gives 5 h 34 m 31 s. Only two
                                         // digits of seconds are read, so fractions are dropped.
+                                        // A declination may start with its sign, as "-05:30:00".
                                         input = input.Replace("\"", "");
 
                                         if (sf.InputParams.IndexOf(item) == 0)
@@ -346,7 +348,9 @@ namespace FAST
                                         }
                                         if (sf.InputParams.IndexOf(item) == 1)
                                         {
-                                            dec = new FASTTools.Tools.DeclinationDDMMSS(Convert.ToInt16(input.Substring(0, 2)), Convert.ToInt16(input.Substring(3, 2)), Convert.ToDouble(input.Substring(6, 2)));
+                                            var decSign = input.StartsWith("-") ? -1 : 1;
+                                            input = input.TrimStart('+', '-');
+                                            dec = new FASTTools.Tools.DeclinationDDMMSS(Convert.ToInt16(input.Substring(0, 2)), Convert.ToInt16(input.Substring(3, 2)), Convert.ToDouble(input.Substring(6, 2)), decSign);
                                             FASTGlobals.FASTScripting.ScriptOutput.Add($"{item.ToString()} = {dec.ToString()}");
                                         }
                                     };

@@ -160,6 +160,13 @@ namespace FAST.Tests
                 Assert.Equal("Script error", SC.ScriptOutput[2]);
                 Assert.Equal("05", OnUI(() => App.Field<TextBox>("txtRATargetHH").Text));
                 Assert.Equal("S", OnUI(() => App.Field<Control>("txtDECTargetSign").Text));
+                // coordinates typed as text, south of the equator
+                OnUI(() => Get<TextBox>("txtScript").Text = "SlewToCoordinates(\"05:30:00\", \"-10:30:00\")");
+                OnUI(() => { Get<Button>("btnRun").PerformClick(); return 0; });
+                Assert.True(App.WaitFor(() => OnUI(() => Get<TextBox>("txtOutput").Text.Contains("Script ended")), 30));
+                Assert.DoesNotContain("Script error", SC.ScriptOutput);
+                Assert.Equal("10", OnUI(() => App.Field<TextBox>("txtDECTargetDD").Text));
+                Assert.Equal("S", OnUI(() => App.Field<Control>("txtDECTargetSign").Text));
             }
             finally { OnUI(() => { f.Close(); return 0; }); }
         }
