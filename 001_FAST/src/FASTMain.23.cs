@@ -240,8 +240,9 @@ namespace FAST
                             : 0;
                         duration = xyz;
 
-                        bpbCurrentExposure.Value =
-                            (int)Convert.ToInt16(100 * (((double)Duration - duration) / Duration));
+                        bpbCurrentExposure.Value = Duration > 0
+                            ? (int)Convert.ToInt16(100 * (((double)Duration - duration) / Duration))
+                            : 100;
                         FASTSession.CurrentFrameTimeAtCompletion = duration;
                         ddcCurrentExposureTTC.DigitText = duration.ToString("0000");
                         if (fwnames != null)
@@ -421,6 +422,9 @@ namespace FAST
                     // Computing PSSearchRadius
                     if (!computePSSearchRadius())
                     {
+                        updatemousepointer(false);
+                        FASTIsSlewing = false;
+                        FASTGlobals.FASTScripting.ScriptActionRunning = false;
                         throw new Exception("unable to compute PS search radius.");
                     }
                     
@@ -1718,7 +1722,7 @@ namespace FAST
                                     // under 5° means the mount stayed on the same side. For
                                     // example, 92° before and 94° now gives 2°, so the check
                                     // fails.
-                                    if (Math.Abs(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle) < 5)
+                                    if (Math.Abs(Math.IEEERemainder(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 360)) < 5)
                                     {
                                         FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage(string.Format("PA confirmation failed. Mount hasn't flipped"), FASTGlobals.TelegramMessagePriority.CRITICAL);
                                         FASTGlobals.FASTSession.SessionExitStatus = FASTGlobals.SessionExitCodes.MOUNTFLIPFAILED;
@@ -1887,7 +1891,7 @@ namespace FAST
                                 {
                                     FASTGlobals.FASTSession.ResumedFromFlip = false;
                                     writelog(string.Format("> Current Plate PA: {0}°", Math.Round(FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 2).FASTToString()), false, false);
-                                    if (Math.Abs(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle) < 5)
+                                    if (Math.Abs(Math.IEEERemainder(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 360)) < 5)
                                     {
                                         FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage(string.Format("PA confirmation failed. Mount hasn't flipped"), FASTGlobals.TelegramMessagePriority.CRITICAL);
                                         FASTGlobals.FASTSession.SessionExitStatus = FASTGlobals.SessionExitCodes.MOUNTFLIPFAILED;
@@ -2115,7 +2119,7 @@ namespace FAST
                                             FASTGlobals.FASTSession.ResumedFromFlip = false;
                                             writelog(string.Format("> Current Plate PA: {0}°", Math.Round(FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 2).FASTToString()), false, false);
                                             FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage(string.Format("Resuming from flip. Current Plate PA: {0}°", Math.Round(FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 2).FASTToString()), FASTGlobals.TelegramMessagePriority.CRITICAL);
-                                            if (Math.Abs(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle) < 5)
+                                            if (Math.Abs(Math.IEEERemainder(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 360)) < 5)
                                             {
                                                 FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage(string.Format("PA confirmation failed. Mount hasn't flipped"), FASTGlobals.TelegramMessagePriority.CRITICAL);
                                                 FASTGlobals.FASTSession.SessionExitStatus = FASTGlobals.SessionExitCodes.MOUNTFLIPFAILED;
@@ -3347,7 +3351,7 @@ namespace FAST
                                                 FASTGlobals.FASTSession.ResumedFromFlip = false;
                                                 writelog(string.Format("> Current Plate PA: {0}°", Math.Round(FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 2).FASTToString()), false, false);
                                                 FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage(string.Format("Resuming from flip. Current Plate PA: {0}°", Math.Round(FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 2).FASTToString()), FASTGlobals.TelegramMessagePriority.CRITICAL);
-                                                if (Math.Abs(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle) < 5)
+                                                if (Math.Abs(Math.IEEERemainder(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 360)) < 5)
                                                 {
                                                     FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage(string.Format("PA confirmation failed. Mount hasn't flipped"), FASTGlobals.TelegramMessagePriority.CRITICAL);
                                                     FASTGlobals.FASTSession.SessionExitStatus = FASTGlobals.SessionExitCodes.MOUNTFLIPFAILED;
@@ -3589,7 +3593,7 @@ namespace FAST
                                         {
                                             FASTGlobals.FASTSession.ResumedFromFlip = false;
                                             writelog(string.Format("> Current Plate PA: {0}°", Math.Round(FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 2).FASTToString()), false, false);
-                                            if (Math.Abs(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle) < 5)
+                                            if (Math.Abs(Math.IEEERemainder(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 360)) < 5)
                                             {
                                                 FASTGlobals.FASTTelegram.FASTTelegramObj.SendMessage(string.Format("PA confirmation failed. Mount hasn't flipped"), FASTGlobals.TelegramMessagePriority.CRITICAL);
                                                 FASTGlobals.FASTSession.SessionExitStatus = FASTGlobals.SessionExitCodes.MOUNTFLIPFAILED;
