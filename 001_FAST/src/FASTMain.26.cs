@@ -167,12 +167,19 @@ namespace FAST
                 if (!FASTGlobals.FASTSession.SessionRunning)
                 {
 
-                    // This loop sets the PictureBox images without Invoke, while the other loops
-                    // in this form go through this.Invoke.
-                    pcbCameraStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
-                    pcbMountStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
-                    pcbFocuserStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
-                    pcbFilterWheelStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
+                    // The PictureBox images are set through Invoke, as the other loops in this
+                    // form do.
+                    try
+                    {
+                        Invoke((MethodInvoker)delegate
+                        {
+                            pcbCameraStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
+                            pcbMountStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
+                            pcbFocuserStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
+                            pcbFilterWheelStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
+                        });
+                    }
+                    catch (Exception) { }
                 }
                 else
                 {
@@ -626,10 +633,10 @@ namespace FAST
                             if (card.Event == "GuideStep")
                             {
 
-                                // The distance is compared as a signed value with no Math.Abs, so
-                                // only distances above the threshold in the positive direction
+                                // The distance is compared by its size with Math.Abs, so
+                                // distances above the threshold in either direction
                                 // count as exceeded.
-                                bool distanceExceeded = card.RADistanceRaw > FASTGlobals.PHD2.DistanceForNotification || card.DECDistanceRaw > FASTGlobals.PHD2.DistanceForNotification;
+                                bool distanceExceeded = Math.Abs(card.RADistanceRaw) > FASTGlobals.PHD2.DistanceForNotification || Math.Abs(card.DECDistanceRaw) > FASTGlobals.PHD2.DistanceForNotification;
 
                                 string msg = string.Format("> #: {6} | SNR: {1} | RA Imp.: {2}ms{3} | Imp. DEC: {4}ms{5}", FASTGlobals.Timestamp1, card.SNR.FASTToStringRounded(2, "000.00"), ((int)card.RADuration).ToString("0000"), card.RADirection == "East" ? "→" : "←", ((int)card.DECDuration).ToString("0000"), card.DECDirection == "South" ? "↓" : "↑", card.Frame.ToString("0000"));
                                 writeFASTAutoGuidingLog(msg, false, distanceExceeded, false);
