@@ -331,12 +331,11 @@ namespace FAST
                     System.Threading.Thread.Sleep(1000);
                     if (FASTGlobals.Automation.ASCOMDome.ShutterStatus != shutterstatus)
                     {
-                        // Only a change to open updates the baseline and triggers a slew. Other
-                        // changes leave it as it was, so open is detected again after any closed
-                        // or moving state.
-                        if (FASTGlobals.Automation.ASCOMDome.ShutterStatus == ASCOM.DeviceInterface.ShutterState.shutterOpen)
+                        // Every change updates the baseline, and only a change to open triggers a
+                        // slew, so open is detected again after any closed or moving state.
+                        shutterstatus = FASTGlobals.Automation.ASCOMDome.ShutterStatus;
+                        if (shutterstatus == ASCOM.DeviceInterface.ShutterState.shutterOpen)
                         {
-                            shutterstatus = FASTGlobals.Automation.ASCOMDome.ShutterStatus;
                             Func<int> uiCall = delegate ()
                             {
                                 // ScriptActionRunning is raised around the slew call. This lets
