@@ -537,7 +537,7 @@ namespace FAST
         {
             // Only ColoredItem entries are drawn, each with its own colour. Other item types leave
             // their row blank, and the background is not cleared first.
-            if (((ListBox)sender).Items[e.Index] is ColoredItem item)
+            if (e.Index >= 0 && ((ListBox)sender).Items[e.Index] is ColoredItem item)
             {
                 e.Graphics.DrawString(item.Text, e.Font, new SolidBrush(item.Color), e.Bounds);
             }
