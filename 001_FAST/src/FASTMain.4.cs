@@ -391,8 +391,8 @@ namespace FAST
 
         private void PcbStopAutofocus_Click(object sender, EventArgs e)
         {
-            MessageBox.Show($"Aborting FAST {(FASTGlobals.FASTThreads.AutoFocus == null ? "V-Curve" : "Autofocus")}",
-                "FAST", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+            if (MessageBox.Show($"Aborting FAST {(FASTGlobals.FASTThreads.AutoFocus == null ? "V-Curve" : "Autofocus")}",
+                "FAST", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.No) return;
             Thread t;
             // If an autofocus thread exists, it is the one aborted; otherwise the V-curve thread
             // is.
