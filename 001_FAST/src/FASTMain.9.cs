@@ -212,8 +212,8 @@ public partial class FASTMain: Form
             y = (int)img.RestrictedPeaks[nStar].Y;
             xl = x - xl < 0 ? x : xl;
             xl = x + xl > img.Width - 1 ? img.Width - x : xl;
-            yl = y - yl / 2 < 0 ? y : yl;
-            yl = y + yl / 2 > img.Height - 1 ? img.Height - y : yl;
+            yl = y - yl < 0 ? y : yl;
+            yl = y + yl > img.Height - 1 ? img.Height - y : yl;
 
             newImage = new double[2 * yl][];
 
@@ -232,9 +232,9 @@ public partial class FASTMain: Form
             // on each side. HFD and Flux are then computed on this single peak, so Peaks[0] is the
             // star.
             topTempValueStar = new ImagePixel();
-            topTempValueStar.X = FASTAutofocus.StarAreaHalfSize;
-            topTempValueStar.Y = FASTAutofocus.StarAreaHalfSize;
-            topTempValueStar.StarArea = new Rectangle(1, 1, 2 * (int)FASTAutofocus.StarAreaHalfSize - 2, 2 * (int)FASTAutofocus.StarAreaHalfSize - 2);
+            topTempValueStar.X = xl;
+            topTempValueStar.Y = yl;
+            topTempValueStar.StarArea = new Rectangle(1, 1, 2 * xl - 2, 2 * yl - 2);
 
 
             img1.Peaks.Add(topTempValueStar);
@@ -430,8 +430,8 @@ public partial class FASTMain: Form
             y = (int)img.RestrictedPeaks[nStar].Y;
             xl = x - xl < 0 ? x : xl;
             xl = x + xl > img.Width - 1 ? img.Width - x : xl;
-            yl = y - yl / 2 < 0 ? y : yl;
-            yl = y + yl / 2 > img.Height - 1 ? img.Height - y : yl;
+            yl = y - yl < 0 ? y : yl;
+            yl = y + yl > img.Height - 1 ? img.Height - y : yl;
 
             newImage = new double[2 * yl][];
 
@@ -448,9 +448,9 @@ public partial class FASTMain: Form
             ImageHandler img1 = new ImageHandler(newImage, Network);
 
             topTempValueStar = new ImagePixel();
-            topTempValueStar.X = FASTAutofocus.StarAreaHalfSize;
-            topTempValueStar.Y = FASTAutofocus.StarAreaHalfSize;
-            topTempValueStar.StarArea = new Rectangle(1, 1, 2 * (int)FASTAutofocus.StarAreaHalfSize - 2, 2 * (int)FASTAutofocus.StarAreaHalfSize - 2);
+            topTempValueStar.X = xl;
+            topTempValueStar.Y = yl;
+            topTempValueStar.StarArea = new Rectangle(1, 1, 2 * xl - 2, 2 * yl - 2);
 
             img1.Peaks.Add(topTempValueStar);
             img1.HFD(false, -1);
