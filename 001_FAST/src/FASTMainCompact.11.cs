@@ -49,6 +49,7 @@ namespace FAST {
 					throw new Exception("Auto find suitable step value manually stopped");
 				}
 				metriccurrent = computemetrics(false);
+				if (metriccurrent == -1) throw new Exception("Error in computing metrics");
 				metricprevious = metriccurrent;
 				int it = 0;
 				int critpos = 0;
@@ -261,12 +262,12 @@ namespace FAST {
         private void deleteguidinglabels() { // Delete labels with offsets in the form
 			try {
 				List<Control> removableControls = new List<Control>();
-				foreach (Control ctrl in Controls) {
+				foreach (Control ctrl in Controls.Cast<Control>().Concat(pnlSession.Controls.Cast<Control>())) {
 					if (ctrl.Name.Contains("lblScale"))
 						removableControls.Add(ctrl);
 				}
 				foreach (var ctrl in removableControls)
-					Controls.Remove(ctrl);
+					ctrl.Parent.Controls.Remove(ctrl);
 			} catch (Exception exc) {
 				Tools.WriteTrace(exc, TraceFile, FASTTrace.WriteTraceFile);
 			}
