@@ -61,7 +61,9 @@ namespace FAST
                     Func<FASTGlobals.FASTCatalogues.DSOObjects, double> ldec = h => new Tools.DeclinationDDMMSS(h.DECDD, h.DECMM, h.DECSS, h.Sign == "+" ? 1 : -1).ToDouble();
 
                     //RA range wraps around 0h
-                    if (rato < rafrom)
+                    if (lraradius >= 180)
+                        lstars = FASTGlobals.FASTCatalogues.HIPCatalogue.Where(h => ldec(h) < decto && ldec(h) > decfrom).ToList();
+                    else if (rato < rafrom)
                         lstars = FASTGlobals.FASTCatalogues.HIPCatalogue.Where(h => (lra(h) > rafrom || lra(h) < rato) && ldec(h) < decto && ldec(h) > decfrom).ToList();
                     else
                         lstars = FASTGlobals.FASTCatalogues.HIPCatalogue.Where(h => lra(h) > rafrom && lra(h) < rato && ldec(h) < decto && ldec(h) > decfrom).ToList();
@@ -116,9 +118,9 @@ namespace FAST
             {
 
                 writelog(string.Format("> Loading V-Curve: {0}", Path.GetFileNameWithoutExtension(FASTGlobals.FASTAutofocus.VCurvePath)));
-                StreamReader rdr = new StreamReader(FASTGlobals.FASTAutofocus.VCurvePath);
                 List<string[]> lines = new List<string[]>();
                 double lPosition, lHFD;
+                using (StreamReader rdr = new StreamReader(FASTGlobals.FASTAutofocus.VCurvePath))
                 while (!(rdr.EndOfStream))
                 {
                     // Column 0 is the focuser position and column 1 is the HFD. Both pass through
