@@ -162,21 +162,30 @@ namespace FAST
 
                 if (Condition_.Condition == FASTGlobals.ConditionType.RMS)
                 {
+                    Double threshold_ = 0;
+                    if (Condition_.Value.GetType() == typeof(double))
+                    {
+                        threshold_ = Condition_.Value;
+                    }
+                    else if (Condition_.Value.GetType() == typeof(string))
+                    {
+                        threshold_ = Convert.ToDouble(Condition_.Value.FASTReplaceDecSep());
+                    }
                     if (Condition_.Operator == FASTGlobals.OperatorType.EQ)
                     {
                         // Either axis meeting the threshold fires the condition. RA and DEC are
                         // not combined.
-                        if (FASTGlobals.FASTSession.RMSRA == Condition_.Value || FASTGlobals.FASTSession.RMSDEC == Condition_.Value) rf = true;
+                        if (FASTGlobals.FASTSession.RMSRA == threshold_ || FASTGlobals.FASTSession.RMSDEC == threshold_) rf = true;
                     }
                     if (Condition_.Operator == FASTGlobals.OperatorType.GT)
                     {
-                        if (FASTGlobals.FASTSession.RMSRA > Condition_.Value || FASTGlobals.FASTSession.RMSDEC > Condition_.Value) rf = true;
+                        if (FASTGlobals.FASTSession.RMSRA > threshold_ || FASTGlobals.FASTSession.RMSDEC > threshold_) rf = true;
                     }
                     if (Condition_.Operator == FASTGlobals.OperatorType.LT)
                     {
-                        if (FASTGlobals.FASTSession.RMSRA < Condition_.Value || FASTGlobals.FASTSession.RMSDEC < Condition_.Value) rf = true;
+                        if (FASTGlobals.FASTSession.RMSRA < threshold_ || FASTGlobals.FASTSession.RMSDEC < threshold_) rf = true;
                     }
-                    if (rf) Message_.Add(string.Format("RA RMS = {0}px | DEC RMS = {1}px | Threshold = {2}px", Math.Round(FASTGlobals.FASTSession.RMSRA,2).FASTToString(), Math.Round(FASTGlobals.FASTSession.RMSDEC,2).FASTToString(), Math.Round((double)Condition_.Value,2).FASTToString()));
+                    if (rf) Message_.Add(string.Format("RA RMS = {0}px | DEC RMS = {1}px | Threshold = {2}px", Math.Round(FASTGlobals.FASTSession.RMSRA,2).FASTToString(), Math.Round(FASTGlobals.FASTSession.RMSDEC,2).FASTToString(), Math.Round(threshold_,2).FASTToString()));
                 }
 
                 if (Condition_.Condition == FASTGlobals.ConditionType.TIME)
