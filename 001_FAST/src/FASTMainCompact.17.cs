@@ -198,11 +198,18 @@ namespace FAST
                     // intercept describe the axis direction in pixel coordinates.
                     double[] x = FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept.Select(c => c.X).ToArray(); // Fit a line
                     double[] y = FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept.Select(c => c.Y).ToArray(); // Fit a line
-                    SimpleLinearRegression regression = new SimpleLinearRegression(x, y);
+                    // For a track that runs closer to vertical, X is fitted against Y and the
+                    // slope is inverted, so the result stays well conditioned.
+                    bool steep = x.Max() - x.Min() < y.Max() - y.Min();
+                    SimpleLinearRegression regression = steep ? new SimpleLinearRegression(y, x) : new SimpleLinearRegression(x, y);
+                    double slope = steep ? 1.0 / regression.Slope : regression.Slope;
+                    double lastX = FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept[FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept.Count - 1].X;
+                    double lastY = FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept[FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept.Count - 1].Y;
                     // The end point is projected onto the fitted line, which gives an axis angle
                     // that is less sensitive to scatter in the last centroid.
-                    RectangularCoordinates finalPoint = new RectangularCoordinates(FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept[FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept.Count - 1].X,
-                        FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept[FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept.Count - 1].X * regression.Slope + regression.Intercept, 0);
+                    RectangularCoordinates finalPoint = steep
+                        ? new RectangularCoordinates(lastY * regression.Slope + regression.Intercept, lastY, 0)
+                        : new RectangularCoordinates(lastX, lastX * regression.Slope + regression.Intercept, 0);
                     var nalpha = FASTGlobals.Tools.FromCartesianToPolar2D(finalPoint).RA;
                     // Milliseconds per pixel equal the number of remaining steps times the pulse
                     // length, divided by the distance from the origin to the last point. For
@@ -215,14 +222,14 @@ namespace FAST
                                          FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept[0].Y));
                     if (i == 0)
                     {
-                        FASTGlobals.FASTAutoGuiding.SlopeRA = regression.Slope;
+                        FASTGlobals.FASTAutoGuiding.SlopeRA = slope;
                         FASTGlobals.FASTAutoGuiding.PolarAngleRAAxis = nalpha;
                         FASTGlobals.FASTAutoGuiding.ImpulsePerPixelRAMS = impulse;
                         writeFASTAutoGuidingLog($"> *** Right Ascension Calibration Ended ***", false, false, false);
                     }
                     else
                     {
-                        FASTGlobals.FASTAutoGuiding.SlopeDEC = regression.Slope;
+                        FASTGlobals.FASTAutoGuiding.SlopeDEC = slope;
                         FASTGlobals.FASTAutoGuiding.PolarAngleDECAxis = nalpha;
                         FASTGlobals.FASTAutoGuiding.ImpulsePerPixelDECMS = impulse;
                         writeFASTAutoGuidingLog($"> *** Declination Calibration Ended ***", false, false, false);
