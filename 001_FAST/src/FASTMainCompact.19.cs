@@ -83,8 +83,11 @@ namespace FAST
 
                         // Polls once a second while paused; measuring and correcting are suspended
                         // until the flag is cleared.
-                        while (FASTGlobals.FASTAutoGuiding.GuidingPaused)
+                        while (FASTGlobals.FASTAutoGuiding.GuidingPaused && !FASTGlobals.FASTAutoGuiding.GuidingStopped)
                             Thread.Sleep(1000);
+
+                        if (FASTGlobals.FASTAutoGuiding.GuidingStopped)
+                            break;
                     }
                     
                     if (!autoGuidingComputeCentroid(false))
@@ -678,10 +681,10 @@ namespace FAST
                         if (FASTGlobals.FASTAutoGuiding.DistanceHistory[FASTGlobals.FASTAutoGuiding.DistanceHistory.Count - 1] == null)
                             continue;
 
-                        // Compares signed values: only positive errors above the limit break the
-                        // settle window, so large negative errors still count as settled.
-                        if (FASTGlobals.FASTAutoGuiding.DistanceHistory[FASTGlobals.FASTAutoGuiding.DistanceHistory.Count - 1][0] > FASTGlobals.FASTAutoGuiding.MaxRAForBeingSettled ||
-                            FASTGlobals.FASTAutoGuiding.DistanceHistory[FASTGlobals.FASTAutoGuiding.DistanceHistory.Count - 1][1] > FASTGlobals.FASTAutoGuiding.MaxDECForBeingSettled)
+                        // Compares absolute values: an error above the limit in either direction
+                        // breaks the settle window.
+                        if (Math.Abs(FASTGlobals.FASTAutoGuiding.DistanceHistory[FASTGlobals.FASTAutoGuiding.DistanceHistory.Count - 1][0]) > FASTGlobals.FASTAutoGuiding.MaxRAForBeingSettled ||
+                            Math.Abs(FASTGlobals.FASTAutoGuiding.DistanceHistory[FASTGlobals.FASTAutoGuiding.DistanceHistory.Count - 1][1]) > FASTGlobals.FASTAutoGuiding.MaxDECForBeingSettled)
                         {
                             sw.Stop();
                             break;
