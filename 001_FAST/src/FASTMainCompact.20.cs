@@ -59,7 +59,7 @@ namespace FAST
                     // changed by less than 5° means the mount did not flip. For example, 91.2°
                     // before and 93.0° after gives a difference of 1.8° and fails, while 91.2° and
                     // 271.0° passes.
-                    if (Math.Abs(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle) < 5)
+                    if (Math.Abs(Math.IEEERemainder(FASTGlobals.FASTSession.PreFlipPositionAngle - FASTGlobals.FASTPlateSolve.PlateSolve.Astrometry.RotationAngle, 360)) < 5)
                     {
                         writelog("> PA confirmation failed. Mount hasn't flipped", true);
                         FASTGlobals.FASTSession.SessionRunning = false;
@@ -377,7 +377,7 @@ namespace FAST
                                             // gives 5, 35 and 17. Only two digits of seconds are
                                             // read.
                                             if (CSF.InputParams.IndexOf(param) == 0) { _ra = new RightAscensionHHMMSS(Convert.ToInt16(_p.Substring(0, 2)), Convert.ToInt16(_p.Substring(3, 2)), Convert.ToDouble(_p.Substring(6, 2))); FASTGlobals.FASTScripting.ScriptOutput.Add($"{param.ToString()} = {_ra.ToString()}"); }
-                                            if (CSF.InputParams.IndexOf(param) == 1) { _dec = new DeclinationDDMMSS(Convert.ToInt16(_p.Substring(0, 2)), Convert.ToInt16(_p.Substring(3, 2)), Convert.ToDouble(_p.Substring(6, 2))); FASTGlobals.FASTScripting.ScriptOutput.Add($"{param.ToString()} = {_dec.ToString()}"); }
+                                            if (CSF.InputParams.IndexOf(param) == 1) { string _d = _p.TrimStart('+', '-'); _dec = _p.StartsWith("-") ? (DeclinationDDMMSS)(-(Convert.ToInt16(_d.Substring(0, 2)) + Convert.ToInt16(_d.Substring(3, 2)) / 60d + Convert.ToDouble(_d.Substring(6, 2)) / 3600d)).FASTConvertDECToDDMMSS() : new DeclinationDDMMSS(Convert.ToInt16(_d.Substring(0, 2)), Convert.ToInt16(_d.Substring(3, 2)), Convert.ToDouble(_d.Substring(6, 2))); FASTGlobals.FASTScripting.ScriptOutput.Add($"{param.ToString()} = {_dec.ToString()}"); }
                                         }
                                     }
 
