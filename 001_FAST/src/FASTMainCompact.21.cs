@@ -295,7 +295,7 @@ namespace FAST
                 // The comparison is an exact, case-sensitive string match against the second
                 // column. The loop stops at the first matching row, so with duplicate names the
                 // earliest row wins. When no row matches, Mainfilter is left unchanged.
-                if (dgvRow.Cells[1].Value.ToString() == FASTGlobals.FASTSettingsForm.Settings.GSMainFilter)
+                if (dgvRow.Cells[1].Value?.ToString() == FASTGlobals.FASTSettingsForm.Settings.GSMainFilter)
                 {
                     // Mainfilter stores the row position in the filter grid, not the filter name,
                     // so reordering the grid rows changes which filter it points at.
