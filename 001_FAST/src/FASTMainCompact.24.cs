@@ -274,7 +274,7 @@ namespace FAST
                         HFD = computemetrics(FASTAutofocus.FocusOnField);
                         writelog(string.Format("> Steps: {0}. HFD = {1}", FASTAutofocus.DefocusSign * FASTAutofocus.StepAmplitude, Math.Round(HFD, 3).FASTToString()));
 
-                        if (HFD > FASTAutofocus.MAXDEFOCUSHFD) throw new Exception("Defocus error. Star has been potentially lost");
+                        if (HFD > FASTAutofocus.MAXDEFOCUSHFD || HFD == -1) throw new Exception("Defocus error. Star has been potentially lost");
                     };
 
                     writelog("> *** Defocusing procedure done ***");
