@@ -177,10 +177,17 @@ namespace FAST
 
                 if (!FASTGlobals.FASTSession.SessionRunning)
                 {
-                    pcbCameraStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
-                    pcbMountStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
-                    pcbFocuserStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
-                    pcbFilterWheelStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
+                    try
+                    {
+                        Invoke((MethodInvoker)delegate
+                        {
+                            pcbCameraStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
+                            pcbMountStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
+                            pcbFocuserStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
+                            pcbFilterWheelStatus.BackgroundImage = FASTGlobals.DeviceStatusOffline;
+                        });
+                    }
+                    catch (Exception) { }
                 }
                 else
                 {
