@@ -764,15 +764,16 @@ namespace FAST
 
         private void checkDomeShutterStatusChange()
         {
-            // Slews to the target only when the shutter changes to open. Other changes are not
-            // stored, so a later open state still counts as a change.
+            // Slews to the target only when the shutter changes to open. Every state read is
+            // stored, so each new opening counts as a change.
             ShutterState oldshutterstatus = FASTGlobals.Automation.ASCOMDome.ShutterStatus;
             while (true)
             {
                 try
                 {
                     System.Threading.Thread.Sleep(1000);
-                    if (FASTGlobals.Automation.ASCOMDome.ShutterStatus != oldshutterstatus && FASTGlobals.Automation.ASCOMDome.ShutterStatus == ShutterState.ShutterOpen)
+                    ShutterState currentshutterstatus = FASTGlobals.Automation.ASCOMDome.ShutterStatus;
+                    if (currentshutterstatus != oldshutterstatus && currentshutterstatus == ShutterState.ShutterOpen)
                     {
                         oldshutterstatus = FASTGlobals.Automation.ASCOMDome.ShutterStatus;
                         Func<int> invokeActions = delegate ()
@@ -785,6 +786,7 @@ namespace FAST
                         };
                         this.Invoke(invokeActions);
                     }
+                    oldshutterstatus = currentshutterstatus;
                 }
                 catch (Exception)
                 {
