@@ -64,13 +64,17 @@ namespace FAST
         /// </summary>
         private void dgvFilterMapping_MouseWheel(object sender, MouseEventArgs e)
         {
+            if (FASTGlobals.DgvFilterMapping.Rows.Count == 0)
+            {
+                return;
+            }
             // Clamps at the top, because a negative FirstDisplayedScrollingRowIndex is rejected by
             // the grid.
             if ((FASTGlobals.DgvFilterMapping.FirstDisplayedScrollingRowIndex + Math.Sign(e.Delta)) < 0)
             {
                 FASTGlobals.DgvFilterMapping.FirstDisplayedScrollingRowIndex = 0;
             }
-            else if ((FASTGlobals.DgvFilterMapping.FirstDisplayedScrollingRowIndex + Math.Sign(e.Delta)) > FASTGlobals.DgvFilterMapping.Rows.Count)
+            else if ((FASTGlobals.DgvFilterMapping.FirstDisplayedScrollingRowIndex + Math.Sign(e.Delta)) >= FASTGlobals.DgvFilterMapping.Rows.Count)
             {
                 // With an empty grid, Rows.Count - 1 is -1. Assigning that makes the grid throw,
                 // and this handler has no try/catch.
@@ -114,7 +118,7 @@ namespace FAST
         /// </summary>
         private void DgvFilterMapping_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex == 2)
+            if (e.ColumnIndex == 2 && e.RowIndex >= 0)
             {
                 if (FASTGlobals.DgvFilterMapping.Rows.Count > 0)
                 {
@@ -137,9 +141,11 @@ namespace FAST
         /// </summary>
         private void PcbStopAutofocus_Click(object sender, EventArgs e)
         {
-            // The Yes/No result of this dialog is not read, so the abort proceeds whichever button
-            // is pressed.
-            MessageBox.Show(string.Format("Aborting FAST {0}", (FASTGlobals.FASTThreads.AutoFocus == null) ? "V-Curve" : "Autofocus"), "FAST", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+            // The abort proceeds only when Yes is pressed in this dialog.
+            if (MessageBox.Show(string.Format("Aborting FAST {0}", (FASTGlobals.FASTThreads.AutoFocus == null) ? "V-Curve" : "Autofocus"), "FAST", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) != DialogResult.Yes)
+            {
+                return;
+            }
             Thread focusThread = (FASTGlobals.FASTThreads.AutoFocus == null) ? FASTGlobals.FASTThreads.VCurve : FASTGlobals.FASTThreads.AutoFocus;
             // The step-search routine is stopped cooperatively through a flag and returns
             // immediately. In that case the focuser is not moved back and no thread is aborted.
