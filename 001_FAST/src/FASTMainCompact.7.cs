@@ -288,9 +288,9 @@ namespace FAST
                         case nameof(FGV.FASTAutoGuiding.DelayBetweenCorrections): FGV.FASTAutoGuiding.DelayBetweenCorrections = Convert.ToInt16(textbox.Text.FASTReplaceDecSep()); break;
                         case nameof(FGV.FASTTelegram.TelegramChatID): FGV.FASTTelegram.TelegramChatID = textbox.Text; break;
                         case "TelegramEnabled": FGV.FASTTelegram.CanSendMessages = checkbox.Checked; break;
-                        // The Critical and PHD2 entries both write MessagePriority, and an
-                        // unchecked entry writes None. The later element in the file therefore
-                        // wins. For example, Critical "X" followed by PHD2 "" leaves None.
+                        // The Critical and PHD2 entries both write MessagePriority. An unchecked
+                        // entry writes None only when the field currently holds its own priority.
+                        // For example, Critical "X" followed by PHD2 "" leaves Critical.
                         case "TelegramCriticalMessages":
                             {
                                 if (radiobutton.Checked)
@@ -299,12 +299,13 @@ namespace FAST
                                 }
                                 else
                                 {
-                                    FGV.FASTTelegram.MessagePriority = FGV.TelegramMessagePriority.None;
+                                    if (FGV.FASTTelegram.MessagePriority == FGV.TelegramMessagePriority.Critical)
+                                        FGV.FASTTelegram.MessagePriority = FGV.TelegramMessagePriority.None;
                                 }
                             }
                             break;
                         // Same shared field as TelegramCriticalMessages. A checked PHD2 entry is
-                        // overwritten if an unchecked Critical entry comes after it.
+                        // kept if an unchecked Critical entry comes after it.
                         case "TelegramPHD2Messages":
                             {
                                 if (radiobutton.Checked)
@@ -313,7 +314,8 @@ namespace FAST
                                 }
                                 else
                                 {
-                                    FGV.FASTTelegram.MessagePriority = FGV.TelegramMessagePriority.None;
+                                    if (FGV.FASTTelegram.MessagePriority == FGV.TelegramMessagePriority.PHD2)
+                                        FGV.FASTTelegram.MessagePriority = FGV.TelegramMessagePriority.None;
                                 }
                             }
                             break;
