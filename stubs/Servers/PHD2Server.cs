@@ -108,13 +108,15 @@ public static class PHD2Server
         foreach (var c in s == null ? Clients.ToArray() : new[] { s }) Write(c, e);
     }
 
-    // Requests come lower-cased and, for guide, with the brackets of params stripped (not valid JSON): read them by pattern.
+    // Requests come lower-cased: read them by pattern. A line that is not JSON gets a JSON-RPC parse error, as from PHD2.
     static string Value(string q, string key) => Regex.Match(q, "\"" + key + "\"\\s*:\\s*\\[?\\s*\"?([-\\w.+]+)").Groups[1].Value;
     static double Num(string q, string key) => double.Parse(Value(q, key), CultureInfo.InvariantCulture);
 
     static object Answer(string q)
     {
         int.TryParse(Regex.Match(q, "\"id\"\\s*:\\s*(\\d+)", RegexOptions.RightToLeft).Groups[1].Value, out var id);
+        try { JToken.Parse(q); }
+        catch (JsonReaderException) { return new { jsonrpc = "2.0", error = new { code = -32700, message = "parse error" }, id = (int?)null }; }
         try { return new { jsonrpc = "2.0", result = Call(Value(q, "method"), q), id }; }
         catch (Exception e) { return new { jsonrpc = "2.0", error = new { code = 1, message = e.Message }, id }; }
     }

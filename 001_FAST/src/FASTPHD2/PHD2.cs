@@ -579,7 +579,7 @@ namespace FAST.FASTPHD2
                     {
                         Response = GetMessageNew();
                         Responses = ParseJson<PHD2ResponseClass>(Response);
-                        foreach (PHD2ResponseClass R in Responses)
+                        foreach (PHD2ResponseClass R in Responses ?? new List<PHD2ResponseClass>())
                         {
                             // Success is any SettleDone event seen, whether or not its status
                             // reports an error.
@@ -685,8 +685,8 @@ namespace FAST.FASTPHD2
                 RADistanceGuide = ParseResponseNew(Response, "RADistanceGuide", typeof(double));
                 DECDistanceGuide = ParseResponseNew(Response, "DECDistanceGuide", typeof(double));
                 Distances d = new Distances();
-                d.RADistance = Convert.ToDouble(RADistanceGuide.FASTReplaceDecSep());
-                d.DECDistance = Convert.ToDouble(DECDistanceGuide.FASTReplaceDecSep());
+                d.RADistance = RADistanceGuide == "" ? 0 : Convert.ToDouble(RADistanceGuide.FASTReplaceDecSep());
+                d.DECDistance = DECDistanceGuide == "" ? 0 : Convert.ToDouble(DECDistanceGuide.FASTReplaceDecSep());
                 // The timestamp is the day of month followed by seconds since midnight, padded to
                 // five digits. At 14:05:09 on the 7th that gives 7 and 50709, so the value is
                 // 750709. The largest is 3186399, which fits in Int32. Values only order correctly
@@ -1111,10 +1111,9 @@ namespace FAST.FASTPHD2
                 string MSG = JsonConvert.SerializeObject(Settle);
                 PHD2RecalibrateClass Recalibrate = new PHD2RecalibrateClass();
                 Recalibrate.Recalibrate = Recalibration;
-                // After the brackets are stripped, "params" holds two bare objects separated by a
-                // comma instead of an array. The server gets a settle object and then a
-                // recalibrate object. The fixed id of 1 here is never matched by any ID_ constant.
-                MSG = BuildRequest("guide", new object[] { Settle, Recalibrate }, 1);
+                // After the brackets are stripped, "params" holds one object with named settle
+                // and recalibrate members. The fixed id of 1 here is never matched by any ID_ constant.
+                MSG = BuildRequest("guide", new object[] { new { Settle = SettleParameters, Recalibrate = Recalibration } }, 1);
                 MSG = MSG.ToLower();
                 // Brackets are removed anywhere in the text, not only around params. A value that
                 // itself contains "[" or "]" would be altered.
