@@ -20,8 +20,8 @@ namespace FAST
         /// </summary>
         private void setSettings()
         {
-            // Any exception here is swallowed. If the filter grid throws, for example when a cell
-            // in column 1 holds null so ToString fails, the new SettingsClass is never created.
+            // Any exception here is swallowed. If the filter grid throws, the new SettingsClass is
+            // never created.
             // Every assignment below then writes into the previous Settings instance, or throws a
             // NullReferenceException on first use if no instance exists yet.
             try
@@ -34,9 +34,8 @@ namespace FAST
                 foreach (DataGridViewRow Row in DgvFilterMapping.Rows)
                 {
                     // Column 1 of the mapping grid holds the filter name. A row whose cell value
-                    // is null aborts the loop at that point, leaving AvailableFilters only partly
-                    // filled.
-                    FASTSettings.AvailableFilters.Add(Row.Cells[1].Value.ToString());
+                    // is null adds an empty name, so the list keeps one entry per row.
+                    FASTSettings.AvailableFilters.Add(Row.Cells[1].Value?.ToString() ?? string.Empty);
                 }
                 FASTGlobals.FASTSettingsForm.Settings = new SettingsClass();
             }
