@@ -569,7 +569,11 @@ namespace FASTTools
                         }
                     
                     }
-                    return FreeImage.GetBitmap(FreeImage.ConvertTo8Bits(_imageresizedFIB));
+                    FIBITMAP _image8bitFIB = FreeImage.ConvertTo8Bits(_imageresizedFIB);
+                    Bitmap _result = FreeImage.GetBitmap(_image8bitFIB);
+                    FreeImage.Unload(_image8bitFIB);
+                    FreeImage.Unload(_imageresizedFIB);
+                    return _result;
                 }
                 public Bitmap Resize16bit(int InputWidth, int InputHeight, double Factor, bool RecomputeImageArray)
                 {
@@ -594,7 +598,11 @@ namespace FASTTools
                         }
 
                     }
-                    return FreeImage.GetBitmap(FreeImage.ConvertTo8Bits(_imageresizedFIB));
+                    FIBITMAP _image8bitFIB = FreeImage.ConvertTo8Bits(_imageresizedFIB);
+                    Bitmap _result = FreeImage.GetBitmap(_image8bitFIB);
+                    FreeImage.Unload(_image8bitFIB);
+                    FreeImage.Unload(_imageresizedFIB);
+                    return _result;
                 }
                 public bool SaveLinear(string Path)
                 {
@@ -602,8 +610,7 @@ namespace FASTTools
                     {
                         // Saves the unstretched 16-bit source as LZW TIFF. Any failure is reported
                         // only as false.
-                        FreeImage.Save(FREE_IMAGE_FORMAT.FIF_TIFF, this._imageFIB, Path, FREE_IMAGE_SAVE_FLAGS.TIFF_LZW);
-                        return true;
+                        return FreeImage.Save(FREE_IMAGE_FORMAT.FIF_TIFF, this._imageFIB, Path, FREE_IMAGE_SAVE_FLAGS.TIFF_LZW);
                     }
                     catch
                     {

@@ -1,6 +1,6 @@
 // Stand-in for FreeImageAPI (FreeImage .NET wrapper): 8- and 16-bit greyscale bitmaps held in pinned
-// memory with bottom-up scan lines, bilinear rescale, 8-bit conversion, System.Drawing.Bitmap output
-// and TIFF save (written uncompressed; the LZW flag is accepted).
+// memory with bottom-up scan lines, bilinear rescale, 8-bit conversion, System.Drawing.Bitmap output,
+// TIFF save (written uncompressed; the LZW flag is accepted) and unload.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -27,7 +27,8 @@ namespace FreeImageAPI
             Bits = new byte[Pitch * height];
             _pin = GCHandle.Alloc(Bits, GCHandleType.Pinned);
         }
-        ~FIBITMAP() => _pin.Free();
+        ~FIBITMAP() => Release();
+        internal void Release() { if (_pin.IsAllocated) _pin.Free(); }
 
         internal IntPtr ScanLine(int y) => Marshal.UnsafeAddrOfPinnedArrayElement(Bits, y * Pitch);
 
@@ -48,6 +49,9 @@ namespace FreeImageAPI
         /// <summary>A zeroed greyscale bitmap: FIT_UINT16 (16 bpp) or FIT_BITMAP (8 bpp). The masks are not used.</summary>
         public static FIBITMAP AllocateT(FREE_IMAGE_TYPE type, int width, int height, int bpp, uint red_mask, uint green_mask, uint blue_mask)
             => new FIBITMAP(width, height, type == FREE_IMAGE_TYPE.FIT_UINT16 ? 16 : bpp);
+
+        /// <summary>Releases the bitmap's pinned memory; the bitmap is not used afterwards.</summary>
+        public static void Unload(FIBITMAP dib) => dib.Release();
 
         public static uint GetWidth(FIBITMAP dib) => (uint)dib.Width;
         public static uint GetHeight(FIBITMAP dib) => (uint)dib.Height;
