@@ -238,7 +238,7 @@ namespace FASTTools
 							// Copies row by row, because bitmap rows start Stride bytes apart and
 							// Stride may include padding.
 							for (int J = 0; J < ImageHDU.Axes[2]; J++)
-								Marshal.Copy(Image, J * ImageHDU.Axes[2] * ImageHDU.Axes[0], new IntPtr(pNative.ToInt64() + J * Stride), ImageHDU.Axes[0] * ImageHDU.Axes[1]);
+								Marshal.Copy(Image, J * ImageHDU.Axes[1] * ImageHDU.Axes[0], new IntPtr(pNative.ToInt64() + J * Stride), ImageHDU.Axes[0] * ImageHDU.Axes[1]);
 
 							Data.UnlockBits(bmd);
 
@@ -587,7 +587,7 @@ namespace FASTTools
 
 					// Pixel values are taken as normalized to 0..1 and scaled to a 16-bit bin
 					// index.
-					double[] histogram = new double[65535];
+					double[] histogram = new double[65536];
 					for (int j = 0; j < OriginalImage[0].Length; j++)
 						for (int i = 0; i < OriginalImage.Length; i++)
 						histogram[(int)(OriginalImage[i][j] * 65535)]++;
