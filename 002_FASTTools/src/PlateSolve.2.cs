@@ -93,20 +93,20 @@ namespace FASTTools
                 q.Metric4 = Distances[4] / Distances[0];
                 q.Metric5 = Distances[5] / Distances[0];
 
-                // The IDs are listed by ascending value, so we need to reorder the list to preserve the geometric alignment between metrics and IDs.
-                Polygon = Polygon.OrderBy(p => p.ID).ToList();
+                // The stars are reordered by the sum of their distances to the other three, so the order depends only on the shape and matches the order used for image quads.
+                Polygon = Polygon.OrderBy(p => Polygon.Sum(o => tools.Distance(p.Xwcs, p.Ywcs, o.Xwcs, o.Ywcs))).ToList();
 
-                // The IDs are sorted in ascending order, since the Metric1 corresponds to the cross distance between ID1 and ID2, Metric2 between ID1 and ID3, Metric3 between ID1 and ID4, Metric4 between ID2 and ID3, Metric5 between ID2 and ID4, Metric6 between ID 3 and ID4.
+                // The IDs follow the shape-based order above, since the Metric1 corresponds to the cross distance between ID1 and ID2, Metric2 between ID1 and ID3, Metric3 between ID1 and ID4, Metric4 between ID2 and ID3, Metric5 between ID2 and ID4, Metric6 between ID 3 and ID4.
                 q.ID1 = Convert.ToInt32(Polygon[0].ID);
-                // ID1 to ID4 end up in ascending ID order, while the metrics are in descending
+                // ID1 to ID4 follow the shape-based order, while the metrics are in descending
                 // length order, so a metric's position does not name a specific ID pair. The
                 // pairing described in the comment above is not built by this code.
                 q.ID2 = Convert.ToInt32(Polygon[1].ID);
                 q.ID3 = Convert.ToInt32(Polygon[2].ID);
                 q.ID4 = Convert.ToInt32(Polygon[3].ID);
 
-                // The reference position is taken after the sort by ID, so it belongs to the star
-                // with the lowest ID, not to the star the projection was centred on.
+                // The reference position is taken after the reorder, so it belongs to the first
+                // star in the shape-based order, not necessarily the star the projection was centred on.
                 q.RARef = (float)Polygon[0].RA;
                 q.DECRef = (float)Polygon[0].DEC;
 
@@ -148,7 +148,10 @@ namespace FASTTools
                 q.Metric4 = Distances[4] / Distances[0];
                 q.Metric5 = Distances[5] / Distances[0];
 
-                // The IDs are sorted in ascending order, since the Metric1 corresponds to the cross distance between ID1 and ID2, Metric2 between ID1 and ID3, Metric3 between ID1 and ID4, Metric4 between ID2 and ID3, Metric5 between ID2 and ID4, Metric6 between ID 3 and ID4.
+                // The peaks are reordered by the sum of their distances to the other three, the same shape-based order used for catalogue quads.
+                Polygon = Polygon.OrderBy(p => Polygon.Sum(o => tools.Distance(p.X, p.Y, o.X, o.Y))).ToList();
+
+                // The IDs follow the shape-based order above, since the Metric1 corresponds to the cross distance between ID1 and ID2, Metric2 between ID1 and ID3, Metric3 between ID1 and ID4, Metric4 between ID2 and ID3, Metric5 between ID2 and ID4, Metric6 between ID 3 and ID4.
                 q.ID1 = _peaks.IndexOf(Polygon[0]);
                 q.ID2 = _peaks.IndexOf(Polygon[1]);
                 q.ID3 = _peaks.IndexOf(Polygon[2]);
