@@ -184,16 +184,17 @@ namespace FASTTools
                 double ueast = matches.OrderByDescending(m => m.RA).First().RA;
                 double offset = 0.0;
                 // When the span between them is larger than the gap through 0°/360°, the matches
-                // are treated as straddling that boundary and an offset of 360 − ueast is added to
-                // every RA before averaging.
-                if (ueast - uwest > uwest + (360.0 - ueast)) offset = 360.0 - ueast;
+                // are treated as straddling that boundary and every RA is rotated by 180° (modulo
+                // 360) before averaging, with the rotation undone afterwards.
+                if (ueast - uwest > uwest + (360.0 - ueast)) offset = 180.0;
                 foreach (var match in matches)
                 {
-                    avgra += match.RA+offset;
+                    avgra += (match.RA + offset) % 360.0;
                     avgdec += match.DEC;
                 }
                 // matches is known to be non-empty here, so the division is never by zero.
                 avgra /= matches.Count;
+                avgra = (avgra - offset + 360.0) % 360.0;
                 avgdec /= matches.Count;
                 // The result is stored in single precision.
                 _rafromblindsolve = (float)avgra;
