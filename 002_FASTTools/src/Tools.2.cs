@@ -371,12 +371,21 @@ namespace FASTTools
 					cs.RA = centrepc.RA;
 					cs.DEC = centrepc.DEC;
 					Centerstar.Add(cs);
+					if (Stars.Count > 0)
+					{
+						CatalogueStar refstar = new CatalogueStar();
+						refstar.RA = Stars[0].RA;
+						refstar.DEC = Stars[0].DEC;
+						Centerstar.Add(refstar);
+					}
 
 					// The centre is put through the same two rotations as the stars so that it can
-					// be compared with their transformed coordinates. Centerstar has one entry, so
-					// its RA span is zero and its own centre is shifted to RA 180.
+					// be compared with their transformed coordinates. Its RA offset from the first
+					// star is kept, so it gets the same RA shift as the stars.
 					coordinateTranformation(Centerstar, centrepc);
 					centrepc.RA = Centerstar[0].RATransformed;
+					if (Centerstar.Count > 1)
+						centrepc.RA = (centrepc.RA - Centerstar[1].RATransformed + Stars[0].RATransformed + 720d) % 360d;
 					centrepc.DEC = Centerstar[0].DECTransformed;
 
 					//Filter the catalogue star given the radii and the input magnitude
