@@ -105,11 +105,14 @@ namespace FASTTools
                             unsafe
                             {
                                 // Takes the address of the first element of this row in the flat
-                                // buffer. The array is not pinned explicitly, so the address is
-                                // only meaningful if the array does not move during the copy.
-                                void* addr = (void*)Marshal.UnsafeAddrOfPinnedArrayElement(originalarray, raw * Width);
-                                IntPtr intPtr = new IntPtr(addr);
-                                Marshal.Copy(intPtr, Scan, 0, ScanWidth);
+                                // buffer. The array is pinned by the fixed block, so it cannot
+                                // move during the copy.
+                                fixed (ushort* pinned = originalarray)
+                                {
+                                    void* addr = (void*)Marshal.UnsafeAddrOfPinnedArrayElement(originalarray, raw * Width);
+                                    IntPtr intPtr = new IntPtr(addr);
+                                    Marshal.Copy(intPtr, Scan, 0, ScanWidth);
+                                }
                                 // FreeImage stores scan lines bottom-up. Image row 0 is written to
                                 // the last scan line so the bitmap is not flipped vertically.
                                 IntPtr Bits = FreeImage.GetScanLine(_imageFIB, Height - 1 - raw);
@@ -378,15 +381,14 @@ namespace FASTTools
                         foreach (ClusterClass chosencluster in Clusters)
                         {
                             ImagePixel peak = new ImagePixel();
-                            // The width and height are max minus min, so the rectangle is one
-                            // pixel smaller than the pixels it covers. Loops bounded by StarArea
-                            // skip the last row and column.
+                            // The width and height are max minus min plus one, so the rectangle
+                            // covers every pixel of the cluster, including the last row and column.
                             peak.StarArea = new Rectangle((int)chosencluster.Children.Min(ch => ch.X),
                                 (int)chosencluster.Children.Min(ch => ch.Y),
-                                (int)chosencluster.Children.Max(ch => ch.X) - (int)chosencluster.Children.Min(ch => ch.X),
-                                (int)chosencluster.Children.Max(ch => ch.Y) - (int)chosencluster.Children.Min(ch => ch.Y));
-                            peak.X = peak.StarArea.X + peak.StarArea.Width / 2d;
-                            peak.Y = peak.StarArea.Y + peak.StarArea.Height / 2d;
+                                (int)chosencluster.Children.Max(ch => ch.X) - (int)chosencluster.Children.Min(ch => ch.X) + 1,
+                                (int)chosencluster.Children.Max(ch => ch.Y) - (int)chosencluster.Children.Min(ch => ch.Y) + 1);
+                            peak.X = peak.StarArea.X + (peak.StarArea.Width - 1) / 2d;
+                            peak.Y = peak.StarArea.Y + (peak.StarArea.Height - 1) / 2d;
                             Peaks.Add(peak);
                         }
 
