@@ -572,8 +572,7 @@ namespace FASTTools
                     Rendering = false;
                     // OpenOrCreate does not truncate. If an older, longer file is at this path,
                     // its trailing bytes stay after the new data.
-                    var fileStream = new FileStream(TempFile, FileMode.OpenOrCreate, FileAccess.Write);
-
+                    using (var fileStream = new FileStream(TempFile, FileMode.OpenOrCreate, FileAccess.Write))
                     using (var response = (HttpWebResponse)request.GetResponse())
                     {
                         using (var stream = response.GetResponseStream())
