@@ -32,6 +32,9 @@ namespace FASTTools
                     double RAfrom = RA - ReverseAngularSeparationfDEC;
                     double RAto = RA + ReverseAngularSeparationfDEC;
 
+                    if (RAfrom < 0) RAfrom += 360.0;
+                    if (RAto >= 360.0) RAto -= 360.0;
+
                     // Keep only catalogue areas whose declination band overlaps DEC ± Radius; a
                     // box that touches the band at one edge is still kept.
                     List<ASTAPAreasStruct> FilteredASTAPAreas = _ASTAPAreas.Where(a => (a.DECTo    >= (DEC - Radius))   &&
@@ -45,19 +48,20 @@ namespace FASTTools
                         double RAtotmp = 359.999999;
                         double RAfromtmp = 0.000001;
 
-                        FilteredASTAPAreas = FilteredASTAPAreas.Where(a => ((a.RATo >= RAfrom) && (a.RAFrom <= RAtotmp)) ).ToList();
+                        List<ASTAPAreasStruct> DECAreas = FilteredASTAPAreas;
+                        FilteredASTAPAreas = DECAreas.Where(a => ((a.RATo >= RAfrom) && (a.RAFrom <= RAtotmp)) ).ToList();
                         // Areas matching both ranges are added to the list a second time; the
-                        // GroupBy below keeps only IDs that occur exactly once.
-                        FilteredASTAPAreas.AddRange(FilteredASTAPAreas.Where(a => ((a.RATo >= RAfromtmp) && (a.RAFrom <= RAto))).ToList());
+                        // GroupBy below keeps one entry per ID.
+                        FilteredASTAPAreas.AddRange(DECAreas.Where(a => ((a.RATo >= RAfromtmp) && (a.RAFrom <= RAto))).ToList());
                     }
                     else
                     {
                         FilteredASTAPAreas = FilteredASTAPAreas.Where(a => ((a.RATo >= RAfrom) && (a.RAFrom <= RAto))).ToList();
                     }
 
-                    // Groups by area ID and keeps only the groups with a count of one, so an area
-                    // listed twice is dropped completely, not reduced to one entry.
-                    FilteredASTAPAreas = FilteredASTAPAreas.GroupBy(a => a.ID).Where(a => a.Count() == 1).Select(a => a.First()).ToList();
+                    // Groups by area ID and keeps the first entry of each group, so an area
+                    // listed twice is reduced to one entry.
+                    FilteredASTAPAreas = FilteredASTAPAreas.GroupBy(a => a.ID).Select(a => a.First()).ToList();
 
                     foreach (ASTAPAreasStruct area in FilteredASTAPAreas)
                     {
