@@ -195,8 +195,8 @@ namespace FASTTools
                         var image = ApplyStretch(midtw, backgroundMedian, OriginalImage);
                         if (ReferencePeaks == null) {
                             Peaks.Clear();
-                            for (int w = StartX; w < StartX + Width; w++) {
-                                for (int h = StartY; h < StartY + Height; h++) {
+                            for (int w = Math.Max(StartX, 1); w < StartX + Width; w++) {
+                                for (int h = Math.Max(StartY, 1); h < StartY + Height; h++) {
                                     if (isValidKernel(w, h, 1, totalPixel)) {
                                         // A pixel inside an already claimed square is skipped, so
                                         // each star yields one kernel. The comparisons are strict,
