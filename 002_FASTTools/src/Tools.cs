@@ -547,7 +547,7 @@ namespace FASTTools
             RightAscensionHHMMSS SiderealTime = new RightAscensionHHMMSS();
 
             if (Daylightsaving && Longitude < 0)
-                UTCDiff--;
+                UTCDiff++;
 
             if (Daylightsaving && Longitude > 0)
                 UTCDiff++;
@@ -727,7 +727,7 @@ namespace FASTTools
                     int S = (int)(((i - H) * 60 - M) * 60);
 
                     Point[0] = i;
-                    double LSTDeg = LST(Temp.Year, Temp.Month, Temp.Day, H, M, S, SiteLongitude, false, (int)((TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow).TotalMinutes) / 60)).ToDouble();
+                    double LSTDeg = LST(Temp.Year, Temp.Month, Temp.Day, H, M, S, SiteLongitude, false, (int)((TimeZoneInfo.Local.GetUtcOffset(new DateTime(Temp.Year, Temp.Month, Temp.Day, H, M, S)).TotalMinutes) / 60)).ToDouble();
                     Point[1] = ObjectAltitude(LSTDeg / 15, RATarget / 15, DECTarget, SiteLatitude, SiteLongitude);
                     Point[2] = LSTDeg;
 
@@ -881,7 +881,9 @@ namespace FASTTools
                 double minPhi = Math.Min(phia, phib);
                 phib = Math.Max(phia, phib);
                 phia = minPhi;
-                if (phia - phib > Math.PI / 2)
+                // Adds half turns until the two angles agree: one for a mirrored CD matrix, where
+                // they differ by 180°, two where they straddle the ±180° seam.
+                while (phib - phia > Math.PI / 2)
                     phia += Math.PI;
                 phia = (phia + phib) / 2;
 
@@ -915,7 +917,9 @@ namespace FASTTools
                 double minPhi = Math.Min(phia, phib);
                 phib = Math.Max(phia, phib);
                 phia = minPhi;
-                if (phia - phib > Math.PI / 2)
+                // Adds half turns until the two angles agree: one for a mirrored CD matrix, where
+                // they differ by 180°, two where they straddle the ±180° seam.
+                while (phib - phia > Math.PI / 2)
                     phia += Math.PI;
                 phia = (phia + phib) / 2;
 
