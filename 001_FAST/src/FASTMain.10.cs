@@ -113,12 +113,11 @@ namespace FAST
                 y = (int)FASTGlobals.FASTAutofocus.StarAreaHalfSize;
                 w = (int)img.RestrictedPeaks[topindex].X;
                 h = (int)img.RestrictedPeaks[topindex].Y;
-                // The half-sizes are clamped near the edges. The horizontal checks use the full
-                // half-size, but the vertical checks test against half of it (y / 2).
+                // The half-sizes are clamped near the edges, both against the full half-size.
                 x = w - x < 0 ? w : x;
                 x = w + x > img.Width - 1 ? img.Width - w : x;
-                y = h - y / 2 < 0 ? h : y;
-                y = h + y / 2 > img.Height - 1 ? img.Height - h : y;
+                y = h - y < 0 ? h : y;
+                y = h + y > img.Height - 1 ? img.Height - h : y;
                 // The cutout is 2*y rows by 2*x columns, centred on the star. Example: a half-size
                 // of 15 with the star at (400, 300) copies rows 285 to 314 and columns 385 to 414,
                 // giving a 30x30 array.
@@ -136,9 +135,9 @@ namespace FAST
                 // only on this star.
                 ImageHandler tmpimage = new ImageHandler(data, FASTGlobals.Network);
                 ImageHandler.ImagePixel ipp = new ImageHandler.ImagePixel();
-                ipp.X = FASTGlobals.FASTAutofocus.StarAreaHalfSize;
-                ipp.Y = FASTGlobals.FASTAutofocus.StarAreaHalfSize;
-                ipp.StarArea = new Rectangle(1, 1, 2 * (int)FASTGlobals.FASTAutofocus.StarAreaHalfSize - 2, 2 * (int)FASTGlobals.FASTAutofocus.StarAreaHalfSize - 2);
+                ipp.X = x;
+                ipp.Y = y;
+                ipp.StarArea = new Rectangle(1, 1, 2 * x - 2, 2 * y - 2);
                 tmpimage.Peaks.Add(ipp);
                 tmpimage.HFD(false, -1, false);
                 writelog($"> Total flux is: {DoubleExtensions.FASTToString(Math.Round(tmpimage.Peaks[0].Flux, 0))}", false);
