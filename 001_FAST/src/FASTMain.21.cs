@@ -304,10 +304,9 @@ namespace FAST
             // is stored.
             foreach (DataGridViewRow f in FASTGlobals.DgvFilterMapping.Rows)
             {
-                // Column 1 holds the filter name that is compared with the saved main filter.
-                // Calling ToString on a cell whose Value is null throws a NullReferenceException
-                // and stops the rest of this method.
-                if (f.Cells[1].Value.ToString() == FASTGlobals.FASTSettingsForm.Settings.GSMainFilter)
+                // Column 1 holds the filter name that is compared with the saved main filter. A
+                // cell whose Value is null matches no filter.
+                if (f.Cells[1].Value?.ToString() == FASTGlobals.FASTSettingsForm.Settings.GSMainFilter)
                 {
                     FASTGlobals.FASTAutofocus.Mainfilter = FASTGlobals.DgvFilterMapping.Rows.IndexOf(f);
                     break;
