@@ -198,13 +198,18 @@ namespace FAST
                     double[] xC = FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept.Select(c => c.X).ToArray();
                     double[] yC = FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept.Select(c => c.Y).ToArray();
                     
-                    // The line is fitted as Y on X. A nearly vertical path, with all X values
-                    // about equal, gives an unstable slope.
-                    Tools.SimpleLinearRegression lr = new Tools.SimpleLinearRegression(xC, yC);
-                    // The axis end point is taken on the fitted line at the last X, so its polar
-                    // angle is the direction of that axis in the image.
-                    var RAAxisEndPoint = new Tools.RectangularCoordinates(FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept[FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept.Count - 1].X,
-                            FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept[FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept.Count - 1].X * lr.Slope + lr.Intercept, 0);
+                    // The line is fitted as Y on X. For a path that runs closer to vertical, X is
+                    // fitted against Y and the slope is inverted, so the result stays well
+                    // conditioned.
+                    bool steep = xC.Max() - xC.Min() < yC.Max() - yC.Min();
+                    Tools.SimpleLinearRegression lr = steep ? new Tools.SimpleLinearRegression(yC, xC) : new Tools.SimpleLinearRegression(xC, yC);
+                    double slope = steep ? 1.0 / lr.Slope : lr.Slope;
+                    var lastPoint = FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept[FASTGlobals.FASTAutoGuiding.CalibrationPointsNewConcept.Count - 1];
+                    // The axis end point is taken on the fitted line at the last point, so its
+                    // polar angle is the direction of that axis in the image.
+                    var RAAxisEndPoint = steep
+                        ? new Tools.RectangularCoordinates(lastPoint.Y * lr.Slope + lr.Intercept, lastPoint.Y, 0)
+                        : new Tools.RectangularCoordinates(lastPoint.X, lastPoint.X * lr.Slope + lr.Intercept, 0);
                     var polarAngle = FASTGlobals.Tools.FromCartesianToPolar2D(RAAxisEndPoint).RA;
 
                     // ImpulsePerPixel is the total pulse time divided by the end-to-start distance
@@ -217,7 +222,7 @@ namespace FAST
                     if (k == 0)
                     {
                         
-                        FASTGlobals.FASTAutoGuiding.SlopeRA = lr.Slope;
+                        FASTGlobals.FASTAutoGuiding.SlopeRA = slope;
                         FASTGlobals.FASTAutoGuiding.PolarAngleRAAxis = polarAngle;
                         FASTGlobals.FASTAutoGuiding.ImpulsePerPixelRAMS = impulseCoefficient;
 
@@ -225,7 +230,7 @@ namespace FAST
                     }
                     else
                     {
-                        FASTGlobals.FASTAutoGuiding.SlopeDEC = lr.Slope;
+                        FASTGlobals.FASTAutoGuiding.SlopeDEC = slope;
                         FASTGlobals.FASTAutoGuiding.PolarAngleDECAxis = polarAngle;
                         FASTGlobals.FASTAutoGuiding.ImpulsePerPixelDECMS = impulseCoefficient;
                         writeFASTAutoGuidingLog($"> *** Declination Calibration Ended ***");
