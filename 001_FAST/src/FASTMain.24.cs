@@ -310,7 +310,7 @@ namespace FAST
                         Thread.Sleep(100);
                         HFD = computemetrics(FASTGlobals.FASTAutofocus.FocusOnField);
                         writelog(string.Format("> Steps: {0}. HFD = {1}", FASTGlobals.FASTAutofocus.DefocusSign * FASTGlobals.FASTAutofocus.StepAmplitude,Math.Round(HFD,3).FASTToString()));
-                        if (HFD > FASTGlobals.FASTAutofocus.MAXDEFOCUSHFD) throw new Exception("Defocus error. Star has been potentially lost");
+                        if (HFD > FASTGlobals.FASTAutofocus.MAXDEFOCUSHFD || HFD == -1) throw new Exception("Defocus error. Star has been potentially lost");
                     }
 
                     writelog("> *** Defocusing procedure done ***");
