@@ -1,4 +1,4 @@
-// Stand-in for ASTAP, the plate solver FAST runs as {G18CataloguePath}\astap.exe -f <image> -o <base> (FASTMain.13.cs
+// Stand-in for ASTAP, the plate solver FAST runs as {G18CataloguePath}\astap.exe -f <image> -o <base> (FASTMain.PlateSolving.cs
 // runASTAPSolver): solves the frame with FASTTools' own solver and the G18 tiles (-d folder, else FAST_STUB_CATALOGUE, else
 // this program's folder, where ASTAP keeps its catalogue) from the header's OBJCTRA/OBJCTDEC and scale (XPIXSZ/FOCALLEN, else
 // -fov), and writes <base>.ini (PLTSOLVD and the WCS keys runASTAPSolver parses) and <base>.wcs, as ASTAP does.

@@ -1,5 +1,5 @@
 // Stand-in for FAST Guardian, the watchdog FAST starts beside itself as FASTGuardian.exe when a session starts with the
-// Guardian enabled (FASTMain.23.cs executesession): <polling ms> <FAST.exe> <session-active file> <must-restart file>
+// Guardian enabled (FASTMain.SessionExecution.cs executesession): <polling ms> <FAST.exe> <session-active file> <must-restart file>
 // <alive file> <max gap ms> <log folder>. While the session-active file exists it looks at the alive file every polling
 // period; once that file is gone or older than the max gap it ends FAST (the process that started it) and starts FAST.exe
 // again, which resumes the session the must-restart file names (checkIfResumeFromDeviceFailures). It logs in the log folder.
