@@ -5,7 +5,7 @@ namespace FAST.Properties {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     ///   This file holds the class header and the resources that Resources.Designer.cs and
-    ///   Resources.2.Designer.cs do not define.
+    ///   Resources.UToZ.Designer.cs do not define.
     /// </summary>
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
