@@ -1,4 +1,4 @@
-// Stand-in for PHD2 (the guiding program) as 001_FAST/src/FASTPHD2/PHD2.cs talks to it: its JSON-RPC server on loopback TCP
+// Stand-in for PHD2 (the guiding program) as FAST/src/FASTPHD2/PHD2.cs talks to it: its JSON-RPC server on loopback TCP
 // (default port 4400, one JSON object a line ending "\r\n"), answering the methods PHD2.cs sends and sending the events FAST
 // reads. Behind it a simulated guide camera: a fixed field of stars drifting on a random walk, which guiding pulls back to
 // the lock position. Clouds (a number of frames) hides the stars: guiding then reports StarLost, as for a star off the frame.

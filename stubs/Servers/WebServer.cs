@@ -1,5 +1,5 @@
 // Stand-in for the web services FAST calls, on one HttpListener at http://127.0.0.1:<port>/ (default 8080): SIMBAD sim-id
-// (002_FASTTools Tools.Types.cs SIMBAD.LookUp), CDS hips2fits (Tools.Types.cs MosaicBuilder.GetImage), OpenWeatherMap OneCall
+// (FASTTools Tools.Types.cs SIMBAD.LookUp), CDS hips2fits (Tools.Types.cs MosaicBuilder.GetImage), OpenWeatherMap OneCall
 // (FASTOpenWeather/OpenWeatherMapClass.cs), the Telegram Bot API (/bot<token>/getMe, sendMessage, sendPhoto as Telegram.Bot 22
 // sends them for TelegramClass) and the FAST update site (Tools.cs GetUpdates: "/" lists the files of UpdateFolder, which it serves).
 using System;
