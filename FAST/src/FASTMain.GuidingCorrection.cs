@@ -51,8 +51,8 @@ namespace FAST
 
                 if (FASTGlobals.FASTAutoGuiding.PeakDetectionAlgorithm == "Old")
                 {
-                    double _inditial_sigma_factor = 0.999;
-                    double _sigma_factor = _inditial_sigma_factor;
+                    double _initial_sigma_factor = 0.999;
+                    double _sigma_factor = _initial_sigma_factor;
 
                     // Each pass lowers the sigma factor by 0.005, from 0.999 down to the 0.899
                     // cutoff, so there are about 20 detection attempts before giving up.

@@ -284,11 +284,11 @@ namespace FAST
                 // compute angular distance
                 foreach (FASTGlobals.FASTCatalogues.DSOObjects star in FilteredStars)
                 {
-                    double RAInHour = new FASTTools.Tools.RightAscensionHHMMSS(star.RAHH, star.RAMM, (double)star.RASS).ToDouble();
+                    double RAInDegrees = new FASTTools.Tools.RightAscensionHHMMSS(star.RAHH, star.RAMM, (double)star.RASS).ToDouble();
                     double DECInDegrees = new FASTTools.Tools.DeclinationDDMMSS(star.DECDD, star.DECMM, star.DECSS, star.Sign == "+" ? 1 : -1).ToDouble();
                     // The angular separation comes back in arcseconds and is divided by 3600 to
                     // get degrees, the unit MaxFocusStarDistance is compared against.
-                    star.DistanceFromTarget = FASTGlobals.Tools.ArcsecAngularSeparation(FASTGlobals.FASTOptics.RATarget, FASTGlobals.FASTOptics.DECTarget, RAInHour, DECInDegrees) / 3600.0;
+                    star.DistanceFromTarget = FASTGlobals.Tools.ArcsecAngularSeparation(FASTGlobals.FASTOptics.RATarget, FASTGlobals.FASTOptics.DECTarget, RAInDegrees, DECInDegrees) / 3600.0;
                 }
 
                 // filter all the results resulting in < FASTGlobals.FASTAutofocus.MaxFocusStarDistance, and order by distance ascending
