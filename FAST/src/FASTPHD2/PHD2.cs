@@ -1106,14 +1106,9 @@ namespace FAST.FASTPHD2
                 SettleParameters.Pixels = Pixels;
                 SettleParameters.Time = Time;
                 SettleParameters.Timeout = Timeout;
-                PHD2Settle Settle = new PHD2Settle();
-                Settle.Settle = SettleParameters;
-                string MSG = JsonConvert.SerializeObject(Settle);
-                PHD2RecalibrateClass Recalibrate = new PHD2RecalibrateClass();
-                Recalibrate.Recalibrate = Recalibration;
                 // After the brackets are stripped, "params" holds one object with named settle
                 // and recalibrate members. The fixed id of 1 here is never matched by any ID_ constant.
-                MSG = BuildRequest("guide", new object[] { new { Settle = SettleParameters, Recalibrate = Recalibration } }, 1);
+                string MSG = BuildRequest("guide", new object[] { new { Settle = SettleParameters, Recalibrate = Recalibration } }, 1);
                 MSG = MSG.ToLower();
                 // Brackets are removed anywhere in the text, not only around params. A value that
                 // itself contains "[" or "]" would be altered.
@@ -1134,10 +1129,9 @@ namespace FAST.FASTPHD2
                 SettleParameters.Timeout = Timeout;
                 dither.settle = SettleParameters;
                 dither.amount = DitherAmount;
-                string MSG = JsonConvert.SerializeObject(dither);
                 // Dither is sent with the same fixed id 1 as guide. Its reply is not looked up by
                 // id.
-                MSG = BuildRequest("dither", new object[] { dither }, 1);
+                string MSG = BuildRequest("dither", new object[] { dither }, 1);
                 MSG = MSG.ToLower();
                 MSG = MSG.Replace("]", "").Replace("[", "");
                 return MSG;
