@@ -108,11 +108,7 @@ namespace FASTTools
                                 // buffer. The array is pinned by the fixed block, so it cannot
                                 // move during the copy.
                                 fixed (ushort* pinned = originalarray)
-                                {
-                                    void* addr = (void*)Marshal.UnsafeAddrOfPinnedArrayElement(originalarray, raw * Width);
-                                    IntPtr intPtr = new IntPtr(addr);
-                                    Marshal.Copy(intPtr, Scan, 0, ScanWidth);
-                                }
+                                    Marshal.Copy(new IntPtr(pinned + raw * Width), Scan, 0, ScanWidth);
                                 // FreeImage stores scan lines bottom-up. Image row 0 is written to
                                 // the last scan line so the bitmap is not flipped vertically.
                                 IntPtr Bits = FreeImage.GetScanLine(_imageFIB, Height - 1 - raw);
