@@ -364,29 +364,18 @@ namespace FASTTools
 					PolarCoordinates centrepc = new PolarCoordinates();
 					centrepc.RA = InitRA;
 					centrepc.DEC = InitDEC;
-					coordinateTranformation(Stars, centrepc);
-
-					List<CatalogueStar> Centerstar = new List<CatalogueStar>();
 					CatalogueStar cs = new CatalogueStar();
 					cs.RA = centrepc.RA;
 					cs.DEC = centrepc.DEC;
-					Centerstar.Add(cs);
-					if (Stars.Count > 0)
-					{
-						CatalogueStar refstar = new CatalogueStar();
-						refstar.RA = Stars[0].RA;
-						refstar.DEC = Stars[0].DEC;
-						Centerstar.Add(refstar);
-					}
 
-					// The centre is put through the same two rotations as the stars so that it can
-					// be compared with their transformed coordinates. Its RA offset from the first
-					// star is kept, so it gets the same RA shift as the stars.
-					coordinateTranformation(Centerstar, centrepc);
-					centrepc.RA = Centerstar[0].RATransformed;
-					if (Centerstar.Count > 1)
-						centrepc.RA = (centrepc.RA - Centerstar[1].RATransformed + Stars[0].RATransformed + 720d) % 360d;
-					centrepc.DEC = Centerstar[0].DECTransformed;
+					// The centre is put through the same two rotations as the stars, in the same
+					// call, so it gets the same RA shift and can be compared with their transformed
+					// coordinates.
+					Stars.Add(cs);
+					coordinateTranformation(Stars, centrepc);
+					Stars.Remove(cs);
+					centrepc.RA = cs.RATransformed;
+					centrepc.DEC = cs.DECTransformed;
 
 					//Filter the catalogue star given the radii and the input magnitude
 					double newradius;
