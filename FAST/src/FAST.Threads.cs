@@ -135,10 +135,6 @@ namespace FAST
                         double n = 0;
                         double rmsRA = 0;
                         double rmsDEC = 0;
-                        // The session RMS values are set to 0 before the loop. The computed RMS
-                        // below only reaches the labels.
-                        FASTGlobals.FASTSession.RMSRA = rmsRA;
-                        FASTGlobals.FASTSession.RMSDEC = rmsDEC;
                         foreach (var g in FASTGlobals.PHD2.GuideResponses
                                     .Where(gr => gr.Event == "GuideStep")
                                     .ToList())
@@ -154,6 +150,8 @@ namespace FAST
                         rmsDEC /= n;
                         rmsRA = Math.Sqrt(rmsRA);
                         rmsDEC = Math.Sqrt(rmsDEC);
+                        FASTGlobals.FASTSession.RMSRA = rmsRA;
+                        FASTGlobals.FASTSession.RMSDEC = rmsDEC;
 
                         try
                         {

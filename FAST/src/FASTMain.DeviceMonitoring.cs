@@ -700,10 +700,6 @@ namespace FAST
                         double Count = 0;
                         double rmsRA = 0;
                         double rmsDEC = 0;
-                        // These session values are set to zero here and are not updated with the
-                        // results worked out below.
-                        FASTGlobals.FASTSession.RMSRA = rmsRA;
-                        FASTGlobals.FASTSession.RMSDEC = rmsDEC;
                         foreach (PHD2.PHD2ResponseClass card in FASTGlobals.PHD2.GuideResponses.Where(gr => gr.Event == "GuideStep").ToList())
                         {
 
@@ -720,6 +716,8 @@ namespace FAST
                         rmsDEC /= Count;
                         rmsRA = Math.Sqrt(rmsRA);
                         rmsDEC = Math.Sqrt(rmsDEC);
+                        FASTGlobals.FASTSession.RMSRA = rmsRA;
+                        FASTGlobals.FASTSession.RMSDEC = rmsDEC;
                         try
                         {
 

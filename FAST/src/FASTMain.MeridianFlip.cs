@@ -258,14 +258,13 @@ namespace FAST
 		}
 
 		/// <summary>
-		/// The try block wraps the whole loop, so the first exception is traced and this check
-		/// stops for good.
+		/// An exception is traced and the check goes on at the next pass.
 		/// </summary>
 		private void checkforpierside()
 		{
-			try
+			while (true)
 			{
-				while (true)
+				try
 				{
 					Thread.Sleep(FASTGlobals.FASTPollingFrequencies.Checkforpierside);
 
@@ -306,10 +305,10 @@ namespace FAST
 						}
 					}
 				}
-			}
-			catch (Exception e)
-			{
-				FASTTools.Tools.WriteTrace(e, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+				catch (Exception e)
+				{
+					FASTTools.Tools.WriteTrace(e, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+				}
 			}
 		}
 

@@ -319,7 +319,7 @@ namespace FAST
                         FASTGlobals.FASTOptics.DECFocusBackup = FASTGlobals.FASTOptics.DECFocus;
 
                         FASTGlobals.FASTOptics.RAFocus = NewRAFocus;
-                        FASTGlobals.FASTOptics.DECFocus = new FASTTools.Tools.DeclinationDDMMSS(S.DECDD, S.DECMM, S.DECSS).ToDouble();
+                        FASTGlobals.FASTOptics.DECFocus = new FASTTools.Tools.DeclinationDDMMSS(S.DECDD, S.DECMM, S.DECSS, S.Sign == "+" ? 1 : -1).ToDouble();
 
                         FASTGlobals.FASTSession.FocusPointRecalculated = true;
 

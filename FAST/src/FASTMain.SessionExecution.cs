@@ -1278,8 +1278,8 @@ namespace FAST
                                     // The arguments are positional and space-separated, so the
                                     // guardian depends on exactly this order: polling ms, program
                                     // path, session-active file, must-restart file, alive file,
-                                    // max gap ms, log folder.
-                                    fGuardian.StartInfo.Arguments = string.Format(@"{0} {1} {2} {3} {4} {5} {6}",
+                                    // max gap ms, log folder. The paths are quoted, as they may hold spaces.
+                                    fGuardian.StartInfo.Arguments = string.Format(@"{0} ""{1}"" ""{2}"" ""{3}"" ""{4}"" {5} ""{6}""",
                                                                                     FASTGlobals.FASTGuardian.PollingFrequency.ToString(),
                                                                                     string.Format(@"{0}\{1}", FASTGlobals.FASTCurrentFolder, FASTGlobals.FASTPROCESSNAME),
                                                                                     string.Format(@"{0}\{1}", FASTGlobals.FASTMyDocumentsPath1, FASTGlobals.FASTGuardian.SessionIsActiveFilename),
@@ -1930,7 +1930,7 @@ namespace FAST
                                 filter = Convert.ToInt16(row.Cells[5].Value);
 
                             // setting new filter, no matter what happened during exposure
-                            if (FASTGlobals.FASTSession.FocusSkipped && filter != FASTGlobals.FASTSession.LastFilter)
+                            if (FASTGlobals.FASTSession.FocusSkipped && FASTGlobals.FASTSession.LastFilter >= 0 && filter != FASTGlobals.FASTSession.LastFilter)
                             {
                                 writelog("> Focus action has been skipped (focus point already transited)", false, false);
                                 writelog("> Last filter is different from the new one", false, false);
@@ -2319,7 +2319,8 @@ namespace FAST
                                             Invoke(tintfilters);
 #endif
                                         }
-                                        catch (Exception e1)
+                                        // The abort before the next frame's thread ends this one without counting as a camera failure.
+                                        catch (Exception e1) when (!(e1 is ThreadAbortException))
                                         {
                                             FASTTools.Tools.PlaySound(FASTGlobals.EndOfFrame, FASTGlobals.CanPlaySounds);
 
@@ -3169,8 +3170,9 @@ namespace FAST
                                     writelog("> FAST AF - ACTION FOCUS SKIPPED. -No Focuser- flag is ON", false, false);
                                     // updating action status anyway to let DGV update switch to next action
                                     FASTGlobals.FASTSession.SessionDataTable.Rows[datatablerowindex].SetField<bool>("clnDone", true);
-                                    // continue skips the rest of the loop body, including the
-                                    // datatablerowindex step at its end.
+                                    // continue skips the rest of the loop body, so the
+                                    // datatablerowindex step at its end is taken here.
+                                    datatablerowindex++;
                                     continue;
                                 }
                                 else
@@ -3199,6 +3201,7 @@ namespace FAST
 
                                                     // updating action status anyway to let DGV update switch to next action
                                                     FASTGlobals.FASTSession.SessionDataTable.Rows[datatablerowindex].SetField<bool>("clnDone", true);
+                                                    datatablerowindex++;
                                                     continue;
                                                 }
                                             }
@@ -3214,6 +3217,7 @@ namespace FAST
 
                                                     // updating action status anyway to let DGV update switch to next action
                                                     FASTGlobals.FASTSession.SessionDataTable.Rows[datatablerowindex].SetField<bool>("clnDone", true);
+                                                    datatablerowindex++;
                                                     continue;
                                                 }
                                             }

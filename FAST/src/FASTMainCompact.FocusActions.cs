@@ -345,7 +345,7 @@ namespace FAST
                         FASTGlobals.FASTOptics.DECFocusBackup = FASTGlobals.FASTOptics.DECFocus;
 
                         FASTGlobals.FASTOptics.RAFocus = RA;
-                        FASTGlobals.FASTOptics.DECFocus = new FASTTools.Tools.DeclinationDDMMSS(dso.DECDD, dso.DECMM, dso.DECSS).ToDouble();
+                        FASTGlobals.FASTOptics.DECFocus = new FASTTools.Tools.DeclinationDDMMSS(dso.DECDD, dso.DECMM, dso.DECSS, dso.Sign == "+" ? 1 : -1).ToDouble();
                         FASTGlobals.FASTSession.FocusPointRecalculated = true;
 
                         writelog(string.Format("> FAST has found a {0}transited star", MustBeTransited ? "" : "not yet "), false, false);
@@ -506,13 +506,13 @@ namespace FAST
             int nAttempts = 0;
             double AttemptWithTargetExposure, AttemptWithTargetExposureTolerance;
 
+            // AF is running with manual settings
+            if (!FASTGlobals.FASTActions.RunActions) FASTGlobals.FASTAutofocus.TargetExposure = FASTGlobals.FASTAutofocus.TargetExposureBackup;
+
             // With auto-find-star, the per-filter values from star data are used and later
             // adjusted; otherwise the general settings are used.
             AttemptWithTargetExposure = FASTGlobals.FASTAutofocus.UseAutoFindStar ? FASTGlobals.FASTAutofocus.TargetExposureFromStarData : FASTGlobals.FASTAutofocus.TargetExposure;
             AttemptWithTargetExposureTolerance = FASTGlobals.FASTAutofocus.UseAutoFindStar ? FASTGlobals.FASTAutofocus.TargetExposureToleranceFromStarData : FASTGlobals.FASTAutofocus.TargetExposureTolerance;
-
-            // AF is running with manual settings
-            if (!FASTGlobals.FASTActions.RunActions) FASTGlobals.FASTAutofocus.TargetExposure = FASTGlobals.FASTAutofocus.TargetExposureBackup;
 
             writelog(string.Format("> FAST AF: using exposure {0}", FASTGlobals.FASTAutofocus.UseAutoFindStar ? "ad-hoc settings per filter" : "general settings"), false, false);
             writelog(string.Format("> FAST AF: target exposure is {0}s", AttemptWithTargetExposure.FASTToString()), false, false);

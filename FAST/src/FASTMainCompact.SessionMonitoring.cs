@@ -37,14 +37,14 @@ namespace FAST
         }
 
         /// <summary>
-        /// Keeps the pier-side label and FASTSession.Flipped up to date. Any exception ends the
-        /// loop for good, because the try wraps the whole while.
+        /// Keeps the pier-side label and FASTSession.Flipped up to date. An exception is traced
+        /// and the loop goes on at the next pass.
         /// </summary>
         private void checkforpierside()
         {
-            try
+            while (true)
             {
-                while (true)
+                try
                 {
                     Thread.Sleep(FASTGlobals.FASTPollingFrequencies.Checkforpierside);
                     // Pier side is not read while dithering, and this branch adds an extra second
@@ -76,10 +76,10 @@ namespace FAST
                     }  
                    
                 }
-            }
-            catch (Exception ex)
-            {
-                FASTTools.Tools.WriteTrace(ex, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+                catch (Exception ex)
+                {
+                    FASTTools.Tools.WriteTrace(ex, FASTGlobals.TraceFile, FASTGlobals.FASTTrace.WriteTraceFile);
+                }
             }
         }
 

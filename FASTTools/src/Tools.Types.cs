@@ -842,7 +842,7 @@ namespace FASTTools
                 DD = dd;
                 MM = mm;
                 SS = ss;
-                Sign = DD > 0 ? 1 : -1;
+                Sign = DD >= 0 ? 1 : -1;
             }
             /// <summary>
             /// Default constructor

@@ -3,8 +3,7 @@
 // <alive file> <max gap ms> <log folder>. While the session-active file exists it looks at the alive file every polling
 // period; once that file is gone or older than the max gap it ends FAST (the process that started it) and starts FAST.exe
 // again, which resumes the session the must-restart file names (checkIfResumeFromDeviceFailures). It logs in the log folder.
-// Mono splits the argument string as a shell does and drops the unquoted backslashes of FAST's paths ("/home/me\FAST\alive.fast"
-// comes as "/home/meFASTalive.fast"): each path is found again through the folders whose names the argument goes on with.
+// FAST quotes the paths, so they come whole, with the backslashes of its Windows paths, which are read here as '/'.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -17,7 +16,7 @@ public static class Guardian
 {
     public static int Run(string[] a)
     {
-        a = a.Select((x, i) => i == 0 || i == 5 ? x : Found(x)).ToArray();
+        a = a.Select(x => x.Replace('\\', '/')).ToArray();
         int polling = int.Parse(a[0]), gap = int.Parse(a[5]);
         // The parent process: the fourth field of /proc/self/stat
         var fast = Process.GetProcessById(int.Parse(File.ReadAllText("/proc/self/stat").Split(')')[1].Split(' ')[2]));
@@ -36,13 +35,5 @@ public static class Guardian
         }
         Log("The session has ended");
         return 0;
-    }
-
-    static string Found(string arg)
-    {
-        string path = "/", rest = arg.TrimStart('/'), next;
-        while ((next = Directory.GetDirectories(path).Select(Path.GetFileName).Where(d => rest.Length > d.Length && rest.StartsWith(d)).OrderBy(d => -d.Length).FirstOrDefault()) != null)
-            (path, rest) = (Path.Combine(path, next), rest.Substring(next.Length).TrimStart('/'));
-        return Path.Combine(path, rest);
     }
 }

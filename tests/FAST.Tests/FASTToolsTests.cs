@@ -69,6 +69,7 @@ namespace FAST.Tests
             Assert.Equal(1, Convert.ToDouble(Value(hdr, "XBINNING")));
             Assert.Equal(100.05, Convert.ToDouble(Value(hdr, "OBJCTRA")), 9);
             Assert.Equal(-40.03, Convert.ToDouble(Value(hdr, "OBJCTDEC")), 9);
+            Assert.Equal(0.5, new Tools.DeclinationDDMMSS(0, 30, 0).ToDouble());   // just north of the equator, given without a sign
             Assert.Equal(DateTime.UtcNow.ToString("yyyyMMdd"), Value(hdr, "DATE-OBS"));
             Assert.Equal(206.3 * 3.8 / 400, hdr.ComputeResolution(), 9);
         }

@@ -31,8 +31,6 @@ namespace FAST.Tests
             var a = FASTGlobals.Automation;
             FASTGlobals.TelescopeID = "FAST.Simulator.Telescope";
             FASTGlobals.GuidingCameraID = "FAST.Simulator.Camera";
-            // a pier-side check stopped by an error stays stopped: reconnect, as a user does, to start it again
-            if (a.TelescopeConnected && FASTGlobals.FASTThreads.CheckPierSide?.IsAlive != true) { App.Click("tsbConnectMount_Click"); App.WaitFor(() => !a.TelescopeConnected, 30); }
             if (clicked = !a.TelescopeConnected) App.Click("tsbConnectMount_Click");   // as a user connects it: starts the pier-side check
             Assert.True(App.WaitFor(() => a.TelescopeConnected && a.Telescope != null, 30), a.ErrorMessage);
             Assert.True(a.FASTGuidingCameraConnect(), a.ErrorMessage);
@@ -123,6 +121,10 @@ namespace FAST.Tests
             FASTGlobals.FASTOptics.ForcePierSideCheck = true;
             try
             {
+                // a driver that fails for a moment: the check goes on once it answers again
+                a.Telescope.Connected = false;
+                Thread.Sleep(FASTGlobals.FASTPollingFrequencies.Checkforpierside + 500);
+                a.Telescope.Connected = true;
                 bool Side(double ha)
                 {
                     Assert.True(a.SlewToCoordinates((a.Telescope.SiderealTime - ha + 24) % 24, 36.46), a.ErrorMessage);
@@ -170,6 +172,7 @@ namespace FAST.Tests
                 try
                 {
                     Assert.True(App.WaitFor(() => p.GuidingLog.Count > 2, 30));
+                    Assert.True(App.WaitFor(() => FASTGlobals.FASTSession.RMSRA > 0, 30));   // the session's RMS, as its conditions read it
                     FASTStubs.Servers.PHD2Server.Clouds = 1;
                     Assert.True(watch.Join(30000));
                     Assert.True(FASTGlobals.FASTSession.HardAbortReceived);

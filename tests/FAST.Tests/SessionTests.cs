@@ -291,19 +291,44 @@ namespace FAST.Tests
         {
             Connect();
             AddTargets(1, 1);
-            var logs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "FAST", "logs");
-            var (on, folder) = (G.EnableGuardian, FASTGlobals.FASTCurrentFolder);
-            // Under the test runner the program's folder is the tests' own, where FAST.exe and FASTGuardian.exe are
-            (G.EnableGuardian, FASTGlobals.FASTCurrentFolder) = (true, Environment.CurrentDirectory);
+            var (on, folder, docs) = (G.EnableGuardian, FASTGlobals.FASTCurrentFolder, FASTGlobals.FASTMyDocumentsPath1);
+            // Under the test runner the program's folder is the tests' own, where FAST.exe and FASTGuardian.exe are;
+            // FAST's files in a folder whose path holds a space, as Documents often does
+            (G.EnableGuardian, FASTGlobals.FASTCurrentFolder, FASTGlobals.FASTMyDocumentsPath1) = (true, Environment.CurrentDirectory, Path.Combine(docs, "My FAST"));
+            var logs = Directory.CreateDirectory(Path.Combine(FASTGlobals.FASTMyDocumentsPath1, "logs")).FullName;
             try
             {
                 Start();
                 Assert.True(App.WaitFor(() => new[] { G.SessionIsActiveFilename, G.FASTAliveFilename, G.FASTMustBeRestartedFilename }.All(f => File.Exists($@"{FASTGlobals.FASTMyDocumentsPath1}\{f}")), 60), Log());
                 Assert.True(App.WaitFor(Ended, 300), Log());
             }
-            finally { (G.EnableGuardian, FASTGlobals.FASTCurrentFolder) = (on, folder); }
+            finally { (G.EnableGuardian, FASTGlobals.FASTCurrentFolder, FASTGlobals.FASTMyDocumentsPath1) = (on, folder, docs); }
             var log = Assert.Single(Directory.GetFiles(logs, "GuardianLog_*"));
             Assert.True(App.WaitFor(() => File.ReadAllText(log).Contains("The session has ended"), 30), File.ReadAllText(log));
+        }
+
+        // A Focus row whose focus star has passed the meridian is skipped; the Target rows after it run, each marked done in its own row
+        [Fact]
+        public void AFocusRowSkippedPastTheMeridianLeavesTheTargetRowsToRun()
+        {
+            Connect();
+            double ra = (FASTGlobals.Automation.Telescope.SiderealTime + 23) % 24;   // the focus star an hour west of the meridian
+            var af = FASTGlobals.FASTAutofocus.UseAutoFindStar;
+            FASTGlobals.FASTAutofocus.UseAutoFindStar = false;
+            UI(() =>
+            {
+                foreach (var (n, v) in new[] { ("txtRAFocusHH", (int)ra), ("txtRAFocusMM", (int)(ra * 60 % 60)), ("txtRAFocusSS", 0), ("txtDECFocusDD", 36), ("txtDECFocusMM", 0), ("txtDECFocusSS", 0) })
+                    App.Field<Control>(n).Text = v.ToString("00");
+                App.Field<Control>("txtDECFocusSign").Text = "N";
+                OnClick(App.Field<Button>("btnAddLine"));
+                grid.Rows[0].Cells[1].Value = "Focus"; App.Call("UpdateCellBehaviour", grid, grid.Rows[0], true); grid.Rows[0].Cells[5].Value = ((DataGridViewComboBoxColumn)grid.Columns[5]).Items[0];
+            });
+            AddTargets(1, 1);
+            try { Run(300); }
+            finally { FASTGlobals.FASTAutofocus.UseAutoFindStar = af; }
+            Assert.Contains("ACTION FOCUS SKIPPED. Focus point has transited", Log());
+            Assert.True(Directory.GetFiles(dir, "*.fit").Length == 2, Log());
+            Assert.All(S.SessionDataTable.Rows.Cast<System.Data.DataRow>(), r => Assert.True(Convert.ToBoolean(r["clnDone"])));
         }
 
         // FAST started again (by the Guardian) finds at load the restart file naming the session, connects the devices and runs it
