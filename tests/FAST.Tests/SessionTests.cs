@@ -313,8 +313,6 @@ namespace FAST.Tests
         {
             Connect();
             double ra = (FASTGlobals.Automation.Telescope.SiderealTime + 23) % 24;   // the focus star an hour west of the meridian
-            var af = FASTGlobals.FASTAutofocus.UseAutoFindStar;
-            FASTGlobals.FASTAutofocus.UseAutoFindStar = false;
             UI(() =>
             {
                 foreach (var (n, v) in new[] { ("txtRAFocusHH", (int)ra), ("txtRAFocusMM", (int)(ra * 60 % 60)), ("txtRAFocusSS", 0), ("txtDECFocusDD", 36), ("txtDECFocusMM", 0), ("txtDECFocusSS", 0) })
@@ -324,8 +322,7 @@ namespace FAST.Tests
                 grid.Rows[0].Cells[1].Value = "Focus"; App.Call("UpdateCellBehaviour", grid, grid.Rows[0], true); grid.Rows[0].Cells[5].Value = ((DataGridViewComboBoxColumn)grid.Columns[5]).Items[0];
             });
             AddTargets(1, 1);
-            try { Run(300); }
-            finally { FASTGlobals.FASTAutofocus.UseAutoFindStar = af; }
+            Run(300);
             Assert.Contains("ACTION FOCUS SKIPPED. Focus point has transited", Log());
             Assert.True(Directory.GetFiles(dir, "*.fit").Length == 2, Log());
             Assert.All(S.SessionDataTable.Rows.Cast<System.Data.DataRow>(), r => Assert.True(Convert.ToBoolean(r["clnDone"])));
